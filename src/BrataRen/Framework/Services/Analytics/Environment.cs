@@ -1,0 +1,14 @@
+/*
+ * Target environment for analytics, Sandbox or Production; Sandbox is the zero default.
+ */
+using System;
+
+namespace BrataRen.Framework.Services.Analytics
+{
+    public enum Environment
+    {
+        Sandbox,
+        Production
+    }
+
+}

@@ -1,0 +1,28 @@
+using BrataRen.Framework.Context;
+using BrataRen.Framework.Logger;
+
+namespace BrataRen.Framework.Services.GameBackend {
+	public abstract class AbstractGameBackendServiceModule : IGameBackendServiceModule {
+		
+		protected EnumModuleStatus status;
+		protected LogWriter logger;
+		protected IGameBackendService gameBackendService;
+
+		public abstract void Awake();
+		public abstract void Start();
+		public abstract void Destroy();
+
+		public void SetLogger(LogWriter i_logger) {
+			this.logger = i_logger;
+		}
+
+		public EnumModuleStatus Status {
+			get {
+				return this.status;
+			}
+		}
+
+		protected AbstractGameBackendServiceModule() {}
+
+	}
+}

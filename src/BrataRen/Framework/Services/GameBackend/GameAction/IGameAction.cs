@@ -1,0 +1,12 @@
+/*
+ * Sends one GameActionRequest and calls back with a GameActionResponse or a backend exception.
+ */
+using System;
+
+namespace BrataRen.Framework.Services.GameBackend.GameAction
+{
+    public interface IGameAction
+    {
+        void Do (GameActionRequest actionRequest, Action<GameActionResponse> onSuccess, Action<GameBackendServiceException> onError);
+    }
+}

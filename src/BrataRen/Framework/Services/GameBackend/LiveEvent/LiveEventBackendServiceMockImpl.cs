@@ -1,0 +1,11 @@
+using BrataRen.Framework.Services.GameBackend;
+
+namespace BrataRen.Framework.Services.GameBackend.LiveEvent
+{
+	public partial class LiveEventBackendServiceMockImpl : ILiveEventBackendService
+	{
+		public LiveEventBackendServiceMockImpl ()
+		{
+		}
+    }
+}

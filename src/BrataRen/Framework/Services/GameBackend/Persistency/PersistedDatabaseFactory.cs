@@ -1,0 +1,17 @@
+using BrataRen.Framework.Services.UserService;
+using BrataRen.Framework.Services.GameBackend.Persistency.GameSparks;
+using BrataRen.Framework.Services.GameBackend.Persistency.Mock;
+
+namespace BrataRen.Framework.Services.GameBackend.Persistency {
+    public static class PersistedDatabaseFactory {
+        public static IPersistedDatabase GetDatabaseAdapter(string type = null) {
+            if ("Gamesparks" == type) {
+                return new GameSparksDatabase();
+            }
+            else {
+                GameBackendService.LogMock("[PersistedDatabaseFactory] Using the mock adapter for persisted database.");
+                return new MockDatabase();
+            }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+/*
+ * Player profile calls that set the display name, optionally requiring it to be unique, and fetch
+ * PlayerProfileData, each through success and error callbacks.
+ */
+using System;
+
+namespace BrataRen.Framework.Services.GameBackend.PlayerProfile
+{
+    public interface IPlayerProfile {
+        void SetDisplayName(string displayName, Action onSuccess, Action<GameBackendServiceException> onError);
+
+        void SetDisplayName(string displayName, bool shouldBeUnique, Action onSuccess, Action<GameBackendServiceException> onError);
+
+        void GetPlayerProfileData(Action<PlayerProfileData> onSuccess, Action<GameBackendServiceException> onError);
+    }
+}

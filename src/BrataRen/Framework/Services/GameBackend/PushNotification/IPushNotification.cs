@@ -1,0 +1,12 @@
+/*
+ * Registers a push ID with the backend; on success the callback receives a string.
+ */
+using System;
+
+namespace BrataRen.Framework.Services.GameBackend.PushNotification
+{
+    public interface IPushNotification
+    {
+        void RegisterClient(string pushId, Action<string> onSuccess, Action<GameBackendServiceException> onError);
+    }
+}

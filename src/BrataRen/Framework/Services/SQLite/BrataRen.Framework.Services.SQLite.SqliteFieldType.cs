@@ -1,0 +1,10 @@
+namespace BrataRen.Framework.Services.SQLite
+{
+	public enum SqliteFieldType
+	{
+		Undefined,
+		Int,
+		Float,
+		String,
+	}
+}

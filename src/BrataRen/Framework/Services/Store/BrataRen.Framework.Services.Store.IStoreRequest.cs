@@ -1,0 +1,8 @@
+namespace BrataRen.Framework.Services.Store
+{
+	public interface IStoreRequest
+	{
+		void Destroy();
+		void Execute();
+	}
+}

@@ -1,0 +1,6 @@
+using BrataRen.MergeKingdom.Data;
+
+namespace BrataRen.Framework.Services.Store
+{
+	public delegate void OnPurchaseProductHandler(StoreItemData product);
+}

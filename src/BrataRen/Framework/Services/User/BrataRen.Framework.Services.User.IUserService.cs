@@ -1,0 +1,10 @@
+namespace BrataRen.Framework.Services.User
+{
+	public interface IUserService : IService
+	{
+		string GetUserID();
+		string GetIDFA();
+		bool IsFirstInstall();
+		string GetDeviceID();
+	}
+}

@@ -1,0 +1,12 @@
+namespace BrataRen.MergeKingdom.Battle
+{
+	public enum AnimationEventType
+	{
+		None,
+		Execute,
+		BaseAttackTargetEffect,
+		TargetEffect,
+		HeroDied,
+		SkillEnd,
+	}
+}

@@ -1,0 +1,9 @@
+namespace BrataRen.MergeKingdom.Battle
+{
+	public enum AutoAttackResult
+	{
+		Miss,
+		Hit,
+		CriticalHit,
+	}
+}

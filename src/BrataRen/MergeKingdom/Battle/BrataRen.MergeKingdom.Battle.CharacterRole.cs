@@ -1,0 +1,11 @@
+namespace BrataRen.MergeKingdom.Battle
+{
+	public enum CharacterRole
+	{
+		None = 0,
+		Tank,
+		Support,
+		Control,
+		Damage,
+	}
+}

@@ -1,0 +1,35 @@
+namespace BrataRen.MergeKingdom.Battle.CharacterStates
+{
+	public enum StateID
+	{
+		StateInvalid = -1,
+		Initial = 0,
+		Removed = 1,
+		Paused = 2,
+		Inactive = 3,
+		Running = 4,
+		Dying = 5,
+		Dead = 6,
+		Spawn = 7,
+		GotoStartPos = 8,
+		Ready = 9,
+		Celebrate = 10,
+		PostWaveIdle = 11,
+		CheckDestination = 12,
+		AssignDestination = 13,
+		MoveToDestination = 14,
+		CheckTarget = 15,
+		StopMoving = 16,
+		CombatIdle = 17,
+		AutoAttack = 18,
+		BonusAttack = 19,
+		CheckPassive = 20,
+		DoPassive = 21,
+		CheckUltimate = 22,
+		PrepareUltimate = 23,
+		PerformUltimate = 24,
+		Stunned = 25,
+		KnockedBack = 26,
+		kNumStates = 27,
+	}
+}

@@ -1,0 +1,4 @@
+namespace BrataRen.MergeKingdom.Battle.CharacterStates
+{
+	public delegate void TransitionAction();
+}

@@ -1,0 +1,38 @@
+namespace BrataRen.MergeKingdom.Battle.CharacterStates
+{
+	public enum TriggerEvent
+	{
+		TriggerInvalid = -1,
+		EnterBattlefield = 0,
+		SpawnComplete = 1,
+		AtStartPosition = 2,
+		KickOffBattle = 3,
+		DestinationOK = 4,
+		DestinationBad = 5,
+		ReachedDestination = 6,
+		DestinationChanged = 7,
+		TargetInRange = 8,
+		TargetInvalid = 9,
+		MovementComplete = 10,
+		FatalDamage = 11,
+		DeathComplete = 12,
+		CleanupComplete = 13,
+		AutoAttackReady = 14,
+		PassiveSkillReady = 15,
+		BonusAttackReady = 16,
+		AutoAttackComplete = 17,
+		PassiveSkillComplete = 18,
+		UltimateSkillAvailable = 19,
+		UltimateSkillInitiated = 20,
+		UltimateSkillPrepared = 21,
+		UltimateSkillComplete = 22,
+		StunApplied = 23,
+		StunExpired = 24,
+		KnockbackApplied = 25,
+		KnockbackComplete = 26,
+		UltimateCancelled = 27,
+		WaveComplete = 28,
+		NextWave = 29,
+		BattleComplete = 30,
+	}
+}

@@ -1,0 +1,7 @@
+namespace BrataRen.MergeKingdom.Battle.Effectors
+{
+    public class DamageModifier : Effector
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+namespace BrataRen.MergeKingdom.Controllers
+{
+	public enum BattleSide
+	{
+		PLAYER,
+		ENEMY,
+	}
+}

@@ -1,0 +1,9 @@
+namespace BrataRen.MergeKingdom.Controllers
+{
+	public enum HeroCollectionCardState
+	{
+		Unlocked,
+		Discovered,
+		Locked,
+	}
+}

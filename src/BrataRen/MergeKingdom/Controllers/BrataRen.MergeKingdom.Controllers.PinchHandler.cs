@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace BrataRen.MergeKingdom.Controllers
+{
+	public interface PinchHandler
+	{
+		bool Pinch(UnityEngine.Vector2 firstTouchPos, UnityEngine.Vector2 secondTouchPos);
+	}
+}

@@ -1,0 +1,7 @@
+namespace BrataRen.MergeKingdom.Data
+{
+	public enum FootprintEffectType
+	{
+		TIME_MULTIPLIER = 0,
+	}
+}

@@ -1,0 +1,11 @@
+namespace BrataRen.MergeKingdom.Data
+{
+	public enum QuestState
+	{
+		Empty,
+		Available,
+		InProgress,
+		Complete,
+		Cooldown,
+	}
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Text;
+using System.Security.Cryptography;
+
+public class Crypter
+{
+
+	private readonly RijndaelManaged _aes;
+
+	public Crypter(string i_key, byte[] i_iv)
+	{
+		_aes = new RijndaelManaged();
+		_aes.Mode = CipherMode.CBC;
+		_aes.Padding = PaddingMode.ISO10126;
+		_aes.Key = fromHexString(i_key);
+		_aes.IV = i_iv;
+	}
+
+	public string encrypt(string i_value)
+	{
+		string result = string.Empty;
+		if ((i_value != null) && (i_value.Trim() != string.Empty))
+		{
+			ICryptoTransform m_encryptor = _aes.CreateEncryptor();
+			byte[] m_val = System.Text.Encoding.UTF8.GetBytes(i_value);
+			byte[] encrypted = m_encryptor.TransformFinalBlock(m_val, 0, m_val.Length);
+			result = Convert.ToBase64String(encrypted);
+		}
+		return result;
+	}
+
+	public string decrypt(string i_value)
+	{
+		string result = string.Empty;
+		if ((i_value != null) && (i_value.Trim() != string.Empty))
+		{
+			ICryptoTransform m_decryptor = _aes.CreateDecryptor();
+			byte[] m_base64 = Convert.FromBase64CharArray(i_value.ToCharArray(), 0, i_value.Length);
+			byte[] decrypted = m_decryptor.TransformFinalBlock(m_base64, 0, m_base64.Length);
+			result = System.Text.Encoding.UTF8.GetString(decrypted);
+		}
+		return result;
+	}
+
+	private byte[] fromHexString(string i_hexString)
+	{
+		if ((i_hexString == null) || (i_hexString.Trim() == string.Empty)) return new byte[0];
+		byte[] result = new byte[i_hexString.Length / 2];
+		char[] arrayOfChar = i_hexString.ToCharArray();
+		for (int i = 0; i < arrayOfChar.Length; i += 2) result[i / 2] = (byte)Convert.ToInt32(Convert.ToString(arrayOfChar[i]) + arrayOfChar[(i + 1)], 16);
+		return result;
+	}
+
+
+}

@@ -1,0 +1,9 @@
+namespace Newtonsoft.Json.Converters
+{
+	internal interface IXmlDeclaration : Newtonsoft.Json.Converters.IXmlNode
+	{
+		string Version { get; }
+		string Encoding { get; set; }
+		string Standalone { get; set; }
+	}
+}

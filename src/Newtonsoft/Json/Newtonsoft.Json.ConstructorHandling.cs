@@ -1,0 +1,8 @@
+namespace Newtonsoft.Json
+{
+	public enum ConstructorHandling
+	{
+		Default = 0,
+		AllowNonPublicDefaultConstructor,
+	}
+}

@@ -1,0 +1,8 @@
+namespace Newtonsoft.Json
+{
+	public enum Formatting
+	{
+		None,
+		Indented,
+	}
+}

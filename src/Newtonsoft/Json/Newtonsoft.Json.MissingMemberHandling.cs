@@ -1,0 +1,8 @@
+namespace Newtonsoft.Json
+{
+	public enum MissingMemberHandling
+	{
+		Ignore = 0,
+		Error = 1,
+	}
+}
