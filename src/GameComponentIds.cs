@@ -6,13 +6,15 @@
 using Game.Scripts.Components;
 using BrataRen.MergeKingdom.Components;
 using BrataRen.MergeKingdom.Controllers;
+using BrataRen.MergeKingdom.Battle.Components;
 
 /// <summary>
-/// The indices run from 0 with no gaps and follow the alphabetical order of the component type
-/// names. Inserting a component shifts every index after it, so the constants, both arrays and
+/// The indices run from 0 with no gaps. 0..44 follow the alphabetical order of the component type
+/// names; the components added later take 45..57, again alphabetical, so no earlier index moves.
+/// Inserting a component shifts every index after it, so the constants, both arrays and
 /// TotalComponents must change together.
 /// </summary>
-public static class GameComponentIds {
+public static class GameComponentsLookup {
     public const int BattleKnight = 0;
     public const int Cloud = 1;
     public const int CoinBag = 2;
@@ -62,11 +64,24 @@ public static class GameComponentIds {
     public const int TimedChest = 42;
     public const int Tween = 43;
     public const int View = 44;
+    public const int BattleCell = 45;
+    public const int BattleEntity = 46;
+    public const int BattleMovement = 47;
+    public const int BattleObjectInfo = 48;
+    public const int Character = 49;
+    public const int CharacterStateMachine = 50;
+    public const int CharacterStats = 51;
+    public const int HeroBoostObject = 52;
+    public const int LockedGameObject = 53;
+    public const int Projectile = 54;
+    public const int SagaCampaignChest = 55;
+    public const int StatusTracking = 56;
+    public const int Storable = 57;
 
     /// <summary>
-    /// Equals the length of both arrays and is one past the highest index: 44 + 1 = 45.
+    /// Equals the length of both arrays and is one past the highest index: 57 + 1 = 58.
     /// </summary>
-    public const int TotalComponents = 45;
+    public const int TotalComponents = 58;
 
     /// <summary>
     /// Entry i is the name for index i; for example, componentNames[33] is "Position". A name is
@@ -117,7 +132,20 @@ public static class GameComponentIds {
         "TimedAction",
         "TimedChest",
         "Tween",
-        "View"
+        "View",
+        "BattleCell",
+        "BattleEntity",
+        "BattleMovement",
+        "BattleObjectInfo",
+        "Character",
+        "CharacterStateMachine",
+        "CharacterStats",
+        "HeroBoostObject",
+        "LockedGameObject",
+        "Projectile",
+        "SagaCampaignChest",
+        "StatusTracking",
+        "Storable"
     };
 
     /// <summary>
@@ -170,6 +198,19 @@ public static class GameComponentIds {
         typeof(TimedActionComponent),
         typeof(TimedChestComponent),
         typeof(TweenComponent),
-        typeof(ViewComponent)
+        typeof(ViewComponent),
+        typeof(BattleCellComponent),
+        typeof(BattleEntityComponent),
+        typeof(BattleMovementComponent),
+        typeof(BattleObjectInfoComponent),
+        typeof(CharacterComponent),
+        typeof(CharacterStateMachineComponent),
+        typeof(CharacterStatsComponent),
+        typeof(HeroBoostObjectComponent),
+        typeof(LockedGameObjectComponent),
+        typeof(ProjectileComponent),
+        typeof(SagaCampaignChestComponent),
+        typeof(StatusTrackingComponent),
+        typeof(StorableComponent)
     };
 }

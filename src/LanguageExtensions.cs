@@ -1,4 +1,5 @@
 using UnityEngine;
+using BrataRen.Framework.Core;
 
 public static class LanguageExtensions
 {

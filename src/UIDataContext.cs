@@ -3,16 +3,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using BrataRen.Framework.DataBinding.Core;
 using BrataRen.Framework.Services;
-using BrataRen.Framework.DataBinding.SharedModels;
 using BrataRen.MergeKingdom.Data;
 using Entitas;
 using BrataRen.MergeKingdom.Core;
-using BrataRen.MergeKingdom.Extensions;
 using BrataRen.MergeKingdom.Controllers;
-using BrataRen.MergeKingdom.Base;
-using BrataRen.MergeKingdom.Systems;
-using BrataRen.MergeKingdom.World;
 using BrataRen.MergeKingdom.Components;
+using BrataRen.MergeKingdom.Helpers;
+
+namespace BrataRen.MergeKingdom.Data;
 
 public class UIDataContext : Context
 {
@@ -235,6 +233,7 @@ public class UIDataContext : Context
     public const string HERO_CARD_SKILL_DESCRIPTION = "game.ui.hero.skillDescription";
     public const string HERO_CARD_HP = "game.ui.hero.hp";
     public const string HERO_CARD_SKILL_MANA_COST = "game.ui.hero.manaCost";
+    public const string HERO_COLLECTION_HIGHLIGHT = "game.ui.heroCollection.highlight";
     //Debug Panel
     public const string DEBUG_LEVELS_KEY = "ui.debug.level.items";
     public const string DEBUG_LEVELS_LIST_ITEM_KEY = "ui.debug.level_item";
@@ -390,8 +389,8 @@ public class UIDataContext : Context
     }
     public static void LoadAllHeroesForHeroQuestIntoContext(WorldController worldController, string affinity)
     {
-        Entitas.Entity[] listOfHeroesInScene = worldController.GetAllHeroesInScene();
-        Entitas.Entity[] listOfPedestalsInScene = worldController.GetAllHeroPedestalObjects(true);
+        GameEntity[] listOfHeroesInScene = worldController.GetAllHeroesInScene();
+        GameEntity[] listOfPedestalsInScene = worldController.GetAllHeroPedestalObjects(true);
         AffinityData questAffinity = dataProvider.GetAffinityData(affinity);
         List<HeroQuestHeroListData> questHeroListData = new List<HeroQuestHeroListData>();
         foreach (var heroInScene in listOfHeroesInScene)
@@ -438,9 +437,64 @@ public class UIDataContext : Context
         instance.SetValue(HERO_QUESTS_HEROES_LIST_KEY, output);
         instance.SetValue("quest_panel_affinity", questAffinity.iconPath);
     }
+    //Hero collection HUD button: highlighted while a hero can be improved
+    public static void TryHighlightAnyHero(WorldController worldController)
+    {
+        bool highlight = false;
+        foreach (GameEntity hero in worldController.GetAllHeroesInScene())
+        {
+            highlight = highlight || ShouldHighlightHero(hero, worldController);
+        }
+        instance.SetValue(HERO_COLLECTION_HIGHLIGHT, highlight);
+    }
+
+    public static void TryHighlightAnyHeroHasGear(WorldController worldController)
+    {
+        TryHighlightAnyHero(worldController);
+    }
+
+    public static void TryHighlightHero(GameEntity hero, WorldController worldController)
+    {
+        if (ShouldHighlightHero(hero, worldController))
+        {
+            instance.SetValue(HERO_COLLECTION_HIGHLIGHT, true);
+        }
+    }
+
+    public static void TryHighlightHeroStone(GameEntity hero)
+    {
+        if (CanIncreaseHeroStarLevel(hero))
+        {
+            instance.SetValue(HERO_COLLECTION_HIGHLIGHT, true);
+        }
+    }
+
+    private static bool ShouldHighlightHero(GameEntity hero, WorldController worldController)
+    {
+        if (hero == null || !hero.hasGameObject || !hero.hasHeroLevel)
+        {
+            return false;
+        }
+        HeroData heroData = dataProvider.GetAllHeroesData().Find(h => h.heroType == hero.gameObject.type);
+        return heroData != null && HeroHelpers.ShouldHighlightHero(hero, heroData, worldController, dataProvider);
+    }
+
+    private static bool CanIncreaseHeroStarLevel(GameEntity hero)
+    {
+        if (hero == null || !hero.hasGameObject || !hero.hasHeroLevel)
+        {
+            return false;
+        }
+        ObjectDataVO heroObjectData = dataProvider.GetObject(hero.hasHut ? hero.hut.harvestersId : hero.gameObject.id);
+        PlayerData playerData = dataProvider.GetData<PlayerData>("playerData", null);
+        StarLevelData nextStarLevel = dataProvider.GetStarLevelData(hero.heroLevel.starLevel + 1);
+        CummulativeHeroStone heroStone = heroObjectData != null && playerData != null ? playerData.cummulativeHeroStones.Find(c => c.stoneId == heroObjectData.rootStoneId) : null;
+        return nextStarLevel != null && heroStone != null && heroStone.amount >= nextStarLevel.stonesReq;
+    }
+
     public static float GetHeroPower(WorldController worldController, string heroId)
     {
-        Entitas.Entity heroHut = worldController.GetEntitiyHutInSceneFast(heroId, true);
+        GameEntity heroHut = worldController.GetEntitiyHutInSceneFast(heroId, true);
         string heroIdToLevelBy = heroHut.hasHut ? heroHut.hut.harvestersId : heroHut.gameObject.id;
         ObjectDataVO heroData = dataProvider.GetObject(heroIdToLevelBy);
         return dataProvider.GetHeroPower(heroData.objectType, heroHut.heroLevel.experience,
@@ -533,7 +587,7 @@ public class UIDataContext : Context
             {
                 continue;
             }
-            Entitas.Entity otherEntity = GetHeroWithItemId(requiredData.id);
+            GameEntity otherEntity = GetHeroWithItemId(requiredData.id);
             int localResourceAmount= dataProvider.GetNumEntityWithId(requiredData.id);
             int otherEntityResourceAmount = (otherEntity != null ? 1 : 0);
             int requiredAmount = craftingData.craftingItem.FindAll(o => o == required).Count;
@@ -567,10 +621,10 @@ public class UIDataContext : Context
         string output = LoadObjectListIntoContext(resourceItems.ConvertAll<object>(item => item), CRAFTING_RESOURCE_LIST_ITEM_KEY);
         instance.SetValue(CRAFTING_RESOURCE_LIST_KEY, output, true);
     }
-    public static Entitas.Entity GetHeroWithItemId(string itemId)
+    public static GameEntity GetHeroWithItemId(string itemId)
     {
         List<Entitas.Entity> gearHolders = MergeKingdomUtils.GetAllGearHolders();
-        foreach (Entitas.Entity hero in gearHolders)
+        foreach (GameEntity hero in gearHolders)
         {
             if (!hero.hasGearHolder)
                 continue;
@@ -804,6 +858,11 @@ public class UIDataContext : Context
 	public static void UpdateCraftingAvailable()
 	{
 		SetCraftingAvailable(dataProvider.IsCraftingEnabled());
+	}
+
+	public static void SetShopAvailable(bool isAvailable)
+	{
+		SetShopAvailable(isAvailable, isAvailable && !dataProvider.IsShopEnabled() ? gameConfig.startCoinAmount : 0);
 	}
 
 	public static void SetShopAvailable(bool isAvailable, double initPlayerCoins)
@@ -1091,7 +1150,7 @@ public class UIDataContext : Context
 
     public static void LoadAllInboxDataIntoContext(List<InboxMessageData> inboxMessageData)
     {
-        int numToTake = Mathf.Clamp(inboxMessageData.Count - 1 - 20, 0, inboxMessageData.Count);
+        int numToTake = Mathf.Clamp(inboxMessageData.Count - 20, 0, inboxMessageData.Count);
         var subSet = inboxMessageData.GetRange(numToTake, Mathf.Clamp(20, 0, inboxMessageData.Count));
         string output = LoadObjectListIntoContext(subSet.ConvertAll<object>(item => item), INBOX_LIST_ITEM_KEY);
         instance.SetValue(INBOX_LIST_KEY, output);
@@ -1099,7 +1158,7 @@ public class UIDataContext : Context
 
 	public static void LoadAllCombatLogDataIntoContext(List<InboxMessageData> inboxMessageData)
     {
-        int numToTake = Mathf.Clamp(inboxMessageData.Count - 1 - 20, 0, inboxMessageData.Count);
+        int numToTake = Mathf.Clamp(inboxMessageData.Count - 20, 0, inboxMessageData.Count);
         var subSet = inboxMessageData.GetRange(numToTake, Mathf.Clamp(20, 0, inboxMessageData.Count));
         string output = LoadObjectListIntoContext(subSet.ConvertAll<object>(item => item), TEAM_COMBAT_LOG_LIST_ITEM_KEY);
         instance.SetValue(TEAM_COMBAT_LOG_LIST_KEY, output);
@@ -1139,13 +1198,13 @@ public class UIDataContext : Context
         foreach (ShopItemDataVO item in shopData)
         {
             totalWeight += item.weight;
-            if (totalWeight > random)
+            if (item.weight > 0 && totalWeight >= random)
             {
                 randomItem = item;
                 break;
             }
         }
-        return randomItem.Clone() as ShopItemDataVO;
+        return (randomItem ?? shopData[UnityEngine.Random.Range(0, shopData.Count)]).Clone() as ShopItemDataVO;
     }
 
     private static List<ShopItemDataVO> GetSortedShopItems(ShopItemCategory category)

@@ -14,13 +14,11 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using Entitas.Serialization.Blueprints;
 using BrataRen.MergeKingdom.Controllers;
 using BrataRen.MergeKingdom.Battle;
 using BrataRen.MergeKingdom.Controllers.Grid;
 using BrataRen.MergeKingdom.Data;
 using BrataRen.MergeKingdom.States;
-using BrataRen.MergeKingdom.Services;
 using Game.Scripts.Components;
 using BrataRen.MergeKingdom.Components;
 
@@ -988,32 +986,6 @@ namespace Entitas
         public Entity RemoveHarvester()
         {
             return RemoveComponent(21);
-        }
-        /// <summary>
-        /// Hero controller component on slot 22.
-        /// </summary>
-        public HeroControllerComponent heroController { get { return (HeroControllerComponent)GetComponent(22); } }
-
-        public bool hasHeroController { get { return HasComponent(22); } }
-
-        public Entity AddHeroController(HeroController newHeroController)
-        {
-            var component = CreateComponent<HeroControllerComponent>(22);
-            component.heroController = newHeroController;
-            return AddComponent(22, component);
-        }
-
-        public Entity ReplaceHeroController(HeroController newHeroController)
-        {
-            var component = CreateComponent<HeroControllerComponent>(22);
-            component.heroController = newHeroController;
-            ReplaceComponent(22, component);
-            return this;
-        }
-
-        public Entity RemoveHeroController()
-        {
-            return RemoveComponent(22);
         }
         /// <summary>
         /// Hero level component on slot 23.
@@ -2015,32 +1987,6 @@ namespace Entitas
             }
 
             return _toStringCache;
-        }
-
-        /// <summary>
-        /// Each blueprint entry builds a component for its own index. With replaceComponents false,
-        /// a slot that is already filled makes AddComponent throw partway, and the entries before
-        /// it stay applied.
-        /// </summary>
-        public Entity ApplyBlueprint(Blueprint blueprint, bool replaceComponents = false)
-        {
-            var componentBlueprints = blueprint.components;
-            for (int i = 0, componentBlueprintsLength = componentBlueprints.Length; i < componentBlueprintsLength; i++)
-            {
-                var componentBlueprint = componentBlueprints[i];
-                if (replaceComponents)
-                {
-                    // Replace mode overwrites filled slots and fills empty ones, so applying the
-                    // same blueprint twice does not throw.
-                    ReplaceComponent(componentBlueprint.index, componentBlueprint.CreateComponent(this));
-                }
-                else
-                {
-                    AddComponent(componentBlueprint.index, componentBlueprint.CreateComponent(this));
-                }
-            }
-
-            return this;
         }
 
         /// <summary>

@@ -10,5 +10,10 @@ namespace BrataRen.Framework
         {
             return (long)DateTime.UtcNow.Subtract(unixstart).TotalSeconds;
         }
+
+        public static long GetEpochTimestamp()
+        {
+            return GetTime();
+        }
     }
 }

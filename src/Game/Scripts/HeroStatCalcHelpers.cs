@@ -4,7 +4,7 @@ using BrataRen.MergeKingdom;
 using BrataRen.MergeKingdom.Data;
 using BrataRen.MergeKingdom.Battle;
 using BrataRen.Framework.Services;
-using BrataRen.Framework.Utilities;
+using BrataRen.Framework.Audio;
 
 namespace Game.Scripts
 {

@@ -18,6 +18,8 @@ namespace BrataRen.Framework.Logger
 
         public void Log(LogLevel i_logLevel, string i_message, string i_color = null)
         {
+            if (!category.IsEnabled(i_logLevel))
+                return;
             plugin.Write(new LogFormatter(configuration, DateTime.Now, i_logLevel, category, i_message, i_color));
         }
 

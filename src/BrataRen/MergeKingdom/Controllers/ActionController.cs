@@ -472,7 +472,7 @@ namespace BrataRen.MergeKingdom.Controllers
                 {
                     position = pedestalEntity.GetPosition();
                     pedestalEntity.heroPedestal.currentCharges += actionData.resultCount > 0 ? actionData.resultCount : 1;
-                    GameTracker.TrackHeroStone(heroData.heroType, "pedestal_gain", pedestalEntity.heroPedestal.currentCharges);
+                    GameTracker.TrackHeroStone(heroData.heroType, "pedestal_gain", pedestalEntity.heroPedestal.currentCharges, 0, 0);
                     if (pedestalEntity.heroPedestal.HasReachedMax())
                     {
                         MergeKingdomUtils.DelayedCall(configData.coinCollectToUITweenTime, () =>
@@ -1870,9 +1870,10 @@ namespace BrataRen.MergeKingdom.Controllers
                 {
                     if (playerData.harvesterCurrentActions < playerData.harvesterMaxActions)
                     {
+                        var filledActions = playerData.harvesterMaxActions - playerData.harvesterCurrentActions;
                         playerData.harvesterCurrentActions = playerData.harvesterMaxActions;
 
-                        GameTracker.TrackHarvesterActionFillUp("fill_up");
+                        GameTracker.TrackHarvesterActionFillUp("fill_up", filledActions);
                         if (UIDataContext.IsHarvesterHUDEnabled())
                         {
                             objectFactory.CreateParticleFX(actionData.resultFX, initPos);
@@ -1998,7 +1999,7 @@ namespace BrataRen.MergeKingdom.Controllers
                 objectFactory.ShowFloatingExperience(initPos, addedExperience, floatingTextAnimTime);
             }
 
-            if (!database.GetBool("levelUp"))
+            if (!database.GetBool("levelUp", false))
             {
                 database.SetBool("levelUp", levelUp);
             }

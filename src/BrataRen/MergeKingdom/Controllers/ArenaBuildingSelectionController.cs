@@ -6,7 +6,6 @@ using BrataRen.MergeKingdom.Data;
 using BrataRen.Framework.Tutorial;
 using BrataRen.MergeKingdom.Battle;
 using BrataRen.Framework.SceneAttach;
-using BrataRen.Framework.GUI.Actions;
 
 namespace BrataRen.MergeKingdom.Controllers
 {

@@ -3,18 +3,18 @@ using System.Collections.Generic;
 using Entitas;
 using UnityEngine;
 
-namespace BrataRen.MergeKingdom.Controllers
+namespace BrataRen.MergeKingdom.Controllers.Grid
 {
 	[Serializable]
 	public class Cell
 	{
-		public List<Entity> footprintObjects = new List<Entity>();
+		public List<GameEntity> footprintObjects = new List<GameEntity>();
 
 		public int typeId;
 		public long uniqueId;
 		public int row;
 		public int column;
-		public Entity occupant;
+		public GameEntity occupant;
 		public int deadLevel;
 		public bool isHealing;
 		public bool Healed;
@@ -43,6 +43,16 @@ namespace BrataRen.MergeKingdom.Controllers
 		public bool IsDead()
 		{
 			return deadHP > 0f && !Healed;
+		}
+
+		public bool IsEmpty()
+		{
+			return occupant == null;
+		}
+
+		public GameEntity GetOccupant()
+		{
+			return occupant;
 		}
 	}
 }

@@ -165,7 +165,7 @@ namespace BrataRen.MergeKingdom.Controllers
             bool nextLevelDataAvailable = dataProvider.GetObjectOfTypeAndLevel(heroEntity.gameObject.type, heroEntity.gameObject.level + 1) != null;
             UIDataContext.instance.SetValue("game.ui.hero.upgrade.text", nextLevelDataAvailable ? "UPGRADE" : "MAX", false);
             UIDataContext.instance.SetValue("game.ui.hero.promotionLevel",heroEntity.heroLevel.promotionLevel,false);
-            UIDataContext.instance.SetValue("game.ui.herp.promotion.enabled",nextLevelDataAvailable,false);
+            UIDataContext.instance.SetValue("game.ui.hero.promotion.enabled",nextLevelDataAvailable,false);
         }
 
         public override void OnDisappear()
@@ -280,7 +280,7 @@ namespace BrataRen.MergeKingdom.Controllers
                     ShowHeroStats();
                     totalPowerIndicatorHudController.RefreshTotalPower();
 
-                    HeroStats postPromotionStats = dataProvider.CalculateHeroStats(dataForNextLevelPostProm.objectType, experiance, promotionLevel + 1, starLevel, null);
+                    HeroStats postPromotionStats = dataProvider.CalculateHeroStats(dataForNextLevelPostProm.objectType, experiance, promotionLevel, starLevel, null);
                     ShowAddedValue(prePromotionStats, postPromotionStats);
                     if(gearRequirementsMet)
                     {
@@ -318,7 +318,7 @@ namespace BrataRen.MergeKingdom.Controllers
                     if (canPutGear)
                     {
                         heroEntity.gearHolder.gearSlots [index].gearId = promotionItem.gameObject.id;
-                        objectFactory.DestroyGameEntity (promotionItem, false);
+                        objectFactory.DestroyGameEntity (promotionItem);
                         ShowHeroStats ();
                         totalPowerIndicatorHudController.RefreshTotalPower();
                     }

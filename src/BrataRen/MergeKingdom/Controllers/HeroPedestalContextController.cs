@@ -57,7 +57,7 @@ namespace BrataRen.MergeKingdom.Controllers
             HeroRarityData heroRarity = dataProvider.GetHeroRarityData(heroData.rarityId);
             pedestalContextUi.SetRarityImage(heroRarity.imagePath);
             pedestalContextUi.SetRarityTextAndColor(heroRarity.displayText, heroRarity.textColor);
-            pedestalContextUi.SetTitle(selected.gameObject.displayName);
+            pedestalContextUi.SetTitle(dataProvider.GetObject(selected.gameObject.id).displayName);
 
             pedestalContextUi.SetShopButtonCallback(() =>
             {

@@ -1,5 +1,3 @@
-using Framework.Components;
-
 namespace BrataRen.MergeKingdom.Data {
 	public class GearMergeChainNodeData {
 		public string id;

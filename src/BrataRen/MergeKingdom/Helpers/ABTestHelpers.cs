@@ -88,14 +88,14 @@ namespace BrataRen.MergeKingdom.Helpers
         }
 
         /// <summary>
-        /// Unlike the status helpers, this calls the service without a null check, so a service
-        /// must be registered. The variant value wins only when the service is in a test that has
+        /// Like the status helpers, a missing service counts as no test. The variant value wins
+        /// only when the service is in a test that has
         /// loaded and has a registered test. Otherwise the PlayerPrefs choice is used, or "default"
         /// if none is stored.
         /// </summary>
         public static string GetABTestVariantDataKey()
         {
-            if (MergeKingdomServices.GetABTestService().IsInABTest() &&
+            if (MergeKingdomServices.GetABTestService() != null && MergeKingdomServices.GetABTestService().IsInABTest() &&
                 MergeKingdomServices.GetABTestService().IsABTestLoaded())
             {
                 JObject variants = (MergeKingdomServices.GetABTestService().GetRegisteredTest() != null) ? MergeKingdomServices.GetABTestService().GetRegisteredTest().VariantData : null;
@@ -116,7 +116,7 @@ namespace BrataRen.MergeKingdom.Helpers
         /// </summary>
         public static string GetABTestVariantDataByKey(string key, string defaultValue)
         {
-            if (MergeKingdomServices.GetABTestService().IsInABTest() &&
+            if (MergeKingdomServices.GetABTestService() != null && MergeKingdomServices.GetABTestService().IsInABTest() &&
                 MergeKingdomServices.GetABTestService().IsABTestLoaded())
             {
                 JObject variants = (MergeKingdomServices.GetABTestService().GetRegisteredTest() != null) ? MergeKingdomServices.GetABTestService().GetRegisteredTest().VariantData : null;

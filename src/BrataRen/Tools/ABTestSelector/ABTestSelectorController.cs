@@ -43,6 +43,7 @@ namespace BrataRen.Tools.ABTestSelector
                 item.transform.localPosition = Vector3.zero;
                 item.transform.localScale = Vector3.one;
                 item.gameObject.SetActive(true);
+                item.gameObject.name = variant;
                 item.text.text = variant;
             }
         }

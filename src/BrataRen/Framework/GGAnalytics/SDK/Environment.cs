@@ -1,11 +1,14 @@
 /*
- * Analytics target environment; Sandbox is the zero default.
+ * Target environment for analytics, Sandbox or Production; Sandbox is the zero default.
  */
+using System;
+
 namespace BrataRen.Framework.GGAnalytics.SDK
 {
-    internal enum Environment
+    public enum Environment
     {
         Sandbox,
         Production
-    }    
+    }
+
 }

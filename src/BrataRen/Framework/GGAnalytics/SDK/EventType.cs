@@ -1,10 +1,11 @@
 /*
- * Kinds of analytics event, from install and login through to revenue.
+ * Analytics event kinds; client revenue and server revenue are kept as separate values.
  */
-using BrataRen.Framework.Core.JSON;
-
 namespace BrataRen.Framework.GGAnalytics.SDK
 {
+    /// <summary>
+    /// Events that currently make up the analytics system
+    /// </summary>
     public enum EventType
     {
         INSTALL,

@@ -2,14 +2,14 @@
  * Analytics buffer kinds, sync or async, and the kinds of task a buffer handles.
  */
 using UnityEngine;
-using GGJSON = BrataRen.Framework.Core.JSON.GGJSON;
 
 namespace BrataRen.Framework.GGAnalytics.SDK
 {
     public enum BufferType
     {
         SYNC,
-        ASYNC
+        ASYNC,
+        ASYNC_PARTITIONED
     }
 
     public enum BufferTaskType

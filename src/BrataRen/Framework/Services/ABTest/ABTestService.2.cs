@@ -6,22 +6,17 @@
  */
 using UnityEngine;
 
-using BrataRen.Framework.Alarms;
 using BrataRen.Framework.Context;
 using BrataRen.Framework.Http;
 using BrataRen.Framework.Logger;
 
 using BrataRen.Framework.Core;
-using BrataRen.Framework.Core.Launchable;
 using BrataRen.Framework.Core.EventSystem;
 
-using BrataRen.Framework.Loop;
-using BrataRen.Framework.Loop.Utils;
 
 using static BrataRen.Framework.Services.ABTest.ABTestServiceConsts;
 using BrataRen.Framework.Services.DataPolicy;
 using BrataRen.Framework.Services.Database;
-using BrataRen.Framework.Helpers;
 using BrataRen.Framework.Services.Analytics;
 
 namespace BrataRen.Framework.Services.ABTest

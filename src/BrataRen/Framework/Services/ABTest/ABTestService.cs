@@ -851,7 +851,7 @@ namespace BrataRen.Framework.Services.ABTest
             this.onRegisterErrorExternalHandler(i_errorCode, i_errorMessage);
 
             //Dispatch internal service event
-            EventDispatcher.DispatchEvent("ab-register-test-success", new Dictionary<string, object>
+            EventDispatcher.DispatchEvent("ab-register-test-error", new Dictionary<string, object>
             {
                 { "errorCode", i_errorCode },
                 { "errorMessage", i_errorMessage }

@@ -3,11 +3,8 @@
  * policy is weak or strict.
  */
 using BrataRen.Framework.Core.EventSystem;
-using BrataRen.Framework.Core.Launchable;
 using BrataRen.Framework.GGAnalytics.SDK;
 using BrataRen.Framework.Http;
-using BrataRen.Framework.Loop;
-using BrataRen.Framework.Loop.Utils;
 using BrataRen.Framework.Services.Database;
 using UnityEngine;
 

@@ -11,7 +11,7 @@ namespace BrataRen.Framework.Services.Advertising
     /// <summary>
     /// Advertising interface.
     /// </summary>
-    public interface IAdvertising : IProvider, IHasOPDependency<IAnalytics>
+    public interface IAdvertising : IProvider, IHasOPDependency<IAnalyticsService>
     {
         bool IsBannerShown();
 

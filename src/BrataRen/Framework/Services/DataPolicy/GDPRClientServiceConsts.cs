@@ -12,7 +12,6 @@ using BrataRen.Framework.Services.Database;
 using BrataRen.Framework.Core;
 using static BrataRen.Framework.Services.DataPolicy.GDPRClientServiceConsts;
 using BrataRen.Framework.Services.DataPolicy.UI;
-using BrataRen.Framework.Helpers;
 
 namespace BrataRen.Framework.Services.DataPolicy
 {
@@ -78,5 +77,31 @@ namespace BrataRen.Framework.Services.DataPolicy.UI
         bool RequestShow(System.Collections.Generic.Dictionary<DialogOptions, object> options = null);
         bool RequestHide();
         GDPRDialogController.DialogType GetDialogType();
+    }
+}
+
+namespace BrataRen.Framework.Services.DataPolicy
+{
+    public static class GDPRClientServiceConsts
+    {
+        /// <summary>
+        /// Called when the player asks for their data to be deleted from the device.
+        /// </summary>
+        public delegate void DeleteDataFromDevice();
+    }
+}
+
+namespace BrataRen.Framework.Services.DataPolicy.UI
+{
+    /// <summary>
+    /// The consent dialog is not part of this build (its service and view are absent); the
+    /// consent constants above name only its dialog kinds.
+    /// </summary>
+    public class GDPRDialogController
+    {
+        public enum DialogType
+        {
+            CONSENT
+        }
     }
 }

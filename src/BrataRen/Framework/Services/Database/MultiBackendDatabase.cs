@@ -7,7 +7,7 @@ namespace BrataRen.Framework.Services.Database
     /// <summary>
     /// This class allows for multiple intertwined storage mechanisms to be used simultaneously.
     /// </summary>
-    public class MultiBackendDatabase : IProvider, IDataStore
+    public class MultiBackendDatabase : IProvider, IDataStore, IPersistencyService
     {
         // Lookup table for local copies (in dicts as certain properties may be nice-to-access later, like key name [for debugging])...
         private Dictionary<System.Type, Dictionary<object, object>> _localDB;

@@ -16,7 +16,7 @@ namespace BrataRen.Framework.Services.Database
     /// at a future point in time) and we store a list of the strings within PlayerPrefs itself (If we didn't do this bool might
     /// just be stored & retrieved as a string, in which case we wouldn't be able to easily distinguish bools from ints or otherwise.
     /// </summary>
-    public class PlayerPrefsDB : IDataStore
+    public class PlayerPrefsDB : IDataStore, IPersistencyService
     {
         // Our special key storage keys...
         private const string KEY_FLOAT_KEYS = "database_float_Keys";
@@ -376,7 +376,7 @@ namespace BrataRen.Framework.Services.Database
                     entry.Remove(ConvertObjectToString(key));
                 }
             }
-            PlayerPrefs.DeleteKey(ConvertObjectToString(key));
+            PlayerPrefs.DeleteKey(_prefix + ConvertObjectToString(key));
         }
 
         public object[] GetKeys()
@@ -522,7 +522,7 @@ namespace BrataRen.Framework.Services.Database
                 return def;
             if (_onlyUseStrings)
             {
-                return int.Parse(PlayerPrefs.GetString(_prefix + ConvertObjectToString(key))) == 1;
+                return bool.Parse(PlayerPrefs.GetString(_prefix + ConvertObjectToString(key)));
             }
             return (PlayerPrefs.GetInt(_prefix + ConvertObjectToString(key)) == 1);
         }

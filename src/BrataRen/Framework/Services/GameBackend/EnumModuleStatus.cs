@@ -2,25 +2,17 @@
  * Lifecycle states of a backend module: not started, awake, started and destroyed.
  */
 using UnityEngine;
-using UnityEngine.Networking;
 
 using BrataRen.Framework.Context;
-using BrataRen.Framework.Factory;
 using BrataRen.Framework.Http;
 using BrataRen.Framework.Services.Database;
 using BrataRen.Framework.Services.DataPolicy;
 
 using BrataRen.Framework.Core;
-using BrataRen.Framework.CoreBackend;
-using BrataRen.Framework.Loop;
 
 using BrataRen.Framework.Core.EventSystem;
-using BrataRen.Framework.DebugSystem;
 using BrataRen.Framework.Logger;
-using BrataRen.Framework.Services.Frontend;
-using BrataRen.Framework.Services.Inventory;
 using GameSparks.Api.Responses;
-using GameSparks.Api.Messages;
 using BrataRen.Framework.Services.Analytics;
 
 namespace BrataRen.Framework.Services.GameBackend

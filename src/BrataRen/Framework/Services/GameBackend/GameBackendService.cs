@@ -19,4 +19,22 @@ namespace BrataRen.Framework.Services.GameBackend
         void Destroy();
         void SetLogger( LogWriter i_logger );
     }
+
+    /// <summary>
+    /// Line logger of the backend layer: Log for its messages, LogMock for the use of a mock adapter.
+    /// </summary>
+    public static class GameBackendService
+    {
+        private const string LOG_CATEGORY = "GameBackendService";
+
+        public static void Log( string i_message )
+        {
+            GGLogger.GetLogWriter( LOG_CATEGORY ).Info( i_message );
+        }
+
+        public static void LogMock( string i_message )
+        {
+            GGLogger.GetLogWriter( LOG_CATEGORY ).Log( LogLevel.Custom, i_message, GGLogger.DEFAULT_MOCK_LOG_COLOR );
+        }
+    }
 }

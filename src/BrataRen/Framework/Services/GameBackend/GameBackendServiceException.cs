@@ -34,7 +34,7 @@ namespace BrataRen.Framework.Services.GameBackend {
 				GameBackendService.Log("Could not get GameSparks Device Auth Player ID; because local DB Provider is null.");
 				return null;
 			}
-			return persistency.GetString("gamesparksPlayerID");
+			return persistency.GetString("gamesparksPlayerID", null);
 		}
 
 		internal static string GetStoredDeviceID() {
@@ -43,7 +43,7 @@ namespace BrataRen.Framework.Services.GameBackend {
 				GameBackendService.Log("Could not get the store device ID; because local DB Provider is null.");
 				return null;
 			}
-			return persistency.GetString("gamesparksDeviceID");
+			return persistency.GetString("gamesparksDeviceID", null);
 		}
 
 		internal static string GetServogramUserID() {

@@ -3,7 +3,7 @@ using System;
 using UnityEngine;
 
 namespace BrataRen.Framework.Services.UserService {
-	public class UserProvider : IUserService, IProvider, IHasOPDependency<IDataStore> {
+	public class UserProvider : IUserService, IProvider, IHasOPDependency<IDataStore>, BrataRen.Framework.Services.User.IUserService {
 		private const string USERSERVICE_USERID_KEY = "userService_UserId";
 
 		private string userId;
@@ -95,6 +95,14 @@ namespace BrataRen.Framework.Services.UserService {
 
 		public bool IsFirstRun() {
 			return firstRun;
+		}
+
+		public bool IsFirstInstall() {
+			return IsFirstRun();
+		}
+
+		public string GetDeviceID() {
+			return SystemInfo.deviceUniqueIdentifier;
 		}
 
 	}

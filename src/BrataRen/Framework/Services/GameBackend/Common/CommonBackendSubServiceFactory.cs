@@ -1,6 +1,6 @@
 /*
  * Returns the GameSparks implementation only for the exact type "Gamesparks". Any other value,
- * including null, returns the mock, which supports no operations.
+ * including null, returns the mock, which answers from this machine.
  */
 namespace BrataRen.Framework.Services.GameBackend.Common
 {

@@ -1,6 +1,6 @@
 /*
- * Both methods throw NotSupportedException at the moment they are called instead of calling
- * onError. Callers that reach the mock must therefore handle the exception themselves.
+ * Answers without a server: the server time is this machine's clock, and the application settings
+ * are the defaults of RemoteAppSettings, as no remote settings exist.
  */
 namespace BrataRen.Framework.Services.GameBackend.Common
 {
@@ -11,12 +11,13 @@ namespace BrataRen.Framework.Services.GameBackend.Common
 
 		public void GetCurrentServerUTC(string _callbackPayload, Action<string, double?, double?> onSuccess, Action<GameBackendServiceException> onError)
 		{
-			throw new NotSupportedException();
+			DateTimeOffset now = DateTimeOffset.UtcNow;
+			onSuccess(_callbackPayload, now.ToUnixTimeSeconds(), now.ToUnixTimeMilliseconds());
 		}
 
 		public void GetApplicationSettings(string i_applicationID, Action<RemoteAppSettings> onSuccess, Action<GameBackendServiceException> onError)
 		{
-			throw new NotSupportedException();
+			onSuccess(new RemoteAppSettings());
 		}
 
 	}

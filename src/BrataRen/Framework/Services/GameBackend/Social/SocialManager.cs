@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BrataRen.Framework.Services.Debug;
 using BrataRen.Framework.Services.SocialNetwork.Facebook;
 
 namespace BrataRen.Framework.Services.GameBackend.Social

@@ -30,7 +30,7 @@ namespace BrataRen.Framework.Services.GameBackend.Social
                 }
 
                 GameBackendService.LogMock("[SocialManagerFactory] Using the mock adapter for the Facebook social adapter.");
-                return new MockFacebookAdapter();
+                return new SocialManager(new MockFacebookAdapter());
             }
 
             GameBackendService.Log("Social network type " + socialType + " is not supported!");

@@ -4,8 +4,6 @@ using BrataRen.Framework.Context;
 using BrataRen.Framework.Services.Database;
 using BrataRen.Framework.Services.SocialNetwork;
 using BrataRen.Framework.Services.SocialNetwork.Facebook;
-using BrataRen.Utility;
-using RSG;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -91,7 +91,7 @@ namespace BrataRen.Framework.Services.GameBackend.Authentication.GameSparks
 									{
 										GameBackendService.Log("Saving GameSparks Player ID to the local database. Player ID is: " + gamesparksPlayerID);
 
-										((IWDataStore)db).SetString("gamesparksPlayerID", gamesparksPlayerID, true);
+										db.SetString("gamesparksPlayerID", gamesparksPlayerID, true);
 									}
 									catch (Exception e)
 									{
@@ -137,7 +137,7 @@ namespace BrataRen.Framework.Services.GameBackend.Authentication.GameSparks
 		/// mapping. Until then, every sign-in sends the request again. With a null store the flag
 		/// can never be read or saved, so the request is sent on every sign-in.
 		/// </summary>
-		private void _setServogramUserIDMapping(IDataStore db)
+		private void _setServogramUserIDMapping(IPersistencyService db)
 		{
 			//first check whether gamesparksServogramMappingSucceeded is true
 			if (db != null)
@@ -180,7 +180,7 @@ namespace BrataRen.Framework.Services.GameBackend.Authentication.GameSparks
 
 							if (db != null)
 							{
-								((IWDataStore)db).SetBool("gamesparksServogramMappingSucceeded", true, true);
+								db.SetBool("gamesparksServogramMappingSucceeded", true, true);
 							}
 							else
 							{

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
-using BrataRen.Framework.Services.Debug;
 using BrataRen.Framework.Services.SocialNetwork.Facebook;
 using BrataRen.Framework.Services.UserService;
 
@@ -214,7 +213,10 @@ namespace BrataRen.Framework.Services.GameBackend.Social.Adapter.Facebook.GameSp
         /// </param>
         public void AppInvite(Dictionary<string, object> options = null, Action<string[]> onSuccess = null, Action<GameBackendServiceException> onError = null)
         {
-            throw new NotSupportedException();
+            if (onError != null)
+            {
+                onError(new GameBackendServiceException("App invites are not supported by the GameSparks Facebook adapter."));
+            }
         }
     }
 }

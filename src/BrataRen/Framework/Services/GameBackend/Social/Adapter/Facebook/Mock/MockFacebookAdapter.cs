@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BrataRen.Framework.Services.Debug;
 
 namespace BrataRen.Framework.Services.GameBackend.Social.Adapter.Facebook.Mock
 {
@@ -41,6 +40,10 @@ namespace BrataRen.Framework.Services.GameBackend.Social.Adapter.Facebook.Mock
         public void AppInvite(Dictionary<string, object> options = null, Action<string[]> onSuccess = null, Action<GameBackendServiceException> onError = null)
         {
             GameBackendService.Log("Social Mock Adapter AppInvite() invoked.");
+            if (onSuccess != null)
+            {
+                onSuccess(new string[0]);
+            }
         }
     }
 }

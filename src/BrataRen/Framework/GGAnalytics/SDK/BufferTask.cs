@@ -1,0 +1,16 @@
+using BrataRen.Framework.Services.Analytics;
+
+namespace BrataRen.Framework.GGAnalytics.SDK
+{
+	public class BufferTask
+	{
+		public BufferTaskType type;
+		public Event taskEvent;
+
+		public BufferTask(BufferTaskType i_type, Event i_actionEvent)
+		{
+			type = i_type;
+			taskEvent = i_actionEvent;
+		}
+	}
+}
