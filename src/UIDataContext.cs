@@ -344,6 +344,9 @@ public class UIDataContext : Context
     public UIDataContext(string id) : base(id)
     {
         instance = this;
+        _dataProvider = null;
+        _gameConfig = null;
+        _gramGUI = null;
     }
 
     public static void SetSkillRefillAmount(float amount)

@@ -13,6 +13,7 @@ using BrataRen.Framework.Services.ABTest;
 using BrataRen.Framework.Services.Analytics;
 using BrataRen.Framework.Services.Database;
 using BrataRen.Framework.Services.UserService;
+using BrataRen.MergeKingdom.Data;
 using BrataRen.MergeKingdom.Helpers;
 using BrataRen.Tools.ABTestSelector;
 using Newtonsoft.Json.Linq;
@@ -123,6 +124,8 @@ namespace MergeKingdom.Tests
 
             Assert.Equal("rich_start", ABTestHelpers.GetABTestVariantDataKey());
             Assert.Equal("Data/rich_start/", ABTestHelpers.GetABTestResourcesDataPath());
+            // The variant folder's game_config is the one loaded.
+            Assert.Equal(1000, new DataProvider().GetGameConfig().startCoinAmount);
         }
 
         [Fact]
@@ -141,6 +144,7 @@ namespace MergeKingdom.Tests
             RestartGame();
             Assert.Equal("rich_start", PlayerPrefs.GetString("data_dir", null));
             Assert.Equal("Data/rich_start/", ABTestHelpers.GetABTestResourcesDataPath());
+            Assert.Equal(1000, new DataProvider().GetGameConfig().startCoinAmount);
 
             // A stored folder that holds no data falls back to the default folder.
             PlayerPrefs.SetString("data_dir", "no_such_folder");
@@ -164,6 +168,7 @@ namespace MergeKingdom.Tests
                 Assert.Empty(successEvents);
                 Assert.Equal(new[] { "NO_TEST_AVAILABLE" }, errorEvents);
                 Assert.Equal("Data/default/", ABTestHelpers.GetABTestResourcesDataPath());
+                Assert.Equal(100, new DataProvider().GetGameConfig().startCoinAmount);
 
                 // Within 12 hours the next start does not call register again.
                 RestartGame();

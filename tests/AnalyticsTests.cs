@@ -24,6 +24,7 @@ namespace MergeKingdom.Tests
     {
         private const string BUFFER_FILE = "gram_analytics_buffer";
 
+        private readonly string previousFolder = System.Environment.GetEnvironmentVariable("MK_PERSISTENT_DATA_PATH");
         private readonly string folder;
         private readonly string eventsFile;
         private readonly int port;
@@ -50,6 +51,7 @@ namespace MergeKingdom.Tests
                 collector.Stop();
             }
             System.Environment.SetEnvironmentVariable(GAConfig.ANALYTICS_URL_SETTING, null);
+            System.Environment.SetEnvironmentVariable("MK_PERSISTENT_DATA_PATH", previousFolder);
         }
 
         [Fact]

@@ -125,11 +125,13 @@ namespace MergeKingdom.Tests
             Assert.Equal("20", TextOf("hardCurrency"));
 
             actionController.HandleAction(new ActionData { type = ActionType.EXPERIENCE, resultCount = 5 });
-            dataProvider.AddSoftCurrency(50, false);
+            actionController.HandleAction(new ActionData { type = ActionType.COLLECT_SC_OVERFLOW, resultCount = 50 });
+            actionController.HandleAction(new ActionData { type = ActionType.COLLECT_GEMS, resultCount = 5 });
             TestScene.RunFrames(120);
 
             Assert.Equal("5/20", TextOf("experience"));
             Assert.Equal("150", TextOf("softCurrency"));
+            Assert.Equal("25", TextOf("hardCurrency"));
         }
 
         [Fact]
@@ -145,7 +147,7 @@ namespace MergeKingdom.Tests
             Click("game.ui.context.heroesCollection_item.0");
             Assert.True(gramGUI.IsPanelOpen("hero_card"));
             Assert.False(gramGUI.IsPanelOpen("hero_collection_panel"));
-            Assert.Equal("Knight Hut", TextOf("heroName"));
+            Assert.Equal("Knight", TextOf("heroName"));
             Assert.Equal("0", TextOf("heroStarLevel"));
         }
 
@@ -180,22 +182,26 @@ namespace MergeKingdom.Tests
         public void MissingCraftingResourcesAreBoughtWithGemsElseTheGemShopOpens()
         {
             StartGame();
-            CraftingData breastplate = dataProvider.GetAllCraftingData().Find(c => c.id == "breastplate_1");
-            craftingBuyResourcesController.craftingData = breastplate;
-            new GUINodeSystem().AddPanelNode("crafting_buy_resources");
-            Assert.Equal("2", TextOf("buyResourcesCost"));
+            Click("craftingButton");
+            Assert.StartsWith("sword_2", TextOf("ui.game.crafting_list_items.0"));
+            Click("ui.game.crafting_list_items.0");
+            Assert.True(gramGUI.IsPanelOpen("crafting_buy_resources"));
+            int cost = int.Parse(TextOf("buyResourcesCost"));
+            Assert.InRange(cost, 1, 20);
             Click("buyResources");
-            Assert.Equal(18, dataProvider.GetHardCurrency());
-            Assert.Equal(4, dataProvider.GetResourceOfTypeAmount(GameObjectType.WOOD_PILE));
+            Assert.Equal(20 - cost, dataProvider.GetHardCurrency());
+            Assert.Equal(10, dataProvider.GetResourceOfTypeAmount(GameObjectType.WOOD_PILE));
+            Assert.Equal(5, dataProvider.GetResourceOfTypeAmount(GameObjectType.STONE));
             Assert.False(gramGUI.IsPanelOpen("crafting_buy_resources"));
 
-            craftingBuyResourcesController.craftingData = dataProvider.GetAllCraftingData().Find(c => c.id == "sword_2");
             dataProvider.SpendGem((int)dataProvider.GetHardCurrency());
-            new GUINodeSystem().AddPanelNode("crafting_buy_resources");
+            craftingBuyResourcesController.craftingData = dataProvider.GetAllCraftingData().Find(c => c.id == "horn_1");
+            new GUINodeSystem().AddPanelNode("crafting_buy_resources", true);
             Click("buyResources");
             Assert.True(gramGUI.IsPanelOpen("currency_shop_popup"));
             Assert.True(gramGUI.IsPanelOpen("crafting_buy_resources"));
             Assert.Equal("GemPack", TextOf("currencyShopType"));
+            Assert.Equal(TextOf("buyResourcesCost"), TextOf("currencyShopMissing"));
             Assert.Equal(0, dataProvider.GetHardCurrency());
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using BrataRen.Framework.Services;
+using BrataRen.MergeKingdom;
 using UnityEngine;
 
 namespace MergeKingdom.Tests
@@ -19,6 +20,36 @@ namespace MergeKingdom.Tests
             Environment.SetEnvironmentVariable("MK_PERSISTENT_DATA_PATH", folder);
             PlayerPrefs.Reload();
             return folder;
+        }
+
+        /// <summary>
+        /// Puts the game's start into an empty scene, as the host does, and runs frames until its
+        /// world is built. The A/B and analytics servers point at a closed port.
+        /// </summary>
+        public static MergeKingdomMain StartGame(bool i_newPlayer = true)
+        {
+            if (i_newPlayer)
+            {
+                NewPersistentFolder();
+            }
+            else
+            {
+                PlayerLoop.Reset();
+                ServiceLocator.Reset();
+                PlayerPrefs.Reload();
+            }
+            foreach (GameEntity entity in Contexts.sharedInstance.game.GetEntities())
+            {
+                Contexts.sharedInstance.game.DestroyEntity(entity);
+            }
+            Environment.SetEnvironmentVariable("MK_ABTEST_URL", "http://127.0.0.1:1");
+            Environment.SetEnvironmentVariable("MK_ANALYTICS_URL", "http://127.0.0.1:1");
+            var main = new GameObject("Main").AddComponent<MergeKingdomMain>();
+            for (var i = 0; i < 300 && main.systems == null; i++)
+            {
+                RunFrames(1);
+            }
+            return main;
         }
 
         public static void RunFrames(int i_count)

@@ -144,9 +144,11 @@ namespace Host
             return new Vector3(float.Parse(x, CultureInfo.InvariantCulture), float.Parse(y, CultureInfo.InvariantCulture), 0f);
         }
 
+        // Frames run in real time, so the game's web requests get the time they take.
         private static void RunFrame()
         {
             Guarded(() => PlayerLoop.RunFrame(FrameTime));
+            System.Threading.Thread.Sleep((int)(FrameTime * 1000));
         }
 
         // A game exception is printed and the host goes on.

@@ -25,20 +25,16 @@ namespace UnityEngine
         /// <summary>
         /// A GET request.
         /// </summary>
-        public WWW(string url) : this(url, null, null)
+        public WWW(string url) : this(url, null)
         {
         }
 
         /// <summary>
-        /// A POST request with postData as its body.
+        /// A POST request with postData as its body (a GET when it is null).
         /// </summary>
-        public WWW(string url, byte[] postData) : this(url, postData, null)
+        public WWW(string url, byte[] postData)
         {
-        }
-
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
-        {
-            Task.Run(() => Send(url, postData, headers));
+            Task.Run(() => Send(url, postData));
         }
 
         public bool isDone
@@ -95,7 +91,7 @@ namespace UnityEngine
             m_Cancel.Cancel();
         }
 
-        private async Task Send(string url, byte[] postData, Dictionary<string, string> headers)
+        private async Task Send(string url, byte[] postData)
         {
             try
             {
@@ -105,20 +101,6 @@ namespace UnityEngine
                     {
                         request.Content = new ByteArrayContent(postData);
                         request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
-                    }
-                    if (headers != null)
-                    {
-                        foreach (KeyValuePair<string, string> header in headers)
-                        {
-                            if (request.Content != null && header.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase))
-                            {
-                                request.Content.Headers.ContentType = MediaTypeHeaderValue.Parse(header.Value);
-                            }
-                            else
-                            {
-                                request.Headers.TryAddWithoutValidation(header.Key, header.Value);
-                            }
-                        }
                     }
                     using (HttpResponseMessage response = await s_Client.SendAsync(request, m_Cancel.Token))
                     {
@@ -144,14 +126,5 @@ namespace UnityEngine
             }
             m_Done = true;
         }
-    }
-}
-
-namespace UnityEngine.Networking
-{
-    // The game's files name this namespace in a using directive but call nothing in it; this
-    // type only makes the namespace exist.
-    internal static class NetworkingNamespace
-    {
     }
 }

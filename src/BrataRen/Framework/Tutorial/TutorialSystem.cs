@@ -6,7 +6,8 @@ namespace BrataRen.Framework.Tutorial
     /// <summary>
     /// Hears the game's tutorial events. A tutorial runs from the event "tutorial_start_ID" to the
     /// event "tutorial_complete_ID" (the events come from the game data, e.g. an action's
-    /// tutorialEvent); the ids of completed tutorials are kept in PlayerPrefs, so a tutorial is
+    /// tutorialEvent); the shop tutorial is also complete once the shop is unlocked
+    /// ("shop_unlocked"). The ids of completed tutorials are kept in PlayerPrefs, so a tutorial is
     /// finished once across runs. Other events are logged only.
     /// </summary>
     public static class TutorialSystem
@@ -14,10 +15,10 @@ namespace BrataRen.Framework.Tutorial
         public const string START_EVENT_PREFIX = "tutorial_start_";
         public const string COMPLETE_EVENT_PREFIX = "tutorial_complete_";
         public const string SHOP_TUTORIAL_ID = "shop";
+        public const string SHOP_UNLOCKED_EVENT = "shop_unlocked";
 
         private const string COMPLETED_PREFS_KEY = "tutorial_completed";
 
-        private static List<string> completed;
         private static string activeTutorialId;
 
         public static void Notify(string eventId)
@@ -36,10 +37,11 @@ namespace BrataRen.Framework.Tutorial
                     activeTutorialId = id;
                 }
             }
-            else if (eventId.StartsWith(COMPLETE_EVENT_PREFIX))
+            else if (eventId.StartsWith(COMPLETE_EVENT_PREFIX) || eventId == SHOP_UNLOCKED_EVENT)
             {
-                string id = eventId.Substring(COMPLETE_EVENT_PREFIX.Length);
-                if (!GetCompleted().Contains(id))
+                string id = eventId == SHOP_UNLOCKED_EVENT ? SHOP_TUTORIAL_ID : eventId.Substring(COMPLETE_EVENT_PREFIX.Length);
+                List<string> completed = GetCompleted();
+                if (!completed.Contains(id))
                 {
                     completed.Add(id);
                     PlayerPrefs.SetString(COMPLETED_PREFS_KEY, string.Join(",", completed));
@@ -65,7 +67,6 @@ namespace BrataRen.Framework.Tutorial
 
         public static void ResetAllTutorials()
         {
-            completed = new List<string>();
             activeTutorialId = null;
             PlayerPrefs.DeleteKey(COMPLETED_PREFS_KEY);
             PlayerPrefs.Save();
@@ -73,13 +74,8 @@ namespace BrataRen.Framework.Tutorial
 
         private static List<string> GetCompleted()
         {
-            if (completed == null)
-            {
-                string saved = PlayerPrefs.GetString(COMPLETED_PREFS_KEY, string.Empty);
-                completed = new List<string>(saved.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries));
-            }
-
-            return completed;
+            string saved = PlayerPrefs.GetString(COMPLETED_PREFS_KEY, string.Empty);
+            return new List<string>(saved.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries));
         }
     }
 }

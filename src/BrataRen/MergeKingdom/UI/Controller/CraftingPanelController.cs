@@ -20,8 +20,8 @@ namespace BrataRen.MergeKingdom.UI.Controller
         private GramGUIPanelView panelView;
         private GUINodeSystem guiNodeSystem = new GUINodeSystem();
         private CraftingBuyResourcesController craftingBuyResourcesController;
-        private CraftingCategory category;
-        private CraftingType type;
+        private CraftingCategory category = CraftingCategory.WEAPON;
+        private CraftingType type = CraftingType.SWORD;
         private string focusedGearId;
 
         public CraftingPanelController(CraftingBuyResourcesController craftingBuyResourcesController)
