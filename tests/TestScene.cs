@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Reflection;
 using BrataRen.Framework.Services;
 using BrataRen.MergeKingdom;
+using BrataRen.MergeKingdom.Tracker;
 using UnityEngine;
 
 namespace MergeKingdom.Tests
@@ -44,10 +46,17 @@ namespace MergeKingdom.Tests
             }
             Environment.SetEnvironmentVariable("MK_ABTEST_URL", "http://127.0.0.1:1");
             Environment.SetEnvironmentVariable("MK_ANALYTICS_URL", "http://127.0.0.1:1");
+            // As in a new process, the start's Initialize calls take this game's services.
+            foreach (Type tracker in new[] { typeof(GameTracker), typeof(MultiplayerTracker), typeof(LoadFunnelTracker) })
+            {
+                tracker.GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            }
             var main = new GameObject("Main").AddComponent<MergeKingdomMain>();
-            for (var i = 0; i < 300 && main.systems == null; i++)
+            // The A/B request's refusal comes back in real time, so frames wait a little for it.
+            for (var i = 0; i < 2000 && main.systems == null; i++)
             {
                 RunFrames(1);
+                System.Threading.Thread.Sleep(10);
             }
             return main;
         }

@@ -120,105 +120,12 @@ namespace GameSparks.Core
         /// </summary>
         public static object From(string json)
         {
-            using (JsonDocument document = JsonDocument.Parse(json))
-            {
-                return Read(document.RootElement);
-            }
+            return Facebook.MiniJSON.Json.Deserialize(json);
         }
 
         internal static string To(object value)
         {
-            using (MemoryStream stream = new MemoryStream())
-            {
-                using (Utf8JsonWriter writer = new Utf8JsonWriter(stream))
-                {
-                    Write(writer, value);
-                }
-                return Encoding.UTF8.GetString(stream.ToArray());
-            }
-        }
-
-        private static object Read(JsonElement element)
-        {
-            switch (element.ValueKind)
-            {
-                case JsonValueKind.Object:
-                    Dictionary<string, object> dictionary = new Dictionary<string, object>();
-                    foreach (JsonProperty property in element.EnumerateObject())
-                    {
-                        dictionary[property.Name] = Read(property.Value);
-                    }
-                    return dictionary;
-                case JsonValueKind.Array:
-                    List<object> list = new List<object>();
-                    foreach (JsonElement item in element.EnumerateArray())
-                    {
-                        list.Add(Read(item));
-                    }
-                    return list;
-                case JsonValueKind.String:
-                    return element.GetString();
-                case JsonValueKind.Number:
-                    long integer;
-                    return element.TryGetInt64(out integer) ? (object)integer : element.GetDouble();
-                case JsonValueKind.True:
-                    return true;
-                case JsonValueKind.False:
-                    return false;
-                default:
-                    return null;
-            }
-        }
-
-        private static void Write(Utf8JsonWriter writer, object value)
-        {
-            if (value is GSData)
-            {
-                value = ((GSData)value).BaseData;
-            }
-            if (value == null)
-            {
-                writer.WriteNullValue();
-            }
-            else if (value is string)
-            {
-                writer.WriteStringValue((string)value);
-            }
-            else if (value is bool)
-            {
-                writer.WriteBooleanValue((bool)value);
-            }
-            else if (value is int || value is long)
-            {
-                writer.WriteNumberValue(Convert.ToInt64(value));
-            }
-            else if (value is float || value is double || value is decimal)
-            {
-                writer.WriteNumberValue(Convert.ToDouble(value));
-            }
-            else if (value is IDictionary<string, object>)
-            {
-                writer.WriteStartObject();
-                foreach (KeyValuePair<string, object> pair in (IDictionary<string, object>)value)
-                {
-                    writer.WritePropertyName(pair.Key);
-                    Write(writer, pair.Value);
-                }
-                writer.WriteEndObject();
-            }
-            else if (value is IEnumerable)
-            {
-                writer.WriteStartArray();
-                foreach (object item in (IEnumerable)value)
-                {
-                    Write(writer, item);
-                }
-                writer.WriteEndArray();
-            }
-            else
-            {
-                writer.WriteStringValue(Convert.ToString(value, CultureInfo.InvariantCulture));
-            }
+            return Facebook.MiniJSON.Json.Serialize(value);
         }
     }
 }

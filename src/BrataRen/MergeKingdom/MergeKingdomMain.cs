@@ -148,6 +148,7 @@ namespace BrataRen.MergeKingdom
             healController.actionController = actionController;
             healController.vialOfKnowledgeController = new VialOfKnowledgeController();
 
+            gramGUI.ChangeState(GramGUI.DEFAULT_STATE);
             var shopPanelController = new ShopPanelController();
             var craftingBuyResourcesController = new CraftingBuyResourcesController(shopPanelController);
             var craftingPanelController = new CraftingPanelController(craftingBuyResourcesController);
@@ -181,7 +182,6 @@ namespace BrataRen.MergeKingdom
                 .Add(new MovementSystem())
                 .Add(inputController);
             systems.Initialize();
-            gramGUI.ChangeState(GramGUI.DEFAULT_STATE);
             logger.Info("World ready: level " + dataProvider.GetPlayerLevelForUI() + ", " + dataProvider.GetSoftCurrency() + " coins, " + dataProvider.GetHardCurrency() + " gems");
         }
 

@@ -229,6 +229,11 @@ namespace BrataRen.MergeKingdom
                 entity.AddGear(objectData.id);
             }
 
+            if (objectData.heroBoost != null)
+            {
+                entity.AddHeroBoostObject(objectData.heroBoost);
+            }
+
             if (objectData.gemChestDays > 0)
             {
                 entity.AddGemChest30Day(0, objectData.gemChestDays, GEM_CHEST_STATE.EMPTY);

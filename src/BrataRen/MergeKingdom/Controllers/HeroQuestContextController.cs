@@ -55,13 +55,14 @@ namespace BrataRen.MergeKingdom.Controllers
                     {
                         case "completed":
                             contextUiController.AssignContextUI("heroQuestBuidlingComplete", questBuilding.transform);
-                            return;
+                            goto nextBuilding;
                         case "in_progress":
                             contextUiController.AssignContextUI("heroQuestBuidlingCooldown", questBuilding.transform);
-                            return;
+                            goto nextBuilding;
                     }
                 }
                 contextUiController.AssignContextUI("heroQuestBuidlingIdle", questBuilding.transform);
+            nextBuilding:;
             }
         }
         
