@@ -3,6 +3,7 @@
 # A/B test server (stand-ins in stubs/Servers), runs the host on an input script (default
 # examples/start.txt) and stops both servers. The player's data lives in MK_PERSISTENT_DATA_PATH
 # (default .persistent/ in the repository), so a second run finds the world the first one left.
+# MK_ABTEST_TESTS and MK_ABTEST_STATE name the A/B server's test list and state file.
 # Exits with the host's exit code.
 set -euo pipefail
 root="$(cd "$(dirname "$0")/.." && pwd)"
@@ -19,7 +20,7 @@ done
 
 dotnet "$build/Collector/Collector.dll" --port "$collector_port" --file "$MK_PERSISTENT_DATA_PATH/collector-events.jsonl" &
 collector_pid=$!
-dotnet "$build/ABTestServer/ABTestServer.dll" --port "$abtest_port" --tests "$root/stubs/Servers/ABTestServer/abtests.sample.json" --state "$MK_PERSISTENT_DATA_PATH/abtest_state.json" &
+dotnet "$build/ABTestServer/ABTestServer.dll" --port "$abtest_port" --tests "${MK_ABTEST_TESTS:-$root/stubs/Servers/ABTestServer/abtests.sample.json}" --state "${MK_ABTEST_STATE:-$MK_PERSISTENT_DATA_PATH/abtest_state.json}" &
 abtest_pid=$!
 trap 'kill "$collector_pid" "$abtest_pid" 2>/dev/null || true; wait 2>/dev/null || true' EXIT
 
