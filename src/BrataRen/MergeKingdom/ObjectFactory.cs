@@ -234,6 +234,8 @@ namespace BrataRen.MergeKingdom
                 entity.AddHeroBoostObject(objectData.heroBoost);
             }
 
+            entity.isSagaCampaignChest = objectData.isSagaCampaignChest;
+
             if (objectData.gemChestDays > 0)
             {
                 entity.AddGemChest30Day(0, objectData.gemChestDays, GEM_CHEST_STATE.EMPTY);
