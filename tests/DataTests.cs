@@ -233,10 +233,6 @@ namespace MergeKingdom.Tests
             ShopItemDataVO stone = data.GetShopItemById("shop_knight_stone");
             Assert.True(data.CanBuyShopItem(stone));
             Assert.False(data.HasSatisfiedCastleUnlockLevel(stone));
-            Assert.True(data.PurchaseShopItem(stone));
-            Assert.True(data.PurchaseShopItem(stone));
-            Assert.False(data.PurchaseShopItem(stone));
-            Assert.Equal(0, data.GetHardCurrency());
         }
     }
 }

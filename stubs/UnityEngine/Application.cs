@@ -260,11 +260,6 @@ namespace UnityEngine
             m_Bytes = bytes;
         }
 
-        public byte[] bytes
-        {
-            get { return m_Bytes; }
-        }
-
         /// <summary>
         /// The bytes as UTF-8 text, without a byte order mark.
         /// </summary>

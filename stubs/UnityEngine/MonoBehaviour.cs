@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's MonoBehaviour and coroutines: StartCoroutine/StopCoroutine,
+// Stand-in for the Unity engine's MonoBehaviour and coroutines: StartCoroutine,
 // Coroutine, YieldInstruction, WaitForSeconds and CustomYieldInstruction. PlayerLoop sends the
 // messages (Awake, Start, Update, OnApplicationPause, OnApplicationQuit, OnDestroy) and steps the
 // coroutines each frame.
@@ -25,19 +25,6 @@ namespace UnityEngine
                 return null;
             }
             return PlayerLoop.StartCoroutine(this, routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.m_Owner == this)
-            {
-                routine.m_Done = true;
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            PlayerLoop.StopCoroutines(this);
         }
     }
 

@@ -384,11 +384,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
 
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && s_Down;
-        }
-
         public static bool GetMouseButtonDown(int button)
         {
             return button == 0 && s_Down && !s_WasDown;

@@ -96,11 +96,6 @@ namespace UnityEngine
         {
             m_Bools[name] = true;
         }
-
-        public bool GetBool(string name)
-        {
-            return m_Bools.TryGetValue(name, out bool value) && value;
-        }
     }
 
     public class Texture2D : Object

@@ -16,11 +16,6 @@ namespace BrataRen.Framework.GUI
             controller = i_controller;
         }
 
-        public bool HasView(string i_viewId)
-        {
-            return FindView<GramGUIView>(transform, i_viewId) != null;
-        }
-
         /// <summary>
         /// The view of that id and kind, made as a child of the panel when there is none.
         /// </summary>

@@ -1019,31 +1019,6 @@ namespace BrataRen.MergeKingdom.Data
         }
 
         /// <summary>
-        /// Pays for the item (a timed item also takes one from its slot's stock); refuses (false,
-        /// nothing paid) when the player cannot afford it or the slot is empty.
-        /// </summary>
-        public bool PurchaseShopItem(ShopItemDataVO shopItem)
-        {
-            TimedShopSlotData slot = null;
-            if (shopItem.shopCategory == ShopItemCategory.TIMED_ITEM)
-            {
-                slot = GetPlayerData().timedShopSlots.Find(s => s.slotNumber == shopItem.slotNum && s.shopItemId == shopItem.id);
-                if (slot == null || slot.numRemaining <= 0)
-                {
-                    return false;
-                }
-            }
-
-            bool paid = shopItem.currencyType == ShopItemDataVO.CURRENCY_GEM ? SpendGem(shopItem.costAmount) : SpendSoftCurrency(shopItem.costAmount);
-            if (paid && slot != null)
-            {
-                slot.numRemaining--;
-            }
-
-            return paid;
-        }
-
-        /// <summary>
         /// A copy of the shop item, for the panel to fill.
         /// </summary>
         public ShopItemDataVO GetShopItemById(string id)

@@ -42,11 +42,6 @@ namespace BrataRen.MergeKingdom.UI.Controller
             guiNodeSystem.PopNode();
         }
 
-        public ShopItemCategory GetGroupType()
-        {
-            return groupType;
-        }
-
         public void ToggleGroupType(ShopItemCategory category)
         {
             groupType = category;
