@@ -10,8 +10,7 @@ namespace BrataRen.Framework.Core
     {
         public static Exception CreateException(int i_code, Type i_source, string[] i_values)
         {
-            var message = "[" + i_code + "] " + CoreConsts.EXCEPTION__MESSAGE__SOURCE_KEY + ": " + string.Join(", ", i_values ?? new string[0]);
-            return new Exception(message.Replace(CoreConsts.EXCEPTION__MESSAGE__SOURCE_KEY, i_source != null ? i_source.FullName : "unknown"));
+            return new Exception("[" + i_code + "] " + (i_source != null ? i_source.FullName : "unknown") + ": " + string.Join(", ", i_values ?? new string[0]));
         }
     }
 

@@ -73,7 +73,7 @@ namespace BrataRen.Framework.GUI
             {
                 Text title = panelObject.AddComponent<Text>();
                 title.text = i_panelId;
-                panelView.GetView<GramGUIButtonView>(DEFAULT_CLOSE_VIEW).AddListener(() => new GUINodeSystem().PopNode());
+                panelView.GetView<GramGUIButtonView>(DEFAULT_CLOSE_VIEW).AddListener(() => PopNode());
             }
             return panelView;
         }
@@ -166,8 +166,7 @@ namespace BrataRen.Framework.GUI
         internal void PushPanelNode(string i_panelId, bool i_keepOpenPanels)
         {
             OpenPanelView(i_panelId, i_keepOpenPanels);
-            nodes.RemoveAll(n => n.type == GUINodeType.PANEL && !openPanels.Contains(n.id));
-            nodes.RemoveAll(n => n.type == GUINodeType.PANEL && n.id == i_panelId);
+            nodes.RemoveAll(n => n.type == GUINodeType.PANEL && (n.id == i_panelId || !openPanels.Contains(n.id)));
             nodes.Add(new GUINode(i_panelId, GUINodeType.PANEL, null));
         }
 

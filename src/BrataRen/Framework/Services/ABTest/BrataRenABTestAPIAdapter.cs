@@ -42,38 +42,20 @@ namespace BrataRen.Framework.Services.ABTest
 
         public void Register(RegisterRequest i_request, ABTestServiceConsts.InternalRegisterSuccessHandler i_successHandler, ABTestServiceConsts.InternalRegisterErrorHandler i_errorHandler)
         {
-            this.post(PATH__REGISTER, i_request, (string i_responseAsText) =>
-            {
-                i_successHandler(JsonConvert.DeserializeObject<RegisterResponse>(i_responseAsText), i_responseAsText);
-            }, (ErrorResponse i_response, string i_responseAsText) =>
-            {
-                i_errorHandler(i_response, i_responseAsText);
-            });
+            this.post<RegisterResponse>(PATH__REGISTER, i_request, i_successHandler.Invoke, i_errorHandler.Invoke);
         }
 
         public void NotifyStatus(NotifyStatusRequest i_request, ABTestServiceConsts.InternalNotifyStatusSuccessHandler i_successHandler, ABTestServiceConsts.InternalNotifyStatusErrorHandler i_errorHandler)
         {
-            this.post(PATH__NOTIFY_STATUS, i_request, (string i_responseAsText) =>
-            {
-                i_successHandler(JsonConvert.DeserializeObject<NotifyStatusResponse>(i_responseAsText), i_responseAsText);
-            }, (ErrorResponse i_response, string i_responseAsText) =>
-            {
-                i_errorHandler(i_response, i_responseAsText);
-            });
+            this.post<NotifyStatusResponse>(PATH__NOTIFY_STATUS, i_request, i_successHandler.Invoke, i_errorHandler.Invoke);
         }
 
         public void GetTestStatus(GetTestStatusRequest i_request, ABTestServiceConsts.InternalGetTestStatusSuccessHandler i_successHandler, ABTestServiceConsts.InternalGetTestStatusErrorHandler i_errorHandler)
         {
-            this.post(PATH__GET_TEST_STATUS, i_request, (string i_responseAsText) =>
-            {
-                i_successHandler(JsonConvert.DeserializeObject<GetTestStatusResponse>(i_responseAsText), i_responseAsText);
-            }, (ErrorResponse i_response, string i_responseAsText) =>
-            {
-                i_errorHandler(i_response, i_responseAsText);
-            });
+            this.post<GetTestStatusResponse>(PATH__GET_TEST_STATUS, i_request, i_successHandler.Invoke, i_errorHandler.Invoke);
         }
 
-        private void post(string i_path, object i_request, Action<string> i_onSuccess, Action<ErrorResponse, string> i_onError)
+        private void post<TResponse>(string i_path, object i_request, Action<TResponse, string> i_onSuccess, Action<ErrorResponse, string> i_onError)
         {
             string url = this.baseURL + i_path;
             byte[] bodyBytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(i_request));
@@ -82,7 +64,7 @@ namespace BrataRen.Framework.Services.ABTest
             SceneAttachment.AttachCoroutine(this.request(url, bodyBytes, i_onSuccess, i_onError));
         }
 
-        private IEnumerator request(string i_url, byte[] i_body, Action<string> i_onSuccess, Action<ErrorResponse, string> i_onError)
+        private IEnumerator request<TResponse>(string i_url, byte[] i_body, Action<TResponse, string> i_onSuccess, Action<ErrorResponse, string> i_onError)
         {
             WWW www = new WWW(i_url, i_body);
             Stopwatch elapsed = Stopwatch.StartNew();
@@ -126,7 +108,7 @@ namespace BrataRen.Framework.Services.ABTest
             }
             else
             {
-                i_onSuccess(responseAsText);
+                i_onSuccess(responseAsJson.ToObject<TResponse>(), responseAsText);
             }
         }
 
