@@ -446,7 +446,11 @@ public class UIDataContext : Context
         bool highlight = false;
         foreach (GameEntity hero in worldController.GetAllHeroesInScene())
         {
-            highlight = highlight || ShouldHighlightHero(hero, worldController);
+            if (ShouldHighlightHero(hero, worldController))
+            {
+                highlight = true;
+                break;
+            }
         }
         instance.SetValue(HERO_COLLECTION_HIGHLIGHT, highlight);
     }
@@ -488,11 +492,7 @@ public class UIDataContext : Context
         {
             return false;
         }
-        ObjectDataVO heroObjectData = dataProvider.GetObject(hero.hasHut ? hero.hut.harvestersId : hero.gameObject.id);
-        PlayerData playerData = dataProvider.GetData<PlayerData>("playerData", null);
-        StarLevelData nextStarLevel = dataProvider.GetStarLevelData(hero.heroLevel.starLevel + 1);
-        CummulativeHeroStone heroStone = heroObjectData != null && playerData != null ? playerData.cummulativeHeroStones.Find(c => c.stoneId == heroObjectData.rootStoneId) : null;
-        return nextStarLevel != null && heroStone != null && heroStone.amount >= nextStarLevel.stonesReq;
+        return HeroHelpers.HasStonesForNextStar(hero, dataProvider);
     }
 
     public static float GetHeroPower(WorldController worldController, string heroId)

@@ -16,13 +16,14 @@ using BrataRen.Framework.Services.Database;
 using BrataRen.Framework.Services.GameBackend;
 using BrataRen.Framework.Services.GameBackend.Persistency;
 using BrataRen.MergeKingdom.Controllers.Grid;
+using BrataRen.MergeKingdom.Helpers;
 using Newtonsoft.Json;
 
 namespace BrataRen.MergeKingdom.Data
 {
     public class PersistenceManager
     {
-        public const string PLAYER_DATA_KEY = "playerData";
+        public const string PLAYER_DATA_KEY = DataProvider.PLAYER_DATA_KEY;
         public const string COMBAT_DATA_KEY = "playerCombatData";
 
         private readonly DataProvider dataProvider;
@@ -80,9 +81,10 @@ namespace BrataRen.MergeKingdom.Data
         }
 
         /// <summary>
-        /// Writes the save to the local store (and, with flush, has the store write through).
+        /// Writes the save to the local store (and, with flush, has the store write through);
+        /// returns the save as written.
         /// </summary>
-        public void SavePlayerData(bool flush = false)
+        public string SavePlayerData(bool flush = false)
         {
             CaptureWorld();
             PlayerData.saveTime = TimeUtils.GetTime();
@@ -90,14 +92,11 @@ namespace BrataRen.MergeKingdom.Data
             if (database == null)
             {
                 GGLogger.GetLogWriter("Global").Log(LogLevel.Warning, "No persistency service: player data not saved.");
-                return;
+                return json;
             }
 
-            database.SetString(PLAYER_DATA_KEY, json, true);
-            if (flush)
-            {
-                database.PersistData();
-            }
+            database.SetString(PLAYER_DATA_KEY, json, flush);
+            return json;
         }
 
         /// <summary>
@@ -105,8 +104,7 @@ namespace BrataRen.MergeKingdom.Data
         /// </summary>
         public void SaveServerPlayerData()
         {
-            SavePlayerData(true);
-            string json = JsonConvert.SerializeObject(PlayerData, DataProvider.JsonSettings);
+            string json = SavePlayerData(true);
             SendToBackend(PLAYER_DATA_KEY, json,
                 () => GGLogger.GetLogWriter("Global").Log(LogLevel.Info, "Player data stored on the backend."),
                 e => GGLogger.GetLogWriter("Global").Log(LogLevel.Warning, "Could not store player data on the backend: " + e.Message));
@@ -127,14 +125,7 @@ namespace BrataRen.MergeKingdom.Data
                     continue;
                 }
 
-                HeroCalculationData hero = new HeroCalculationData
-                {
-                    heroId = entity.hasHut ? entity.hut.harvestersId : entity.gameObject.id,
-                    experience = entity.heroLevel.experience,
-                    promotionLevel = entity.heroLevel.promotionLevel,
-                    starLevel = entity.heroLevel.starLevel,
-                    gearIds = entity.hasGearHolder ? entity.gearHolder.GetAllGearsId(true) : new List<string>()
-                };
+                HeroCalculationData hero = entity.GetHeroCalculationData();
                 heroes.Add(hero);
                 powers.Add(dataProvider.GetHeroPower(hero));
             }

@@ -40,16 +40,9 @@ namespace BrataRen.MergeKingdom.Helpers
                 return false;
             }
 
-            ObjectDataVO heroObjectData = dataProvider.GetObject(heroEntity.GetHeroCalculationData().heroId);
-            PlayerData playerData = dataProvider.GetPlayerData();
-            StarLevelData nextStarLevel = dataProvider.GetStarLevelData(heroEntity.heroLevel.starLevel + 1);
-            if (heroObjectData != null && playerData != null && nextStarLevel != null)
+            if (HasStonesForNextStar(heroEntity, dataProvider))
             {
-                CummulativeHeroStone heroStone = playerData.cummulativeHeroStones.Find(c => c.stoneId == heroObjectData.rootStoneId);
-                if (heroStone != null && heroStone.amount >= nextStarLevel.stonesReq)
-                {
-                    return true;
-                }
+                return true;
             }
 
             if (heroEntity.hasGearHolder)
@@ -65,6 +58,23 @@ namespace BrataRen.MergeKingdom.Helpers
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// True when the player holds the hero stones the hero's next star level asks for.
+        /// </summary>
+        public static bool HasStonesForNextStar(GameEntity heroEntity, DataProvider dataProvider)
+        {
+            ObjectDataVO heroObjectData = dataProvider.GetObject(heroEntity.GetHeroCalculationData().heroId);
+            PlayerData playerData = dataProvider.GetPlayerData();
+            StarLevelData nextStarLevel = dataProvider.GetStarLevelData(heroEntity.heroLevel.starLevel + 1);
+            if (heroObjectData == null || playerData == null || nextStarLevel == null)
+            {
+                return false;
+            }
+
+            CummulativeHeroStone heroStone = playerData.cummulativeHeroStones.Find(c => c.stoneId == heroObjectData.rootStoneId);
+            return heroStone != null && heroStone.amount >= nextStarLevel.stonesReq;
         }
     }
 }
