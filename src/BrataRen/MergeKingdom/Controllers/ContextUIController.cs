@@ -48,13 +48,6 @@ namespace BrataRen.MergeKingdom.Controllers
 
         private T Assign<T>(string i_contextId, Transform i_target, bool i_recreate) where T : ContextUIView
         {
-            foreach (Transform stale in new List<Transform>(contextUIs.Keys))
-            {
-                if (stale == null || contextUIs[stale] == null)
-                {
-                    contextUIs.Remove(stale);
-                }
-            }
             ContextUIView current = GetContextUI(i_target);
             if (current != null)
             {
@@ -63,6 +56,13 @@ namespace BrataRen.MergeKingdom.Controllers
                     return (T)current;
                 }
                 DisableContextUI(i_target);
+            }
+            foreach (Transform stale in new List<Transform>(contextUIs.Keys))
+            {
+                if (stale == null || contextUIs[stale] == null)
+                {
+                    contextUIs.Remove(stale);
+                }
             }
             GameObject contextUIObject = new GameObject(i_contextId);
             contextUIObject.transform.SetParent(i_target, false);

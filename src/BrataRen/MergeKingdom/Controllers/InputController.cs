@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Entitas;
 using UnityEngine;
@@ -58,13 +59,7 @@ namespace BrataRen.MergeKingdom.Controllers
                 downPos = touchPos;
                 lastPos = touchPos;
                 touched = GetEntityAt(touchPos);
-                foreach (TapHandler handler in tapHandlers)
-                {
-                    if (handler.TapDown(touchPos, touched))
-                    {
-                        break;
-                    }
-                }
+                Dispatch(tapHandlers, handler => handler.TapDown(touchPos, touched));
             }
 
             if (!pressed)
@@ -75,25 +70,13 @@ namespace BrataRen.MergeKingdom.Controllers
             if (!dragging && (touchPos - downPos).magnitude > dragThreshold)
             {
                 dragging = true;
-                foreach (DragHandler handler in dragHandlers)
-                {
-                    if (handler.StartDrag(downPos, touched))
-                    {
-                        break;
-                    }
-                }
+                Dispatch(dragHandlers, handler => handler.StartDrag(downPos, touched));
             }
 
             if (dragging && (touchPos - lastPos).sqrMagnitude > 0f)
             {
                 lastPos = touchPos;
-                foreach (DragHandler handler in dragHandlers)
-                {
-                    if (handler.Drag(touchPos, touched))
-                    {
-                        break;
-                    }
-                }
+                Dispatch(dragHandlers, handler => handler.Drag(touchPos, touched));
             }
 
             if (Input.GetMouseButtonUp(0))
@@ -103,23 +86,23 @@ namespace BrataRen.MergeKingdom.Controllers
                 touched = null;
                 if (dragging)
                 {
-                    foreach (DragHandler handler in dragHandlers)
-                    {
-                        if (handler.EndDrag(touchPos, released))
-                        {
-                            break;
-                        }
-                    }
+                    Dispatch(dragHandlers, handler => handler.EndDrag(touchPos, released));
                 }
                 else
                 {
-                    foreach (TapHandler handler in tapHandlers)
-                    {
-                        if (handler.TapUp(touchPos, released))
-                        {
-                            break;
-                        }
-                    }
+                    Dispatch(tapHandlers, handler => handler.TapUp(touchPos, released));
+                }
+            }
+        }
+
+        // Offers the touch to each handler in order until one handles it.
+        private static void Dispatch<T>(List<T> i_handlers, Func<T, bool> i_handle)
+        {
+            foreach (T handler in i_handlers)
+            {
+                if (i_handle(handler))
+                {
+                    break;
                 }
             }
         }

@@ -19,20 +19,7 @@ namespace BrataRen.MergeKingdom.Controllers
     {
         public static event Action OnMissionUpdated;
 
-        private DataProvider dataProvider;
-
-        private DataProvider DataProvider
-        {
-            get
-            {
-                if (dataProvider == null)
-                {
-                    dataProvider = ServiceLocator.Instance.GetService<DataProvider>();
-                }
-
-                return dataProvider;
-            }
-        }
+        private readonly DataProvider dataProvider = ServiceLocator.Instance.GetService<DataProvider>();
 
         /// <summary>
         /// Makes the mission entities of the player's saved missions; a player without saved
@@ -44,7 +31,7 @@ namespace BrataRen.MergeKingdom.Controllers
             if (records == null || records.Count == 0)
             {
                 records = new List<MissionRecord>();
-                foreach (MissionDataVO missionData in DataProvider.GetAllMissionData())
+                foreach (MissionDataVO missionData in dataProvider.GetAllMissionData())
                 {
                     records.Add(new MissionRecord { id = missionData.id, currentState = MissionState.New });
                 }
@@ -52,7 +39,7 @@ namespace BrataRen.MergeKingdom.Controllers
 
             foreach (MissionRecord record in records)
             {
-                MissionDataVO missionData = DataProvider.GetMissionData(record.id);
+                MissionDataVO missionData = dataProvider.GetMissionData(record.id);
                 if (missionData != null && GetMissionEntity(record.id) == null)
                 {
                     Contexts.sharedInstance.game.CreateEntity().AddMission(record.id, record.currentState, missionData.missionType, record.cooldownTime, record.currentGoalCount, record.progressDuration);
@@ -89,7 +76,7 @@ namespace BrataRen.MergeKingdom.Controllers
                     continue;
                 }
 
-                MissionDataVO missionData = DataProvider.GetMissionData(mission.id);
+                MissionDataVO missionData = dataProvider.GetMissionData(mission.id);
                 if (missionData == null
                     || (!string.IsNullOrEmpty(missionData.targetId) && missionData.targetId != objectId)
                     || (missionData.targetType != GameObjectType.NONE && missionData.targetType != objectType))

@@ -10,9 +10,11 @@ namespace BrataRen.MergeKingdom.Controllers
     /// </summary>
     public class MovementSystem : IExecuteSystem
     {
+        private static readonly IMatcher<GameEntity> MOVING = GameMatcher.AllOf(GameMatcher.DirtyTween, GameMatcher.Tween, GameMatcher.View);
+
         public void Execute()
         {
-            foreach (GameEntity entity in Contexts.sharedInstance.game.GetEntities(GameMatcher.AllOf(GameMatcher.Tween, GameMatcher.View)))
+            foreach (GameEntity entity in Contexts.sharedInstance.game.GetEntities(MOVING))
             {
                 if (!entity.hasTween || !entity.hasView || !entity.tween.isDirty)
                 {

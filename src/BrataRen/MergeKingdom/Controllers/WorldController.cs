@@ -25,19 +25,7 @@ namespace BrataRen.MergeKingdom.Controllers
         public WorldController(GridController gridController)
         {
             this.gridController = gridController;
-        }
-
-        private IsoTransform IsoTransform
-        {
-            get
-            {
-                if (isoTransform == null)
-                {
-                    isoTransform = ServiceLocator.Instance.GetService<IsoTransform>();
-                }
-
-                return isoTransform;
-            }
+            isoTransform = ServiceLocator.Instance.GetService<IsoTransform>();
         }
 
         private static IGroup<GameEntity> GameObjects
@@ -58,7 +46,7 @@ namespace BrataRen.MergeKingdom.Controllers
         public void BuildWorld(PlayerData playerData)
         {
             gridController.Initialize(playerData.gridRows, playerData.gridColumns, playerData.cells);
-            IsoTransform.origin = new Vector2(0f, (playerData.gridRows + playerData.gridColumns) * IsoTransform.tileHeight * 0.25f);
+            isoTransform.origin = new Vector2(0f, (playerData.gridRows + playerData.gridColumns) * isoTransform.tileHeight * 0.25f);
 
             ObjectFactory objectFactory = ServiceLocator.Instance.GetService<ObjectFactory>();
             DataProvider dataProvider = ServiceLocator.Instance.GetService<DataProvider>();
@@ -74,8 +62,7 @@ namespace BrataRen.MergeKingdom.Controllers
                 Cell cell = mapObject.HasCell ? gridController.GetCell(mapObject.row, mapObject.column) : null;
                 if (cell != null)
                 {
-                    GameEntity entity = objectFactory.CreateGridEntity(objectData, mapObject, false, cell);
-                    SetEntityPosition(entity, cell.row, cell.column);
+                    objectFactory.CreateGridEntity(objectData, mapObject, false, cell);
                 }
                 else
                 {
@@ -159,8 +146,15 @@ namespace BrataRen.MergeKingdom.Controllers
 
         public GameEntity GetEntityInScene(string id, bool onlyHealed)
         {
-            List<GameEntity> found = GetEntitiesInScene(id, onlyHealed);
-            return found.Count > 0 ? found[0] : null;
+            foreach (GameEntity entity in GameObjects)
+            {
+                if (entity.gameObject.id == id && IsHealedEnough(entity, onlyHealed))
+                {
+                    return entity;
+                }
+            }
+
+            return null;
         }
 
         public GameEntity GetEntitiyInSceneFast(string id, bool onlyHealed)
@@ -188,12 +182,12 @@ namespace BrataRen.MergeKingdom.Controllers
         #region Cells
         public Vector3 GetWorldPosOfCell(Cell cell)
         {
-            return IsoTransform.CartToIsoCenter(cell.row, cell.column);
+            return isoTransform.CartToIsoCenter(cell.row, cell.column);
         }
 
         public Cell GetCell(Vector3 worldPos)
         {
-            Vector2 cart = IsoTransform.IsoToCart(worldPos);
+            Vector2 cart = isoTransform.IsoToCart(worldPos);
             return gridController.GetCell((int)cart.x, (int)cart.y);
         }
 
@@ -244,7 +238,7 @@ namespace BrataRen.MergeKingdom.Controllers
 
         public bool IsThereFreeSpaceNearCell(Cell cell)
         {
-            return cell != null ? GetClosestEmptyCell(cell.row, cell.column) != null : GetRandomEmptyCell() != null;
+            return gridController.GetAllEmptyCells().Count > 0;
         }
 
         public bool HasCloudAt(int row, int column)

@@ -27,19 +27,7 @@ namespace BrataRen.MergeKingdom.Controllers.Grid
         public GridRenderController(GridController gridController)
         {
             this.gridController = gridController;
-        }
-
-        private IsoTransform IsoTransform
-        {
-            get
-            {
-                if (isoTransform == null)
-                {
-                    isoTransform = ServiceLocator.Instance.GetService<IsoTransform>();
-                }
-
-                return isoTransform;
-            }
+            isoTransform = ServiceLocator.Instance.GetService<IsoTransform>();
         }
 
         /// <summary>
@@ -108,7 +96,7 @@ namespace BrataRen.MergeKingdom.Controllers.Grid
             }
 
             GameObject bar = new GameObject("hp_bar");
-            bar.transform.position = (Vector3)IsoTransform.CartToIsoCenter(cell.row, cell.column) + new Vector3(0f, IsoTransform.tileHeight * 0.5f, 0f);
+            bar.transform.position = (Vector3)isoTransform.CartToIsoCenter(cell.row, cell.column) + new Vector3(0f, isoTransform.tileHeight * 0.5f, 0f);
             bar.AddComponent<Text>().text = "HP " + System.Math.Ceiling(cell.deadHP);
             hpBar = bar;
             MergeKingdomUtils.DelayedCall(duration > 0f ? duration : HP_BAR_TIME, () => Object.Destroy(bar), false);
@@ -159,7 +147,7 @@ namespace BrataRen.MergeKingdom.Controllers.Grid
                     tile.transform.SetParent(gridRoot.transform);
                 }
 
-                tile.transform.position = IsoTransform.CartToIsoCenter(cell.row, cell.column);
+                tile.transform.position = isoTransform.CartToIsoCenter(cell.row, cell.column);
                 tile.AddComponent<Text>();
                 deadTiles[cell] = tile;
             }
