@@ -47,7 +47,7 @@ namespace GameSparks.Api.Responses
             error.BaseData["error"] = "no game server is reachable";
             error.BaseData["request"] = request;
             GSData response = new GSData();
-            response.BaseData["error"] = error;
+            response.BaseData["error"] = error.BaseData;
             return response;
         }
     }
