@@ -104,7 +104,7 @@ namespace UnityEngine
 
     /// <summary>
     /// Keys with one int, float or string value each, kept in playerprefs.json under
-    /// Application.persistentDataPath: read on first use, written on every change and on Save.
+    /// Application.persistentDataPath: read on first use, written on Save and when the player quits.
     /// A getter of another type than the key's value returns its default.
     /// </summary>
     public static class PlayerPrefs
@@ -159,34 +159,29 @@ namespace UnityEngine
             Prefs.ints.Remove(key);
             Prefs.floats.Remove(key);
             Prefs.strings.Remove(key);
-            Save();
         }
 
         public static void DeleteAll()
         {
             s_Store = new Store();
-            Save();
         }
 
         public static void SetInt(string key, int value)
         {
-            DeleteKeyUnsaved(key);
+            DeleteKey(key);
             Prefs.ints[key] = value;
-            Save();
         }
 
         public static void SetFloat(string key, float value)
         {
-            DeleteKeyUnsaved(key);
+            DeleteKey(key);
             Prefs.floats[key] = value;
-            Save();
         }
 
         public static void SetString(string key, string value)
         {
-            DeleteKeyUnsaved(key);
+            DeleteKey(key);
             Prefs.strings[key] = value ?? "";
-            Save();
         }
 
         public static int GetInt(string key, int defaultValue = 0)
@@ -202,13 +197,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "")
         {
             return Prefs.strings.TryGetValue(key, out string value) ? value : defaultValue;
-        }
-
-        private static void DeleteKeyUnsaved(string key)
-        {
-            Prefs.ints.Remove(key);
-            Prefs.floats.Remove(key);
-            Prefs.strings.Remove(key);
         }
     }
 

@@ -70,30 +70,29 @@ namespace UnityEngine
         /// </summary>
         public static void SendApplicationPause(bool paused)
         {
-            object[] args = { paused };
-            foreach (MonoBehaviour behaviour in s_Behaviours.ToArray())
-            {
-                if (behaviour.m_Awoken && behaviour && behaviour.gameObject.activeInHierarchy)
-                {
-                    Send(behaviour, GetMessages(behaviour).OnApplicationPause, args);
-                }
-            }
+            SendToActive(messages => messages.OnApplicationPause, new object[] { paused });
         }
 
         /// <summary>
         /// Sends OnApplicationQuit to the behaviours on active GameObjects, then destroys every
-        /// scene object (OnDestroy), as a quitting player does.
+        /// scene object (OnDestroy) and saves PlayerPrefs, as a quitting player does.
         /// </summary>
         public static void SendApplicationQuit()
+        {
+            SendToActive(messages => messages.OnApplicationQuit, null);
+            DestroyAll();
+            PlayerPrefs.Save();
+        }
+
+        private static void SendToActive(Func<Messages, MethodInfo> message, object[] args)
         {
             foreach (MonoBehaviour behaviour in s_Behaviours.ToArray())
             {
                 if (behaviour.m_Awoken && behaviour && behaviour.gameObject.activeInHierarchy)
                 {
-                    Send(behaviour, GetMessages(behaviour).OnApplicationQuit);
+                    Send(behaviour, message(GetMessages(behaviour)), args);
                 }
             }
-            DestroyAll();
         }
 
         /// <summary>
