@@ -10,10 +10,6 @@ public sealed partial class GameContext : Context<GameEntity>
     private readonly Stack<IComponent>[] _componentPools = new Stack<IComponent>[GameComponentsLookup.TotalComponents];
     private readonly PoolMetaData _poolMetaData = new PoolMetaData("Game", GameComponentsLookup.componentNames, GameComponentsLookup.componentTypes);
 
-    public GameContext() : base(GameComponentsLookup.TotalComponents)
-    {
-    }
-
     protected override GameEntity NewEntity(int creationIndex)
     {
         var entity = new GameEntity(_componentPools, _poolMetaData);

@@ -8,21 +8,10 @@ namespace Entitas
 {
     public abstract class Context<TEntity> where TEntity : class, IEntity
     {
-        readonly int _totalComponents;
-        readonly HashSet<TEntity> _entities = new HashSet<TEntity>();
+        readonly Group<TEntity> _entities = new Group<TEntity>(null);
         readonly Dictionary<IMatcher<TEntity>, Group<TEntity>> _groups = new Dictionary<IMatcher<TEntity>, Group<TEntity>>();
         readonly List<Group<TEntity>> _groupList = new List<Group<TEntity>>();
-        TEntity[] _entitiesCache;
         int _creationIndex;
-
-        protected Context(int totalComponents)
-        {
-            _totalComponents = totalComponents;
-        }
-
-        public int totalComponents { get { return _totalComponents; } }
-
-        public int count { get { return _entities.Count; } }
 
         /// <summary>
         /// Builds an entity with the given creation index; the derived context wires the entity's
@@ -39,8 +28,7 @@ namespace Entitas
         public TEntity CreateEntity()
         {
             var entity = NewEntity(_creationIndex++);
-            _entities.Add(entity);
-            _entitiesCache = null;
+            _entities.AddEntity(entity);
             OnEntityChanged(entity);
             return entity;
         }
@@ -50,10 +38,10 @@ namespace Entitas
         /// </summary>
         public void DestroyEntity(TEntity entity)
         {
-            if (!_entities.Remove(entity))
+            if (!_entities.ContainsEntity(entity))
                 throw new EntitasException("'" + this + "' cannot destroy " + entity + "!",
                     "Did you call context.DestroyEntity() on a wrong context or twice on the same entity?");
-            _entitiesCache = null;
+            _entities.RemoveEntity(entity);
             DestroyComponents(entity);
             for (int i = 0; i < _groupList.Count; i++)
                 _groupList[i].RemoveEntity(entity);
@@ -61,17 +49,12 @@ namespace Entitas
 
         public bool HasEntity(TEntity entity)
         {
-            return _entities.Contains(entity);
+            return _entities.ContainsEntity(entity);
         }
 
         public TEntity[] GetEntities()
         {
-            if (_entitiesCache == null)
-            {
-                _entitiesCache = new TEntity[_entities.Count];
-                _entities.CopyTo(_entitiesCache);
-            }
-            return _entitiesCache;
+            return _entities.GetEntities();
         }
 
         public TEntity[] GetEntities(IMatcher<TEntity> matcher)
@@ -102,7 +85,7 @@ namespace Entitas
         /// </summary>
         protected void OnEntityChanged(TEntity entity)
         {
-            if (!_entities.Contains(entity))
+            if (!_entities.ContainsEntity(entity))
                 return;
             for (int i = 0; i < _groupList.Count; i++)
                 _groupList[i].HandleEntity(entity);

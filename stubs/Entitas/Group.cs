@@ -8,8 +8,6 @@ namespace Entitas
     public interface IGroup<TEntity> : IEnumerable<TEntity> where TEntity : class, IEntity
     {
         int count { get; }
-        IMatcher<TEntity> matcher { get; }
-        bool ContainsEntity(TEntity entity);
         TEntity[] GetEntities();
     }
 
@@ -26,9 +24,7 @@ namespace Entitas
 
         public int count { get { return _entities.Count; } }
 
-        public IMatcher<TEntity> matcher { get { return _matcher; } }
-
-        public bool ContainsEntity(TEntity entity)
+        internal bool ContainsEntity(TEntity entity)
         {
             return _entities.Contains(entity);
         }

@@ -59,7 +59,7 @@ namespace Entitas
             get
             {
                 if (_indices == null)
-                    _indices = distinctSorted((_allOfIndices ?? new int[0]).Concat(_anyOfIndices ?? new int[0]));
+                    _indices = _allOfIndices ?? _anyOfIndices;
                 return _indices;
             }
         }
@@ -120,14 +120,7 @@ namespace Entitas
         public override string ToString()
         {
             var sb = new StringBuilder();
-            if (_allOfIndices != null)
-                appendIndices(sb, "AllOf", _allOfIndices);
-            if (_anyOfIndices != null)
-            {
-                if (_allOfIndices != null)
-                    sb.Append(".");
-                appendIndices(sb, "AnyOf", _anyOfIndices);
-            }
+            appendIndices(sb, _allOfIndices != null ? "AllOf" : "AnyOf", indices);
             return sb.ToString();
         }
 
