@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using BrataRen.Framework.Core.App;
 using BrataRen.Framework.Core.EventSystem;
 using BrataRen.Framework.Services;
@@ -45,7 +41,7 @@ namespace MergeKingdom.Tests
             folder = TestScene.NewPersistentFolder();
             testsFile = Path.Combine(folder, "abtests.json");
             stateFile = Path.Combine(folder, "abtest_state.json");
-            port = FreeLoopbackPort();
+            port = TestScene.FreeLoopbackPort();
             System.Environment.SetEnvironmentVariable(ABTEST_URL_SETTING, "http://127.0.0.1:" + port);
         }
 
@@ -216,13 +212,7 @@ namespace MergeKingdom.Tests
             locator.RegisterService<IABTestService>(abTestService);
             locator.StartServices();
 
-            var clock = Stopwatch.StartNew();
-            while (!abTestService.IsABTestLoaded())
-            {
-                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(20), "the A/B boot flow did not complete");
-                PlayerLoop.RunFrame(0.02f);
-                Thread.Sleep(5);
-            }
+            TestScene.WaitUntil(abTestService.IsABTestLoaded, TimeSpan.FromSeconds(20), "the A/B boot flow did not complete", 5);
             return abTestService;
         }
 
@@ -231,9 +221,7 @@ namespace MergeKingdom.Tests
         {
             PlayerLoop.SendApplicationQuit();
             ServiceLocator.Instance.DestroyServices();
-            PlayerLoop.Reset();
-            ServiceLocator.Reset();
-            PlayerPrefs.Reload();
+            TestScene.ResetScene();
         }
 
         private void StartServer(params JObject[] i_variants)
@@ -277,15 +265,6 @@ namespace MergeKingdom.Tests
         private JObject ReadState()
         {
             return JObject.Parse(File.ReadAllText(stateFile));
-        }
-
-        private static int FreeLoopbackPort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int freePort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return freePort;
         }
     }
 }

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using BrataRen.Framework.GGAnalytics.SDK;
 using BrataRen.Framework.Services;
@@ -32,13 +29,9 @@ namespace MergeKingdom.Tests
 
         public AnalyticsTests()
         {
-            PlayerLoop.Reset();
-            ServiceLocator.Reset();
-            folder = Path.Combine(Path.GetTempPath(), "mk-analytics-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            System.Environment.SetEnvironmentVariable("MK_PERSISTENT_DATA_PATH", folder);
+            folder = TestScene.NewPersistentFolder();
             eventsFile = Path.Combine(folder, "collector-events.jsonl");
-            port = FreeLoopbackPort();
+            port = TestScene.FreeLoopbackPort();
             System.Environment.SetEnvironmentVariable(GAConfig.ANALYTICS_URL_SETTING, "http://127.0.0.1:" + port);
         }
 
@@ -97,7 +90,7 @@ namespace MergeKingdom.Tests
             var service = new AnalyticsService(new GramAnalyticsAdapter(NewConfig("user-tracker")));
             ServiceLocator.Instance.RegisterService<IAnalyticsService>(service);
             ServiceLocator.Instance.StartServices();
-            typeof(GameTracker).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            TestScene.ResetTrackers(typeof(GameTracker));
             GameTracker.Initialize();
 
             GameTracker.TrackChest("premium", "collect", "chest_premium", "null");
@@ -203,13 +196,7 @@ namespace MergeKingdom.Tests
 
         private static void WaitUntil(Func<bool> done)
         {
-            DateTime end = DateTime.UtcNow.AddSeconds(10);
-            while (!done())
-            {
-                Assert.True(DateTime.UtcNow < end, "timed out");
-                PlayerLoop.RunFrame(0.02f);
-                Thread.Sleep(10);
-            }
+            TestScene.WaitUntil(done, TimeSpan.FromSeconds(10), "timed out");
         }
 
         private static void RunFrames(TimeSpan duration)
@@ -220,15 +207,6 @@ namespace MergeKingdom.Tests
                 PlayerLoop.RunFrame(0.02f);
                 Thread.Sleep(10);
             }
-        }
-
-        private static int FreeLoopbackPort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int freePort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return freePort;
         }
     }
 }

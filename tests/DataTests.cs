@@ -16,10 +16,7 @@ namespace MergeKingdom.Tests
         private static DataProvider NewProvider()
         {
             TestScene.NewPersistentFolder();
-            foreach (GameEntity entity in Contexts.sharedInstance.game.GetEntities())
-            {
-                Contexts.sharedInstance.game.DestroyEntity(entity);
-            }
+            TestScene.ClearEntities();
 
             return new DataProvider("Data/default/");
         }

@@ -1,10 +1,14 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using BrataRen.Framework.Services;
 using BrataRen.MergeKingdom;
 using BrataRen.MergeKingdom.Tracker;
 using UnityEngine;
+using Xunit;
 
 namespace MergeKingdom.Tests
 {
@@ -36,21 +40,13 @@ namespace MergeKingdom.Tests
             }
             else
             {
-                PlayerLoop.Reset();
-                ServiceLocator.Reset();
-                PlayerPrefs.Reload();
+                ResetScene();
             }
-            foreach (GameEntity entity in Contexts.sharedInstance.game.GetEntities())
-            {
-                Contexts.sharedInstance.game.DestroyEntity(entity);
-            }
+            ClearEntities();
             Environment.SetEnvironmentVariable("MK_ABTEST_URL", "http://127.0.0.1:1");
             Environment.SetEnvironmentVariable("MK_ANALYTICS_URL", "http://127.0.0.1:1");
             // As in a new process, the start's Initialize calls take this game's services.
-            foreach (Type tracker in new[] { typeof(GameTracker), typeof(MultiplayerTracker), typeof(LoadFunnelTracker) })
-            {
-                tracker.GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            }
+            ResetTrackers(typeof(GameTracker), typeof(MultiplayerTracker), typeof(LoadFunnelTracker));
             var main = new GameObject("Main").AddComponent<MergeKingdomMain>();
             // The A/B request's refusal comes back in real time, so frames wait a little for it.
             for (var i = 0; i < 2000 && main.systems == null; i++)
@@ -59,6 +55,67 @@ namespace MergeKingdom.Tests
                 System.Threading.Thread.Sleep(10);
             }
             return main;
+        }
+
+        /// <summary>
+        /// An empty engine scene and no services; the player prefs are read again from the
+        /// current persistent folder.
+        /// </summary>
+        public static void ResetScene()
+        {
+            PlayerLoop.Reset();
+            ServiceLocator.Reset();
+            PlayerPrefs.Reload();
+        }
+
+        /// <summary>
+        /// Destroys every entity of the shared game context.
+        /// </summary>
+        public static void ClearEntities()
+        {
+            foreach (GameEntity entity in Contexts.sharedInstance.game.GetEntities())
+            {
+                Contexts.sharedInstance.game.DestroyEntity(entity);
+            }
+        }
+
+        /// <summary>
+        /// Clears the static "initialized" flag of each tracker, so its next Initialize call
+        /// takes the current services, as in a new process.
+        /// </summary>
+        public static void ResetTrackers(params Type[] i_trackers)
+        {
+            foreach (Type tracker in i_trackers)
+            {
+                tracker.GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            }
+        }
+
+        /// <summary>
+        /// Runs 0.02 s frames, sleeping between them, until the condition holds; fails with the
+        /// message once the timeout has passed.
+        /// </summary>
+        public static void WaitUntil(Func<bool> i_condition, TimeSpan i_timeout, string i_message, int i_sleepMilliseconds = 10)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!i_condition())
+            {
+                Assert.True(clock.Elapsed < i_timeout, i_message);
+                PlayerLoop.RunFrame(0.02f);
+                System.Threading.Thread.Sleep(i_sleepMilliseconds);
+            }
+        }
+
+        /// <summary>
+        /// A loopback port that was free a moment ago.
+        /// </summary>
+        public static int FreeLoopbackPort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int freePort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return freePort;
         }
 
         public static void RunFrames(int i_count)

@@ -81,8 +81,8 @@ namespace BrataRen.MergeKingdom.Data
         }
 
         /// <summary>
-        /// Writes the save to the local store (and, with flush, has the store write through);
-        /// returns the save as written.
+        /// Writes the save to the local store, which writes it through every time (flush, as the
+        /// callers pass it, asks for nothing more); returns the save as written.
         /// </summary>
         public string SavePlayerData(bool flush = false)
         {
@@ -95,7 +95,7 @@ namespace BrataRen.MergeKingdom.Data
                 return json;
             }
 
-            database.SetString(PLAYER_DATA_KEY, json, flush);
+            database.SetString(PLAYER_DATA_KEY, json, true);
             return json;
         }
 
