@@ -4,6 +4,7 @@
 # examples/start.txt) and stops both servers. The player's data lives in MK_PERSISTENT_DATA_PATH
 # (default .persistent/ in the repository), so a second run finds the world the first one left.
 # MK_ABTEST_TESTS and MK_ABTEST_STATE name the A/B server's test list and state file.
+# MK_ANALYTICS_URL and MK_ABTEST_URL, when set, are kept (e.g. to run the game with a server down).
 # Exits with the host's exit code.
 set -euo pipefail
 root="$(cd "$(dirname "$0")/.." && pwd)"
@@ -18,19 +19,23 @@ for project in examples/Host/Host.csproj stubs/Servers/Collector/Collector.cspro
     dotnet build "$root/$project" -o "$build/$(basename "$project" .csproj)" -nologo -v q >/dev/null
 done
 
-dotnet "$build/Collector/Collector.dll" --port "$collector_port" --file "$MK_PERSISTENT_DATA_PATH/collector-events.jsonl" &
+# Each server's output goes to a log beside the build; a server is up once its log says it listens
+# (no connection is made to it while it starts).
+collector_log="$build/collector.log"
+abtest_log="$build/abtest.log"
+dotnet "$build/Collector/Collector.dll" --port "$collector_port" --file "$MK_PERSISTENT_DATA_PATH/collector-events.jsonl" >"$collector_log" 2>&1 &
 collector_pid=$!
-dotnet "$build/ABTestServer/ABTestServer.dll" --port "$abtest_port" --tests "${MK_ABTEST_TESTS:-$root/stubs/Servers/ABTestServer/abtests.sample.json}" --state "${MK_ABTEST_STATE:-$MK_PERSISTENT_DATA_PATH/abtest_state.json}" &
+dotnet "$build/ABTestServer/ABTestServer.dll" --port "$abtest_port" --tests "${MK_ABTEST_TESTS:-$root/stubs/Servers/ABTestServer/abtests.sample.json}" --state "${MK_ABTEST_STATE:-$MK_PERSISTENT_DATA_PATH/abtest_state.json}" >"$abtest_log" 2>&1 &
 abtest_pid=$!
-trap 'kill "$collector_pid" "$abtest_pid" 2>/dev/null || true; wait 2>/dev/null || true' EXIT
+trap 'kill "$collector_pid" "$abtest_pid" 2>/dev/null || true; wait 2>/dev/null || true; cat "$collector_log" "$abtest_log" 2>/dev/null || true' EXIT
 
-for port in "$collector_port" "$abtest_port"; do
-    for _ in $(seq 100); do
-        (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null && break
+for log in "$collector_log" "$abtest_log"; do
+    for _ in $(seq 300); do
+        grep -q "listening" "$log" 2>/dev/null && break
         sleep 0.1
     done
 done
 
-export MK_ANALYTICS_URL="http://127.0.0.1:$collector_port"
-export MK_ABTEST_URL="http://127.0.0.1:$abtest_port"
+export MK_ANALYTICS_URL="${MK_ANALYTICS_URL:-http://127.0.0.1:$collector_port}"
+export MK_ABTEST_URL="${MK_ABTEST_URL:-http://127.0.0.1:$abtest_port}"
 dotnet "$build/Host/Host.dll" "$script"

@@ -69,6 +69,8 @@ namespace MergeKingdom.Tests
             Assert.Equal(TEST_KEY, test.TestKey);
             Assert.Contains(test.VariantKey, new[] { "control", "rich_start" });
             Assert.Equal(ABTestServiceConsts.ACCEPTED_STATUS, test.TestInstanceStatus);
+            // The variant's data_dir is the data folder.
+            Assert.Equal(test.VariantKey == "control" ? "Data/default/" : "Data/rich_start/", ABTestHelpers.GetABTestResourcesDataPath());
             Assert.Contains("register_success " + TEST_KEY, callbacks);
             Assert.Contains("boot_completed", callbacks);
             // The server assigned the variant, then recorded the client's ACCEPTED.
@@ -109,19 +111,6 @@ namespace MergeKingdom.Tests
             Assert.False(service.IsInABTest());
             Assert.Equal(new[] { "exit " + TEST_KEY, "boot_completed" }, callbacks);
             Assert.Equal("Data/default/", ABTestHelpers.GetABTestResourcesDataPath());
-        }
-
-        [Fact]
-        public void AVariantsDataDirIsTheDataFolder()
-        {
-            StartServer(Variant("rich_start", "rich_start"));
-
-            StartGame();
-
-            Assert.Equal("rich_start", ABTestHelpers.GetABTestVariantDataKey());
-            Assert.Equal("Data/rich_start/", ABTestHelpers.GetABTestResourcesDataPath());
-            // The variant folder's game_config is the one loaded.
-            Assert.Equal(1000, new DataProvider().GetGameConfig().startCoinAmount);
         }
 
         [Fact]

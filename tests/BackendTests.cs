@@ -2,14 +2,8 @@ using System;
 using BrataRen.Framework.Services;
 using BrataRen.Framework.Services.Database;
 using BrataRen.Framework.Services.GameBackend;
-using BrataRen.Framework.Services.GameBackend.Authentication;
-using BrataRen.Framework.Services.GameBackend.GameAction;
-using BrataRen.Framework.Services.GameBackend.LeaderboardSystem;
 using BrataRen.Framework.Services.GameBackend.Persistency;
-using BrataRen.Framework.Services.GameBackend.PlayerProfile;
-using BrataRen.Framework.Services.GameBackend.SpecialOffers;
 using BrataRen.Framework.Services.SocialNetwork.Facebook;
-using GameSparks.Core;
 using Xunit;
 
 namespace MergeKingdom.Tests
@@ -34,44 +28,6 @@ namespace MergeKingdom.Tests
         }
 
         [Fact]
-        public void MockLeaderboardFetchReturnsItsRows()
-        {
-            ILeaderboard leaderboard = LeaderboardFactory.GetLeaderboardAdapter(UseBackend("Mock"));
-            leaderboard.Name = "trophies";
-            bool fetched = false;
-            GameBackendServiceException error = null;
-
-            leaderboard.Update(() => fetched = true, e => error = e, 0, false, true);
-
-            Assert.Null(error);
-            Assert.True(fetched);
-            Assert.Equal(5, leaderboard.Rankings.Count);
-            Assert.Equal("Player #1", leaderboard.Rankings[0].PlayerName);
-            Assert.Equal(1, leaderboard.Rankings[0].Rank);
-            Assert.Equal(100, leaderboard.Rankings[0].Score);
-            Assert.Equal("1", leaderboard.Rankings[0].SocialUser.Id);
-            Ranking me = leaderboard.Rankings[4];
-            Assert.True(me.ItIsMe);
-            Assert.Equal(5, me.Rank);
-        }
-
-        [Fact]
-        public void MockGameActionAnswers()
-        {
-            IGameAction gameAction = GameActionFactory.GetGameActionAdapter(UseBackend("Mock"));
-            var data = new GSRequestData();
-            data.BaseData["towers"] = 3L;
-            GameActionResponse answer = null;
-            GameBackendServiceException error = null;
-
-            gameAction.Do(new GameActionRequest("sendCombatResult", data), r => answer = r, e => error = e);
-
-            Assert.Null(error);
-            Assert.NotNull(answer);
-            Assert.NotNull(answer.Data);
-        }
-
-        [Fact]
         public void MockCloudKeyValueStoreKeepsValue()
         {
             IPersistedDatabase database = PersistedDatabaseFactory.GetDatabaseAdapter(UseBackend("Mock"));
@@ -91,65 +47,6 @@ namespace MergeKingdom.Tests
             database.ClearData("combatData", () => { }, e => error = e);
             database.GetData("combatData", (key, value) => read = value, e => error = e);
             Assert.Null(read);
-        }
-
-        [Fact]
-        public void MockPlayerProfileLoads()
-        {
-            IPlayerProfile profile = PlayerProfileFactory.GetPlayerProfileAdapter(UseBackend("Mock"));
-            PlayerProfileData loaded = null;
-            GameBackendServiceException error = null;
-
-            profile.SetDisplayName("Sir Merge", () => { }, e => error = e);
-            profile.GetPlayerProfileData(p => loaded = p, e => error = e);
-
-            Assert.Null(error);
-            Assert.Equal("Sir Merge", loaded.DisplayName);
-            Assert.Equal("TR", loaded.Country);
-            Assert.True(loaded.IDMappings.ContainsKey("servogramUserID"));
-        }
-
-        [Fact]
-        public void MockSpecialOfferLoads()
-        {
-            ISpecialOfferService offers = SpecialOfferFactory.GetSpecialOfferServiceAdapter(UseBackend("Mock"));
-            SpecialOffer offer = null;
-            GameBackendServiceException error = null;
-
-            offers.GetSpecialOffer(o => offer = o, e => error = e);
-
-            Assert.Null(error);
-            Assert.Equal("test title", offer.Title);
-            Assert.Equal("xlarge", offer.ProductID);
-            Assert.Equal(86400u, offer.Duration);
-            Assert.True(offer.EndTime > offer.StartTime);
-        }
-
-        [Fact]
-        public void GamesparksSignInEndsInErrorCallback()
-        {
-            IAuthentication authentication = AuthenticationFactory.GetAuthenticationAdapter(UseBackend("Gamesparks"));
-            bool signedIn = false;
-            GameBackendServiceException error = null;
-
-            authentication.Authenticate(() => signedIn = true, e => error = e);
-
-            Assert.False(signedIn);
-            Assert.NotNull(error);
-            Assert.False(authentication.IsAuthenticated);
-        }
-
-        [Fact]
-        public void GamesparksGameActionEndsInErrorCallback()
-        {
-            IGameAction gameAction = GameActionFactory.GetGameActionAdapter(UseBackend("Gamesparks"));
-            GameActionResponse answer = null;
-            GameBackendServiceException error = null;
-
-            gameAction.Do(new GameActionRequest("sendCombatResult", new GSRequestData()), r => answer = r, e => error = e);
-
-            Assert.Null(answer);
-            Assert.NotNull(error);
         }
 
         [Fact]

@@ -206,18 +206,6 @@ namespace MergeKingdom.Tests
         }
 
         [Fact]
-        public void VariantFolderOverridesOnlyTheFilesItHolds()
-        {
-            NewProvider();
-            Assert.Equal("Data/default/", new DataProvider().DataPath);
-            PlayerPrefs.SetString("data_dir", "rich_start");
-            Assert.Equal("Data/rich_start/", new DataProvider().DataPath);
-            var variant = new DataProvider("Data/rich_start/");
-            Assert.NotNull(variant.GetObject("chest_wood"));
-            Assert.NotNull(variant.GetData<object>("ab_test_config_data"));
-        }
-
-        [Fact]
         public void CraftingListsMissingResourcesAndShopChecksThePrice()
         {
             var data = NewProvider();

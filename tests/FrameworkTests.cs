@@ -28,6 +28,12 @@ namespace MergeKingdom.Tests
 
             Assert.False(category.SetFilterRule("Other.*.warning=false"));
             Assert.Throws<Exception>(() => category.SetFilterRule("Game.World"));
+
+            // A rule set on a type's category stays when another writer for that type is made.
+            GGLogger.GetLogWriter(typeof(FrameworkTests));
+            Assert.True(GGLogger.GetCategory(typeof(FrameworkTests).FullName).SetFilterRule("MergeKingdom.*.info=false"));
+            GGLogger.GetLogWriter(typeof(FrameworkTests));
+            Assert.False(GGLogger.GetCategory(typeof(FrameworkTests).FullName).IsEnabled(LogLevel.Info));
         }
 
         [Fact]

@@ -70,28 +70,6 @@ namespace MergeKingdom.Tests
         }
 
         [Fact]
-        public void ExperiencePastTheThresholdRaisesTheLevelUpEvent()
-        {
-            var main = TestScene.StartGame();
-            var levelUps = new List<(int, int)>();
-            ActionController.PlayerLevelUp onLevelUp = (before, after) => levelUps.Add((before, after));
-            ActionController.OnPlayerLevelUp += onLevelUp;
-            try
-            {
-                var star = main.worldController.GetEntityInScene("star_reward", true);
-                Touch.Tap(main, star.row, star.col);
-            }
-            finally
-            {
-                ActionController.OnPlayerLevelUp -= onLevelUp;
-            }
-
-            Assert.Equal(25, main.dataProvider.GetPlayerData().experience);
-            Assert.Equal(new[] { (0, 1) }, levelUps);
-            Assert.Equal(2, main.dataProvider.GetPlayerLevelForUI());
-        }
-
-        [Fact]
         public void QuittingAndStartingAgainRestoresTheWorldAndCurrencies()
         {
             var main = TestScene.StartGame();

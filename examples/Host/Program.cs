@@ -11,7 +11,9 @@
 // Screen pixels have their origin at the bottom left (Screen.width x Screen.height). Every command
 // but frames and quit ends with one frame (for tap and drag, the release frame). Blank lines and
 // lines starting with # are skipped. At the end of the script quit is sent if it was not.
-// Exit code 1 only when the script cannot be read.
+// The script starts once the game has built its world (the A/B boot flow may take a while on a
+// slow machine), as a player's first touch comes after the loading screen.
+// Exit code 1 when the script cannot be read, 2 when the world is not built within WorldTimeout.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -27,6 +29,7 @@ namespace Host
     {
         private const float FrameTime = 1f / 30f;
         private const int DragSteps = 5;
+        private static readonly TimeSpan WorldTimeout = TimeSpan.FromSeconds(120);
 
         public static int Main(string[] args)
         {
@@ -41,9 +44,19 @@ namespace Host
                 return 1;
             }
 
-            var main = new GameObject("Main");
-            main.AddComponent<MergeKingdomMain>();
-            RunFrame();
+            var main = new GameObject("Main").AddComponent<MergeKingdomMain>();
+            var loading = System.Diagnostics.Stopwatch.StartNew();
+            do
+            {
+                RunFrame();
+            }
+            while (main.systems == null && loading.Elapsed < WorldTimeout);
+            if (main.systems == null)
+            {
+                Console.Error.WriteLine("host: the game did not build its world within " + WorldTimeout.TotalSeconds + " s");
+                PlayerLoop.SendApplicationQuit();
+                return 2;
+            }
 
             bool quit = false;
             foreach (string rawLine in lines)

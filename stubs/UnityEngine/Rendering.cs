@@ -69,6 +69,13 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// An image asset; no renderer draws it.
+    /// </summary>
+    public class Sprite : Object
+    {
+    }
+
     public class SpriteRenderer : Component
     {
         private string m_SortingLayerName = "Default";

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.UI components: Button (onClick), Text (text) and
-// Image. They are components on GameObjects; the host clicks buttons and prints texts.
+// Image (its sprite). They are components on GameObjects; the host clicks buttons and prints texts.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -32,5 +32,6 @@ namespace UnityEngine.UI
 
     public class Image : MonoBehaviour
     {
+        public Sprite sprite { get; set; }
     }
 }

@@ -146,9 +146,10 @@ namespace BrataRen.MergeKingdom
 
         /// <summary>
         /// Frees the entity's cells, destroys its view and the entity; an entity already destroyed
-        /// is left alone.
+        /// is left alone. i_showEffect is whether callers want the removal shown; views here play
+        /// no effect, so both remove the entity alike.
         /// </summary>
-        public void DestroyGameEntity(GameEntity entity)
+        public void DestroyGameEntity(GameEntity entity, bool i_showEffect = true)
         {
             if (entity == null || !Contexts.sharedInstance.game.HasEntity(entity))
             {

@@ -40,12 +40,19 @@ namespace BrataRen.Framework.Logger
             return writer;
         }
 
+        /// <summary>
+        /// The levels follow loggerEnabled when the type's category is made; a rule set on the
+        /// category afterwards stays in force.
+        /// </summary>
         public static LogWriter GetLogWriter(Type i_type, bool loggerEnabled = true)
         {
-            var category = GetCategory(i_type.FullName);
-            foreach (LogLevel logLevel in Enum.GetValues(typeof(LogLevel)))
+            if (!categories.ContainsKey(i_type.FullName))
             {
-                category.SetEnabled(logLevel, loggerEnabled && logLevel != LogLevel.Verbose);
+                var category = GetCategory(i_type.FullName);
+                foreach (LogLevel logLevel in Enum.GetValues(typeof(LogLevel)))
+                {
+                    category.SetEnabled(logLevel, loggerEnabled && logLevel != LogLevel.Verbose);
+                }
             }
             return GetLogWriter(i_type.FullName);
         }

@@ -318,7 +318,7 @@ namespace BrataRen.MergeKingdom.Controllers
                     if (canPutGear)
                     {
                         heroEntity.gearHolder.gearSlots [index].gearId = promotionItem.gameObject.id;
-                        objectFactory.DestroyGameEntity (promotionItem);
+                        objectFactory.DestroyGameEntity (promotionItem, false);
                         ShowHeroStats ();
                         totalPowerIndicatorHudController.RefreshTotalPower();
                     }

@@ -3,21 +3,15 @@
  * consent status, whether the player is an EEA user, and an override for a rollback time-scale
  * value.
  */
-using BrataRen.Framework.Alarms;
 using BrataRen.Framework.Context;
 using BrataRen.Framework.Core;
-using BrataRen.Framework.CoreBackend;
 using BrataRen.Framework.Http;
-using BrataRen.Framework.Loop;
-using BrataRen.Framework.Loop.Utils;
 using BrataRen.Framework.Services.Database;
 using UnityEngine;
 using BrataRen.Framework.Core.EventSystem;
-using BrataRen.Framework.Core.Launchable;
 using BrataRen.Framework.Logger;
 using BrataRen.Framework.Services.DataPolicy;
 using BrataRen.Framework.GGAnalytics.SDK;
-using BrataRen.Framework.Helpers;
 
 namespace BrataRen.Framework.Services.DataPolicy
 {

@@ -1,6 +1,6 @@
 /*
- * Answers without a server: the server time is this machine's clock, and the application settings
- * are the defaults of RemoteAppSettings, as no remote settings exist.
+ * Both methods throw NotSupportedException at the moment they are called instead of calling
+ * onError. Callers that reach the mock must therefore handle the exception themselves.
  */
 namespace BrataRen.Framework.Services.GameBackend.Common
 {
@@ -11,13 +11,12 @@ namespace BrataRen.Framework.Services.GameBackend.Common
 
 		public void GetCurrentServerUTC(string _callbackPayload, Action<string, double?, double?> onSuccess, Action<GameBackendServiceException> onError)
 		{
-			DateTimeOffset now = DateTimeOffset.UtcNow;
-			onSuccess(_callbackPayload, now.ToUnixTimeSeconds(), now.ToUnixTimeMilliseconds());
+			throw new NotSupportedException();
 		}
 
 		public void GetApplicationSettings(string i_applicationID, Action<RemoteAppSettings> onSuccess, Action<GameBackendServiceException> onError)
 		{
-			onSuccess(new RemoteAppSettings());
+			throw new NotSupportedException();
 		}
 
 	}

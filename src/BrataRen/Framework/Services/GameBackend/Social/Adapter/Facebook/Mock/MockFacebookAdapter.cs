@@ -40,10 +40,6 @@ namespace BrataRen.Framework.Services.GameBackend.Social.Adapter.Facebook.Mock
         public void AppInvite(Dictionary<string, object> options = null, Action<string[]> onSuccess = null, Action<GameBackendServiceException> onError = null)
         {
             GameBackendService.Log("Social Mock Adapter AppInvite() invoked.");
-            if (onSuccess != null)
-            {
-                onSuccess(new string[0]);
-            }
         }
     }
 }
