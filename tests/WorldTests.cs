@@ -99,6 +99,7 @@ namespace MergeKingdom.Tests
             Touch.Tap(main, chest.row, chest.col);
             var coin = main.worldController.GetEntityInScene("coin_1", true);
             Touch.Tap(main, coin.row, coin.col);
+            TestScene.RunFrames(60);
             var world = WorldObjects();
             var currencies = (main.dataProvider.GetSoftCurrency(), main.dataProvider.GetHardCurrency());
             Assert.NotEqual(100d, currencies.Item1);

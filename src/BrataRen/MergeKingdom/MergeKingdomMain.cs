@@ -180,6 +180,7 @@ namespace BrataRen.MergeKingdom
                 .Add(heroQuestController)
                 .Add(heroPedestalController)
                 .Add(new MovementSystem())
+                .Add(new TimedActionSystem(actionController))
                 .Add(inputController);
             systems.Initialize();
             logger.Info("World ready: level " + dataProvider.GetPlayerLevelForUI() + ", " + dataProvider.GetSoftCurrency() + " coins, " + dataProvider.GetHardCurrency() + " gems");

@@ -89,6 +89,10 @@ namespace BrataRen.MergeKingdom.Controllers
             this.audioService = ServiceLocator.Instance.GetService<AudioService>();
             this.configData = dataProvider.GetData<GameConfig>("game_config");
             database = ServiceLocator.Instance.GetService<IPersistencyService>();
+            foreach (GameEntity container in Contexts.sharedInstance.game.GetEntities(GameMatcher.ObjectContainer))
+            {
+                containerStateController.UpdateContainerView(container);
+            }
         }
 
         private Vector3 GetSpawnPosition(GameEntity trigger, out Cell cell)
@@ -408,6 +412,7 @@ namespace BrataRen.MergeKingdom.Controllers
             {
                 objectFactory.ShowFloatingTextInWorld(string.Format("+{0}", dataProvider.GetObjectResourceCount(trigger.gameObject.id)), trigger.GetPosition(), 2.5f, new Color(0.54509807f, 0.27058825f, 0.0627451f));
                 dataProvider.AddResourceOfType(trigger.gameObject.type, dataProvider.GetObjectResourceCount(trigger.gameObject.id));
+                trigger.gameObject.excludeFromSave |= actionData.destroyTrigger;
             }
 
             objectUITweenController.MoveToUI(trigger, "top_bar", "woodCurrRectTransform", string.Empty, 10f, 0f, 1.3f, MovementType.Bezier, () =>
@@ -1127,6 +1132,7 @@ namespace BrataRen.MergeKingdom.Controllers
                     "tap", coinAmount,
                     objectData.objectType.ToString(), objectData.id, objectData.level);
 
+                trigger.gameObject.excludeFromSave = true;
                 objectUITweenController.MoveToUI(trigger, "top_bar", "softCurrRectTransform", string.Empty, 10f, 0f, 1.3f, MovementType.Bezier, () =>
                 {
                     objectFactory.DestroyGameEntity(trigger);
@@ -1152,6 +1158,9 @@ namespace BrataRen.MergeKingdom.Controllers
         {
             if (trigger != null)
             {
+                // paid: the save leaves it out while it flies
+                trigger.gameObject.excludeFromSave = true;
+
                 // lock the cell and retain the entity
                 if (trigger.hasGrid && trigger.grid.cell != null)
                 {

@@ -1,0 +1,53 @@
+using BrataRen.MergeKingdom;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace MergeKingdom.Tests
+{
+    /// <summary>
+    /// Timed actions, collected items and container counts on the new player's map, through the
+    /// game's start and a second start.
+    /// </summary>
+    public class WorldTimedTests
+    {
+        [Fact]
+        public void AnEmptiedTreasuryChargesOnceItsTimeHasPassed()
+        {
+            var main = TestScene.StartGame();
+            var treasury = main.worldController.GetEntityInScene("treasury", true);
+            Touch.Tap(main, treasury.row, treasury.col);
+            Assert.Equal(0, treasury.objectContainer.currObjectCount);
+
+            TestScene.RunFrames(310);
+
+            Assert.Equal(5, treasury.objectContainer.currObjectCount);
+        }
+
+        [Fact]
+        public void ACoinCollectedJustBeforeQuittingIsNotThereAgain()
+        {
+            var main = TestScene.StartGame();
+            var coin = main.worldController.GetEntityInScene("coin_1", true);
+            var cell = coin.cell;
+            Touch.Tap(main, cell.row, cell.column);
+            PlayerLoop.SendApplicationQuit();
+
+            var next = TestScene.StartGame(false);
+
+            Assert.Equal(105d, next.dataProvider.GetSoftCurrency());
+            Assert.Null(next.gridController.GetCell(cell.row, cell.column).GetOccupant());
+        }
+
+        [Fact]
+        public void RestoredContainersShowTheirCount()
+        {
+            TestScene.StartGame();
+            PlayerLoop.SendApplicationQuit();
+
+            var next = TestScene.StartGame(false);
+
+            Assert.Equal("10/50", next.worldController.GetEntityInScene("treasury", true).viewObject.GetComponent<Text>().text);
+        }
+    }
+}
