@@ -31,12 +31,17 @@ namespace MergeKingdom.Tests
             var coin = main.worldController.GetEntityInScene("coin_1", true);
             var cell = coin.cell;
             Touch.Tap(main, cell.row, cell.column);
+            // A hero stone flies with its cell locked.
+            var stoneCell = main.worldController.GetEntityInScene("knight_stone", true).cell;
+            Touch.Tap(main, stoneCell.row, stoneCell.column);
             PlayerLoop.SendApplicationQuit();
 
             var next = TestScene.StartGame(false);
 
             Assert.Equal(105d, next.dataProvider.GetSoftCurrency());
             Assert.Null(next.gridController.GetCell(cell.row, cell.column).GetOccupant());
+            Assert.Null(next.gridController.GetCell(stoneCell.row, stoneCell.column).GetOccupant());
+            Assert.False(next.gridController.GetCell(stoneCell.row, stoneCell.column).IsLocked);
         }
 
         [Fact]

@@ -80,7 +80,6 @@ namespace BrataRen.MergeKingdom.Data
         public int typeId;
         public float deadHP;
         public int deadLevel;
-        public bool locked;
     }
 
     /// <summary>

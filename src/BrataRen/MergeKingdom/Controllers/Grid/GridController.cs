@@ -16,7 +16,7 @@ namespace BrataRen.MergeKingdom.Controllers.Grid
         private Cell[,] cells = new Cell[0, 0];
 
         /// <summary>
-        /// Builds rows by columns cells: the listed cells take their land (void, dead, locked),
+        /// Builds rows by columns cells: the listed cells take their land (void, dead),
         /// the others are living land of type 0.
         /// </summary>
         public void Initialize(int rows, int columns, List<CellData> cellData)
@@ -49,21 +49,22 @@ namespace BrataRen.MergeKingdom.Controllers.Grid
                 cell.deadLevel = data.deadLevel;
                 cell.SetDeadHP(data.deadHP);
                 cell.Healed = data.deadHP <= 0f;
-                cell.IsLocked = data.locked;
             }
         }
 
         /// <summary>
-        /// The cells that are not plain living land, as the save keeps them.
+        /// The cells that are not plain living land, as the save keeps them. A cell's lock is left
+        /// out: only an item that is paid and flying to the top bar locks it, and the save leaves
+        /// that item out too.
         /// </summary>
         public List<CellData> GetCellData()
         {
             List<CellData> cellData = new List<CellData>();
             foreach (Cell cell in cells)
             {
-                if (cell.typeId != 0 || cell.IsDead() || cell.IsLocked)
+                if (cell.typeId != 0 || cell.IsDead())
                 {
-                    cellData.Add(new CellData { row = cell.row, column = cell.column, typeId = cell.typeId, deadHP = cell.IsDead() ? cell.deadHP : 0f, deadLevel = cell.deadLevel, locked = cell.IsLocked });
+                    cellData.Add(new CellData { row = cell.row, column = cell.column, typeId = cell.typeId, deadHP = cell.IsDead() ? cell.deadHP : 0f, deadLevel = cell.deadLevel });
                 }
             }
 
