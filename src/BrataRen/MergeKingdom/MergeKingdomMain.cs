@@ -159,10 +159,11 @@ namespace BrataRen.MergeKingdom
             new HeroCardPanelController(persistenceManager, actionController, worldController, craftingPanelController, totalPowerIndicatorHUDController);
             new LevelUpPopupController();
             new TopBarHUDController(totalPowerIndicatorHUDController).Initialize();
-            new MissionHUDController(missionController);
+            new MissionDetailsPanelController(missionController, new MissionHUDController(missionController));
 
             var arenaController = new ArenaBuildingSelectionController(worldController, contextUIController);
             var heroQuestController = new HeroQuestContextController(worldController, contextUIController);
+            var heroQuestPanelController = new HeroQuestPanelController(worldController, actionController, persistenceManager);
             var heroPedestalController = new HeroPedestalContextController(contextUIController) { shopPanelController = shopPanelController };
             var heroBoostController = new HeroBoostContextUIController(contextUIController, cameraContainerController);
             inputController = new InputController(worldController);
@@ -177,6 +178,7 @@ namespace BrataRen.MergeKingdom
                 .Add(actionController)
                 .Add(healController)
                 .Add(arenaController)
+                .Add(heroQuestPanelController)
                 .Add(heroQuestController)
                 .Add(heroPedestalController)
                 .Add(new MovementSystem())

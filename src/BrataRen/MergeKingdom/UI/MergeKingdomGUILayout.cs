@@ -1,7 +1,7 @@
 /*
  * What the game's panels hold, standing in for the GUI prefabs (engine assets, not written): for
  * each panel id its text views bound to the UI data context and its lists; the buttons are made by
- * the panels' controllers. Panels without a controller get a back button here.
+ * the panels' controllers. Panels whose controller makes none get a back button here.
  */
 using System;
 using BrataRen.Framework.DataBinding.UnityComponents;
@@ -97,7 +97,24 @@ namespace BrataRen.MergeKingdom.UI
             gramGUI.RegisterPanel("mission_details", panel =>
             {
                 AddText(panel, context, "missionId", UIDataContext.MISSION_SELECTED_DETAILS_ID);
+                AddText(panel, context, "missionTitle", UIDataContext.MISSION_SELECTED_DETAILS_TITLE);
+                AddText(panel, context, "missionDescription", UIDataContext.MISSION_SELECTED_DETAILS_DESCR);
+                AddText(panel, context, "missionProgress", UIDataContext.MISSION_SELECTED_DETAILS_PROGR);
+                AddText(panel, context, "missionStateImage", UIDataContext.MISSION_SELECTED_DETAILS_STATE_IMAGE);
+                AddText(panel, context, "missionReferenceImage", UIDataContext.MISSION_SELECTED_DETAILS_REF_IMAGE);
+                AddList(panel, context, "missionLoot", UIDataContext.MISSION_SELECTED_LOOT_LIST_KEY, typeof(ListItemComponentBinding), "imagePath", "amount");
                 AddBackButton(panel, "missionDetailsClose");
+            });
+
+            gramGUI.RegisterPanel(HeroQuestPanelController.PANEL_ID, panel =>
+            {
+                AddList(panel, context, "heroQuests", UIDataContext.HERO_QUESTS_ITEMS_LIST_KEY, typeof(ListItemComponentBinding), "displayName", "requiredPower");
+                AddText(panel, context, "heroQuestAffinity", "quest_panel_affinity");
+                AddList(panel, context, "heroQuestHeroes", UIDataContext.HERO_QUESTS_HEROES_LIST_KEY, typeof(ListItemComponentBinding), "id", "heroPower", "state", "stoneAmount");
+                AddText(panel, context, "heroQuestState", HeroQuestPanelController.QUEST_STATE);
+                AddText(panel, context, "heroQuestTime", HeroQuestPanelController.QUEST_TIME);
+                AddText(panel, context, "heroQuestTeam", HeroQuestPanelController.TEAM);
+                AddText(panel, context, "heroQuestTeamPower", HeroQuestPanelController.TEAM_POWER);
             });
         }
 

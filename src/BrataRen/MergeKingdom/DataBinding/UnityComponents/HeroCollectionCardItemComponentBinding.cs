@@ -1,6 +1,7 @@
 /*
- * A hero card of the hero collection list: the card itself is the hero button; a child shop button
- * (named by the card path plus ".shop") with its image leads to the shop.
+ * A hero card of the hero collection list: the card itself is the hero button, clickable only while
+ * the card's state (its "state" field) shows an owned hero; a child shop button (named by the card
+ * path plus ".shop") with its image leads to the shop.
  */
 using BrataRen.Framework.DataBinding.UnityComponents;
 using UnityEngine;
@@ -24,6 +25,16 @@ namespace BrataRen.MergeKingdom.DataBinding.UnityComponents
                 ShopButton = shopObject.AddComponent<Button>();
                 shopButtonImage = new GameObject(ContextPath + ".shopImage");
                 shopButtonImage.transform.SetParent(shopObject.transform, false);
+            }
+        }
+
+        protected override void OnValueChanged(object i_value)
+        {
+            base.OnValueChanged(i_value);
+            if (context != null)
+            {
+                string state = context.GetValue<string>(ContextPath + ".state");
+                GetComponent<Button>().enabled = state == "heroUnlocked" || state == "heroHighlight";
             }
         }
 
