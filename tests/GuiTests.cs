@@ -19,14 +19,14 @@ namespace MergeKingdom.Tests
             return PlayerLoop.SceneObjects.FirstOrDefault(o => o.activeInHierarchy && o.name == name);
         }
 
-        private static string TextOf(string name)
+        internal static string TextOf(string name)
         {
             GameObject found = Find(name);
             Assert.True(found != null, name + " is not shown");
             return found.GetComponent<Text>().text;
         }
 
-        private static void Click(string name)
+        internal static void Click(string name)
         {
             GameObject found = PlayerLoop.SceneObjects.FirstOrDefault(o => o.activeInHierarchy && o.name == name && o.GetComponent<Button>() != null);
             Assert.True(found != null, "no button " + name);
@@ -115,8 +115,8 @@ namespace MergeKingdom.Tests
             MergeKingdomMain main = TestScene.StartGame();
             main.dataProvider.SpendGem(20);
             Click("craftingButton");
-            Assert.StartsWith("sword_2", TextOf("ui.game.crafting_list_items.0"));
-            Click("ui.game.crafting_list_items.0");
+            Assert.StartsWith("sword_2", TextOf("ui.game.crafting_list_items.1"));
+            Click("ui.game.crafting_list_items.1");
             Assert.True(main.gramGUI.IsPanelOpen("crafting_buy_resources"));
             int cost = int.Parse(TextOf("buyResourcesCost"));
             Assert.InRange(cost, 1, 20);
@@ -131,8 +131,8 @@ namespace MergeKingdom.Tests
             main.dataProvider.AddHardCurrency(20);
             Click("buyResources");
             Assert.Equal(20 - cost, main.dataProvider.GetHardCurrency());
-            Assert.Equal(10, main.dataProvider.GetResourceOfTypeAmount(GameObjectType.WOOD_PILE));
-            Assert.Equal(5, main.dataProvider.GetResourceOfTypeAmount(GameObjectType.STONE));
+            // Bought, the resources go into crafting the sword at once.
+            Assert.Equal("sword_2", main.dataProvider.GetAllSavedCraftingData().Single().id);
             Assert.False(main.gramGUI.IsPanelOpen("crafting_buy_resources"));
         }
 

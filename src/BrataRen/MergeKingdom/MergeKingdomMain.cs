@@ -149,9 +149,9 @@ namespace BrataRen.MergeKingdom
             healController.vialOfKnowledgeController = new VialOfKnowledgeController();
 
             gramGUI.ChangeState(GramGUI.DEFAULT_STATE);
-            var shopPanelController = new ShopPanelController();
+            var shopPanelController = new ShopPanelController(actionController);
             var craftingBuyResourcesController = new CraftingBuyResourcesController(shopPanelController);
-            var craftingPanelController = new CraftingPanelController(craftingBuyResourcesController);
+            var craftingPanelController = new CraftingPanelController(craftingBuyResourcesController, actionController, worldController);
             var totalPowerIndicatorHUDController = new TotalPowerIndicatorHUDController(worldController);
             new TeamSelectionPanelController(persistenceManager);
             new HeroCollectionHUDController(worldController);
@@ -176,6 +176,7 @@ namespace BrataRen.MergeKingdom
             systems = new Entitas.Systems()
                 .Add(actionController)
                 .Add(healController)
+                .Add(craftingPanelController)
                 .Add(arenaController)
                 .Add(heroQuestController)
                 .Add(heroPedestalController)

@@ -946,15 +946,15 @@ namespace BrataRen.MergeKingdom.Data
         }
 
         /// <summary>
-        /// True when the world holds every item the recipe consumes and the player has its
-        /// resources.
+        /// True when the world (or, for one of each, a hero wearing it) holds every item the
+        /// recipe consumes and the player has its resources.
         /// </summary>
         public bool HasAllRequiredItems(CraftingData craftingData)
         {
             foreach (string itemId in craftingData.craftingItem)
             {
                 int needed = craftingData.craftingItem.FindAll(i => i == itemId).Count;
-                if (GetNumEntityWithId(itemId) < needed)
+                if (GetNumEntityWithId(itemId) + (UIDataContext.GetIsCraftingReqOnWarrior(itemId) ? 1 : 0) < needed)
                 {
                     return false;
                 }

@@ -66,6 +66,7 @@ namespace BrataRen.MergeKingdom.UI
             gramGUI.RegisterPanel("crafting_panel_popup", panel =>
             {
                 AddList(panel, context, "craftingItems", UIDataContext.CRAFTING_ITEMS_LIST_KEY, typeof(CraftingItemListBinding), "id", "itemState");
+                AddList(panel, context, "craftingSlots", UIDataContext.CRAFTING_ITEMS_SLOTS_LIST_KEY, typeof(ListItemComponentBinding), "id", "remainTimeFriendly");
             });
 
             gramGUI.RegisterPanel(LevelUpPopupController.PANEL_ID, panel =>

@@ -1,6 +1,10 @@
 /*
- * The crafting popup: lists the crafting items (only the focused gear when a gear is focused);
- * an item's button opens the popup that buys its missing resources.
+ * The crafting popup: lists the crafting items (only the focused gear when a gear is focused) and
+ * the crafting slots. An item's button crafts it when its resources are there, else opens the
+ * popup that buys its missing resources and crafts it once they are bought. Crafting spends the
+ * item's crafting items (from the map, else from the hero wearing one), its resources and its gold,
+ * and puts the crafted object into a crafting slot for the item's craft time (game seconds, counted
+ * down each frame); when the time is up the object is spawned on the map.
  */
 using System.Collections.Generic;
 using BrataRen.Framework.DataBinding.UnityComponents;
@@ -8,11 +12,13 @@ using BrataRen.Framework.GUI;
 using BrataRen.Framework.Services;
 using BrataRen.MergeKingdom.Controllers;
 using BrataRen.MergeKingdom.Data;
+using BrataRen.MergeKingdom.Tracker;
+using UnityEngine;
 using UnityEngine.UI;
 
 namespace BrataRen.MergeKingdom.UI.Controller
 {
-    public class CraftingPanelController : IGramGUIController
+    public class CraftingPanelController : IGramGUIController, Entitas.IExecuteSystem
     {
         public const string PANEL_ID = "crafting_panel_popup";
         public const string BUY_RESOURCES_PANEL_ID = "crafting_buy_resources";
@@ -20,13 +26,19 @@ namespace BrataRen.MergeKingdom.UI.Controller
         private GramGUIPanelView panelView;
         private GUINodeSystem guiNodeSystem = new GUINodeSystem();
         private CraftingBuyResourcesController craftingBuyResourcesController;
+        private ActionController actionController;
+        private WorldController worldController;
+        private DataProvider dataProvider;
         private CraftingCategory category = CraftingCategory.WEAPON;
         private CraftingType type = CraftingType.SWORD;
         private string focusedGearId;
 
-        public CraftingPanelController(CraftingBuyResourcesController craftingBuyResourcesController)
+        public CraftingPanelController(CraftingBuyResourcesController craftingBuyResourcesController, ActionController i_actionController, WorldController i_worldController)
         {
             this.craftingBuyResourcesController = craftingBuyResourcesController;
+            actionController = i_actionController;
+            worldController = i_worldController;
+            dataProvider = ServiceLocator.Instance.GetService<DataProvider>();
             GramGUI gramGUI = ServiceLocator.Instance.GetService<GramGUI>();
             panelView = gramGUI.GetPanelView(PANEL_ID);
             panelView.AssignController(this);
@@ -56,15 +68,93 @@ namespace BrataRen.MergeKingdom.UI.Controller
                 {
                     Button button = binding.GetComponent<Button>();
                     button.onClick.RemoveAllListeners();
-                    button.onClick.AddListener(() => OpenBuyResources(craftingData));
+                    button.onClick.AddListener(() => OnCraftingItem(craftingData));
                 });
+            }
+            UIDataContext.LoadAllCraftingSlotItems();
+        }
+
+        private void OnCraftingItem(CraftingData i_craftingData)
+        {
+            if (dataProvider.GetMissingResourceListForCraftingItem(i_craftingData).Count == 0)
+            {
+                Craft(i_craftingData);
+            }
+            else
+            {
+                OpenBuyResources(i_craftingData);
             }
         }
 
         public void OpenBuyResources(CraftingData craftingData)
         {
             craftingBuyResourcesController.craftingData = craftingData;
+            craftingBuyResourcesController.SetOnBuyCraftingHandler(Craft);
             guiNodeSystem.AddPanelNode(BUY_RESOURCES_PANEL_ID, true);
+        }
+
+        /// <summary>
+        /// Crafts the item when the player has its gold and all it requires: spends them and puts
+        /// the crafted object into a new crafting slot. Does nothing otherwise.
+        /// </summary>
+        public void Craft(CraftingData i_craftingData)
+        {
+            if (!dataProvider.HasGoldToCraftItem(i_craftingData) || !dataProvider.HasAllRequiredItems(i_craftingData))
+            {
+                return;
+            }
+
+            foreach (string itemId in i_craftingData.craftingItem)
+            {
+                GameEntity item = worldController.GetEntityInScene(itemId, false);
+                if (item != null)
+                {
+                    ServiceLocator.Instance.GetService<ObjectFactory>().DestroyGameEntity(item);
+                }
+                else
+                {
+                    UIDataContext.GetHeroWithItemId(itemId).gearHolder.gearSlots.Find(slot => slot.gearId == itemId).gearId = null;
+                }
+            }
+            for (int i = 0; i < i_craftingData.requiredResource.Count; i++)
+            {
+                dataProvider.AddResourceOfType(i_craftingData.requiredResource[i], -(i < i_craftingData.resourceCost.Count ? i_craftingData.resourceCost[i] : 0));
+            }
+            dataProvider.SpendSoftCurrency(i_craftingData.goldCost);
+
+            ObjectDataVO output = dataProvider.GetObject(string.IsNullOrEmpty(i_craftingData.outputObjectId) ? i_craftingData.id : i_craftingData.outputObjectId);
+            dataProvider.GetAllSavedCraftingData().Add(new PlayerCraftingObject { id = output.id, remainingTime = i_craftingData.craftTime, totalTime = i_craftingData.craftTime });
+            EconomyTracker.TrackSpend("gold", "craft", (int)i_craftingData.goldCost, output.objectType.ToString(), output.id, output.level);
+            GameTracker.TrackCrafting(output.id, output.objectType.ToString(), output.level);
+            LoadCraftingItems();
+        }
+
+        /// <summary>
+        /// Counts the crafting slots down; a slot whose time is up spawns its object on the map and
+        /// is freed.
+        /// </summary>
+        public void Execute()
+        {
+            List<PlayerCraftingObject> slots = dataProvider.GetAllSavedCraftingData();
+            if (slots.Count == 0)
+            {
+                return;
+            }
+
+            foreach (PlayerCraftingObject slot in slots.ToArray())
+            {
+                slot.remainingTime -= Time.deltaTime;
+                if (slot.remainingTime <= 0f)
+                {
+                    slots.Remove(slot);
+                    ActionData actionData = new ActionData { type = ActionType.SPAWN, resultId = slot.id, resultCount = 1 };
+                    actionController.HandleAction(actionData, worldController.GetRandomEmptyCell(), Vector3.zero, null);
+                }
+            }
+            if (panelView.gameObject.activeSelf)
+            {
+                LoadCraftingItems();
+            }
         }
 
         public override void OnRefresh()

@@ -1,12 +1,20 @@
 /*
  * The shop popup: lists the shop items of the selected group (category) with their states; its tab
- * buttons ("shopTab.<CATEGORY>") switch the group. Also opens the currency (gem) shop over the
- * open panels, telling how much currency is missing.
+ * buttons ("shopTab.<CATEGORY>") switch the group. An item's button buys it: the player pays its
+ * price in its currency and its purchase action runs; an item the player can't afford opens the
+ * currency shop instead. Also opens the currency (gold or gem) shop over the open panels, telling
+ * how much currency is missing.
  */
 using System;
+using System.Collections.Generic;
+using BrataRen.Framework.DataBinding.UnityComponents;
 using BrataRen.Framework.GUI;
 using BrataRen.Framework.Services;
+using BrataRen.MergeKingdom.Controllers;
 using BrataRen.MergeKingdom.Data;
+using BrataRen.MergeKingdom.Tracker;
+using UnityEngine;
+using UnityEngine.UI;
 
 namespace BrataRen.MergeKingdom.UI.Controller
 {
@@ -22,9 +30,13 @@ namespace BrataRen.MergeKingdom.UI.Controller
         private GramGUIPanelView panelView;
         private GUINodeSystem guiNodeSystem = new GUINodeSystem();
         private ShopItemCategory groupType = ShopItemCategory.BUILDING;
+        private ActionController actionController;
+        private DataProvider dataProvider;
 
-        public ShopPanelController()
+        public ShopPanelController(ActionController i_actionController)
         {
+            actionController = i_actionController;
+            dataProvider = ServiceLocator.Instance.GetService<DataProvider>();
             GramGUI gramGUI = ServiceLocator.Instance.GetService<GramGUI>();
             panelView = gramGUI.GetPanelView(PANEL_ID);
             panelView.AssignController(this);
@@ -64,8 +76,49 @@ namespace BrataRen.MergeKingdom.UI.Controller
 
         private void LoadShopItems()
         {
-            UIDataContext.LoadAllShopItemsOfItemType(groupType);
+            List<ShopItemDataVO> shopItems = UIDataContext.LoadAllShopItemsOfItemType(groupType);
             UIDataContext.UpdateItemStatesForShopCategory(groupType);
+            for (int i = 0; i < shopItems.Count; i++)
+            {
+                ShopItemDataVO shopItem = shopItems[i];
+                UIDataContext.instance.RegisterOnComponentBindingEvent(UIDataContext.SHOP_LIST_ITEM_KEY + "." + i, (ComponentBinding binding) =>
+                {
+                    Button button = binding.GetComponent<Button>();
+                    button.onClick.RemoveAllListeners();
+                    button.onClick.AddListener(() => PurchaseItem(shopItem));
+                });
+            }
+        }
+
+        /// <summary>
+        /// Pays the item's price in its currency and runs its purchase action; when the player
+        /// can't afford it, opens the currency shop with the amount missing.
+        /// </summary>
+        public void PurchaseItem(ShopItemDataVO i_shopItem)
+        {
+            bool isGem = i_shopItem.currencyType == ShopItemDataVO.CURRENCY_GEM;
+            double cost = dataProvider.GetPurchaseCostOfObjectId(i_shopItem.id);
+            if (!dataProvider.CanBuyShopItem(i_shopItem))
+            {
+                double balance = isGem ? dataProvider.GetHardCurrency() : dataProvider.GetSoftCurrency();
+                ShowCurrencyPanel(isGem ? StoreItemType.GemPack : StoreItemType.CoinPack, (int)Math.Ceiling(cost - balance));
+                EconomyTracker.TrackStoreFunnel("storeOpen", "null", PANEL_ID, -1);
+                return;
+            }
+
+            if (isGem)
+            {
+                dataProvider.SpendGem(cost);
+            }
+            else
+            {
+                dataProvider.SpendSoftCurrency(cost);
+            }
+            actionController.HandleAction(i_shopItem.purchaseActionId, null, Vector3.zero);
+
+            ObjectDataVO objectData = dataProvider.GetObject(i_shopItem.objectToSpawn);
+            EconomyTracker.TrackSpend(i_shopItem.currencyType, "shop", (int)cost, objectData.objectType.ToString(), objectData.id, objectData.level);
+            LoadShopItems();
         }
 
         public override void OnRefresh()
