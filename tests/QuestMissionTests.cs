@@ -16,29 +16,6 @@ namespace MergeKingdom.Tests
     /// </summary>
     public class QuestMissionTests
     {
-        private static GameObject Find(string name)
-        {
-            return PlayerLoop.SceneObjects.FirstOrDefault(o => o.activeInHierarchy && o.name == name);
-        }
-
-        private static string TextOf(string name)
-        {
-            return Find(name).GetComponent<Text>().text;
-        }
-
-        private static bool Clickable(string name)
-        {
-            GameObject found = Find(name);
-            return found != null && found.GetComponent<Button>() != null && found.GetComponent<Button>().isActiveAndEnabled;
-        }
-
-        private static void Click(string name)
-        {
-            Assert.True(Clickable(name), "no button " + name);
-            Find(name).GetComponent<Button>().onClick.Invoke();
-            TestScene.RunFrames(1);
-        }
-
         private static string BoardUI(GameEntity board)
         {
             return board.transform.GetComponentInChildren<ContextUIView>().name;
@@ -53,25 +30,25 @@ namespace MergeKingdom.Tests
             int wood = main.worldController.GetEntitiesInScene("wood_1", false).Count;
 
             Touch.Tap(main, board.row, board.col);
-            Assert.Equal("Forest Patrol 50", TextOf("ui.game.hero_quest_list_items.0"));
-            Click("ui.game.hero_quest_list_items.0");
-            Assert.Equal("knight_hut_1 54 unlocked", TextOf("ui.game.hero_quest.hero_list_items.0"));
-            Click("ui.game.hero_quest.hero_list_items.0");
-            Click("ui.game.hero_quest.hero_list_items.1");
-            Assert.Equal("knight_hut_1", TextOf("heroQuestTeam"));
-            Click("heroQuestSend");
+            Assert.Equal("Forest Patrol 50", TestScene.TextOf("ui.game.hero_quest_list_items.0"));
+            TestScene.Click("ui.game.hero_quest_list_items.0");
+            Assert.Equal("knight_hut_1 54 unlocked", TestScene.TextOf("ui.game.hero_quest.hero_list_items.0"));
+            TestScene.Click("ui.game.hero_quest.hero_list_items.0");
+            TestScene.Click("ui.game.hero_quest.hero_list_items.1");
+            Assert.Equal("knight_hut_1", TestScene.TextOf("heroQuestTeam"));
+            TestScene.Click("heroQuestSend");
 
-            Assert.Equal("in_progress", TextOf("heroQuestState"));
-            Assert.Equal("archer_pedestal 0 locked 1/3", TextOf("ui.game.hero_quest.hero_list_items.0"));
+            Assert.Equal("in_progress", TestScene.TextOf("heroQuestState"));
+            Assert.Equal("archer_pedestal 0 locked 1/3", TestScene.TextOf("ui.game.hero_quest.hero_list_items.0"));
             Assert.Equal("heroQuestBuidlingCooldown", BoardUI(board));
             Assert.Contains(adjust.SentEvents, e => e.Key == "quests" && e.Value["type"] == "in_progress" && e.Value["percent"] == "108" && e.Value["hero_1"] == "knight_hut_1_s0_e0");
 
             PlayerLoop.RunFrame(61f);
-            Assert.Equal("completed", TextOf("heroQuestState"));
+            Assert.Equal("completed", TestScene.TextOf("heroQuestState"));
             Assert.Equal("heroQuestBuidlingComplete", BoardUI(board));
 
-            Click("heroQuestClaim");
-            Assert.Equal("idle", TextOf("heroQuestState"));
+            TestScene.Click("heroQuestClaim");
+            Assert.Equal("idle", TestScene.TextOf("heroQuestState"));
             Assert.Equal("heroQuestBuidlingIdle", BoardUI(board));
             Assert.Equal(wood + 2, main.worldController.GetEntitiesInScene("wood_1", false).Count);
         }
@@ -82,23 +59,23 @@ namespace MergeKingdom.Tests
             TestScene.StartGame();
             string item = PlayerLoop.SceneObjects.First(o => o.name.StartsWith(UIDataContext.MISSION_HUD_LIST_ITEM_KEY) && UIDataContext.instance.GetValue<string>(o.name + ".id") == "mission_grow_pine").name;
 
-            Click(item);
+            TestScene.Click(item);
 
-            Assert.Equal("Grow a pine", TextOf("missionTitle"));
-            Assert.Equal("0/1", TextOf("missionProgress"));
-            Assert.Equal("Images/pine_tree_2", TextOf("missionReferenceImage"));
-            Assert.Equal("Images/pine_tree_1 x2", TextOf(UIDataContext.MISSION_SELECTED_LOOT_LIST_ITEM_KEY + ".0"));
+            Assert.Equal("Grow a pine", TestScene.TextOf("missionTitle"));
+            Assert.Equal("0/1", TestScene.TextOf("missionProgress"));
+            Assert.Equal("Images/pine_tree_2", TestScene.TextOf("missionReferenceImage"));
+            Assert.Equal("Images/pine_tree_1 x2", TestScene.TextOf(UIDataContext.MISSION_SELECTED_LOOT_LIST_ITEM_KEY + ".0"));
         }
 
         [Fact]
         public void OnlyTheCardsOfOwnedHeroesAreButtons()
         {
             TestScene.StartGame();
-            Click("heroCollectionButton");
+            TestScene.Click("heroCollectionButton");
 
-            Assert.StartsWith("heroDiscovered", TextOf("game.ui.context.heroesCollection_item.1"));
-            Assert.False(Clickable("game.ui.context.heroesCollection_item.1"));
-            Assert.True(Clickable("game.ui.context.heroesCollection_item.0"));
+            Assert.StartsWith("heroDiscovered", TestScene.TextOf("game.ui.context.heroesCollection_item.1"));
+            Assert.False(TestScene.Clickable("game.ui.context.heroesCollection_item.1"));
+            Assert.True(TestScene.Clickable("game.ui.context.heroesCollection_item.0"));
         }
     }
 }

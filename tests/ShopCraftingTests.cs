@@ -7,7 +7,7 @@ namespace MergeKingdom.Tests
 {
     /// <summary>
     /// Buying in the shop and crafting, from the game's start over the default data, driven by
-    /// taps and clicks on the buttons by name as the host drives them (GuiTests' helpers).
+    /// taps and clicks on the buttons by name as the host drives them (TestScene's helpers).
     /// </summary>
     public class ShopCraftingTests
     {
@@ -19,27 +19,27 @@ namespace MergeKingdom.Tests
             GameEntity star = main.worldController.GetEntityInScene("star_reward", true);
             Touch.Tap(main, star.row, star.col);
             TestScene.RunFrames(60);
-            GuiTests.Click("levelUpClose");
+            TestScene.Click("levelUpClose");
             GameEntity pedestal = main.worldController.GetEntityInScene("archer_pedestal", true);
             Touch.Tap(main, pedestal.row, pedestal.col);
-            GuiTests.Click("heroPedestalExpanded.shop");
+            TestScene.Click("heroPedestalExpanded.shop");
             int chests = data.GetNumEntityWithId("chest_wood");
 
-            GuiTests.Click("game.ui.shop.items_list.0");
+            TestScene.Click("game.ui.shop.items_list.0");
             Assert.Equal(50, data.GetSoftCurrency());
             Assert.Equal(chests + 1, data.GetNumEntityWithId("chest_wood"));
 
-            GuiTests.Click("shopTab.HERO");
-            GuiTests.Click("game.ui.shop.items_list.0");
-            GuiTests.Click("game.ui.shop.items_list.0");
+            TestScene.Click("shopTab.HERO");
+            TestScene.Click("game.ui.shop.items_list.0");
+            TestScene.Click("game.ui.shop.items_list.0");
             Assert.Equal(0, data.GetHardCurrency());
             Assert.Equal(3, data.GetNumEntityWithId("knight_stone"));
-            Assert.StartsWith("shop_knight_stone cantAfford", GuiTests.TextOf("game.ui.shop.items_list.0"));
+            Assert.StartsWith("shop_knight_stone cantAfford", TestScene.TextOf("game.ui.shop.items_list.0"));
 
-            GuiTests.Click("game.ui.shop.items_list.0");
+            TestScene.Click("game.ui.shop.items_list.0");
             Assert.Equal(3, data.GetNumEntityWithId("knight_stone"));
             Assert.True(main.gramGUI.IsPanelOpen("currency_shop_popup"));
-            Assert.Equal("10", GuiTests.TextOf("currencyShopMissing"));
+            Assert.Equal("10", TestScene.TextOf("currencyShopMissing"));
         }
 
         [Fact]
@@ -52,27 +52,27 @@ namespace MergeKingdom.Tests
             data.AddResourceOfType(GameObjectType.STONE, 5);
 
             // sword_2's resources are at hand: crafted at once from them and the knight's sword_1.
-            GuiTests.Click("craftingButton");
-            GuiTests.Click("ui.game.crafting_list_items.1");
+            TestScene.Click("craftingButton");
+            TestScene.Click("ui.game.crafting_list_items.1");
             Assert.False(main.gramGUI.IsPanelOpen("crafting_buy_resources"));
             Assert.Equal(0, data.GetResourceOfTypeAmount(GameObjectType.WOOD_PILE) + data.GetResourceOfTypeAmount(GameObjectType.STONE));
             Assert.Equal(50, data.GetSoftCurrency());
             Assert.Null(knight.gearHolder.gearSlots[0].gearId);
-            Assert.Equal("sword_2 00:00:59", GuiTests.TextOf("ui.game.crafting_slots_list_items.0"));
+            Assert.Equal("sword_2 00:00:59", TestScene.TextOf("ui.game.crafting_slots_list_items.0"));
 
             // sword_1 lacks its 5 wood: bought with gems, then crafted.
-            GuiTests.Click("ui.game.crafting_list_items.0");
-            GuiTests.Click("buyResources");
+            TestScene.Click("ui.game.crafting_list_items.0");
+            TestScene.Click("buyResources");
             Assert.Equal(new[] { "sword_2", "sword_1" }, data.GetAllSavedCraftingData().Select(s => s.id));
             Assert.Equal(30, data.GetSoftCurrency());
 
             TestScene.RunFrames(30 * 61);
             Assert.Empty(data.GetAllSavedCraftingData());
             Assert.Equal(1, data.GetNumEntityWithId("sword_2"));
-            GuiTests.Click("craftingClose");
-            GuiTests.Click("heroCollectionButton");
-            GuiTests.Click("game.ui.context.heroesCollection_item.0");
-            GuiTests.Click("weapon");
+            TestScene.Click("craftingClose");
+            TestScene.Click("heroCollectionButton");
+            TestScene.Click("game.ui.context.heroesCollection_item.0");
+            TestScene.Click("weapon");
             Assert.Equal("sword_1", knight.gearHolder.gearSlots[0].gearId);
             Assert.Equal(0, data.GetNumEntityWithId("sword_1"));
         }

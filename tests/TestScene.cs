@@ -3,11 +3,13 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Linq;
 using System.Reflection;
 using BrataRen.Framework.Services;
 using BrataRen.MergeKingdom;
 using BrataRen.MergeKingdom.Tracker;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace MergeKingdom.Tests
@@ -116,6 +118,40 @@ namespace MergeKingdom.Tests
             int freePort = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             return freePort;
+        }
+
+        /// <summary>
+        /// The active scene object of that name, or null.
+        /// </summary>
+        public static GameObject Find(string i_name)
+        {
+            return PlayerLoop.SceneObjects.FirstOrDefault(o => o.activeInHierarchy && o.name == i_name);
+        }
+
+        public static string TextOf(string i_name)
+        {
+            GameObject found = Find(i_name);
+            Assert.True(found != null, i_name + " is not shown");
+            return found.GetComponent<Text>().text;
+        }
+
+        /// <summary>
+        /// True when an active, enabled button of that name is shown: what the host can click.
+        /// </summary>
+        public static bool Clickable(string i_name)
+        {
+            return PlayerLoop.SceneObjects.Any(o => o.activeInHierarchy && o.name == i_name && o.GetComponent<Button>() != null && o.GetComponent<Button>().isActiveAndEnabled);
+        }
+
+        /// <summary>
+        /// Clicks the active, enabled button of that name, as the host does, and runs a frame.
+        /// </summary>
+        public static void Click(string i_name)
+        {
+            GameObject found = PlayerLoop.SceneObjects.FirstOrDefault(o => o.activeInHierarchy && o.name == i_name && o.GetComponent<Button>() != null && o.GetComponent<Button>().isActiveAndEnabled);
+            Assert.True(found != null, "no button " + i_name);
+            found.GetComponent<Button>().onClick.Invoke();
+            RunFrames(1);
         }
 
         public static void RunFrames(int i_count)
