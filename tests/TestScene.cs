@@ -140,7 +140,15 @@ namespace MergeKingdom.Tests
         /// </summary>
         public static bool Clickable(string i_name)
         {
-            return PlayerLoop.SceneObjects.Any(o => o.activeInHierarchy && o.name == i_name && o.GetComponent<Button>() != null && o.GetComponent<Button>().isActiveAndEnabled);
+            return ClickableButton(i_name) != null;
+        }
+
+        private static Button ClickableButton(string i_name)
+        {
+            return PlayerLoop.SceneObjects
+                .Where(o => o.activeInHierarchy && o.name == i_name)
+                .Select(o => o.GetComponent<Button>())
+                .FirstOrDefault(button => button != null && button.isActiveAndEnabled);
         }
 
         /// <summary>
@@ -148,9 +156,9 @@ namespace MergeKingdom.Tests
         /// </summary>
         public static void Click(string i_name)
         {
-            GameObject found = PlayerLoop.SceneObjects.FirstOrDefault(o => o.activeInHierarchy && o.name == i_name && o.GetComponent<Button>() != null && o.GetComponent<Button>().isActiveAndEnabled);
-            Assert.True(found != null, "no button " + i_name);
-            found.GetComponent<Button>().onClick.Invoke();
+            Button button = ClickableButton(i_name);
+            Assert.True(button != null, "no button " + i_name);
+            button.onClick.Invoke();
             RunFrames(1);
         }
 

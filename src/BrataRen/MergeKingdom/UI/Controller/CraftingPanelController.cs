@@ -141,6 +141,7 @@ namespace BrataRen.MergeKingdom.UI.Controller
                 return;
             }
 
+            bool spawned = false;
             foreach (PlayerCraftingObject slot in slots.ToArray())
             {
                 slot.remainingTime -= Time.deltaTime;
@@ -149,11 +150,20 @@ namespace BrataRen.MergeKingdom.UI.Controller
                     slots.Remove(slot);
                     ActionData actionData = new ActionData { type = ActionType.SPAWN, resultId = slot.id, resultCount = 1 };
                     actionController.HandleAction(actionData, worldController.GetRandomEmptyCell(), Vector3.zero, null);
+                    spawned = true;
                 }
             }
+            // The slots' times change each frame; the items' states only when a crafted object arrives.
             if (panelView.gameObject.activeSelf)
             {
-                LoadCraftingItems();
+                if (spawned)
+                {
+                    LoadCraftingItems();
+                }
+                else
+                {
+                    UIDataContext.LoadAllCraftingSlotItems();
+                }
             }
         }
 

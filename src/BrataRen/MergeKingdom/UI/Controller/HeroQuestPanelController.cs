@@ -5,7 +5,8 @@
  * an idle quest with "heroQuestSend": the quest is in progress and its heroes are away (left out of
  * the lists) for the quest's duration, then it is completed; "heroQuestClaim" spawns a completed
  * quest's loot by the board and makes it idle again. Both are tracked (TrackHeroQuest, with the
- * state as type). As a system it counts the time left of the quests in progress down each frame.
+ * state as type). As a system it counts the time left of the quests in progress down each frame
+ * and, while the popup is open, shows it.
  */
 using System.Collections.Generic;
 using BrataRen.Framework.DataBinding.UnityComponents;
@@ -99,7 +100,11 @@ namespace BrataRen.MergeKingdom.UI.Controller
                     }
                 }
             }
-            ShowSelectedQuest();
+            // Opening the popup shows it anew, so only an open popup follows the time left.
+            if (panelView.gameObject.activeSelf)
+            {
+                ShowSelectedQuest();
+            }
         }
 
         private void SelectQuest(string i_questPath)
