@@ -94,6 +94,7 @@ namespace MergeKingdom.Tests
         {
             MergeKingdomMain main = TestScene.StartGame();
             main.dataProvider.SpendGem(20);
+            UIDataContext.SetCraftingAvailable(true);
             TestScene.Click("craftingButton");
             Assert.StartsWith("sword_2", TestScene.TextOf("ui.game.crafting_list_items.1"));
             TestScene.Click("ui.game.crafting_list_items.1");

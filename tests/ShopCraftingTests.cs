@@ -1,6 +1,7 @@
 using System.Linq;
 using BrataRen.MergeKingdom;
 using BrataRen.MergeKingdom.Data;
+using UnityEngine;
 using Xunit;
 
 namespace MergeKingdom.Tests
@@ -43,24 +44,47 @@ namespace MergeKingdom.Tests
         }
 
         [Fact]
-        public void CraftingSpendsTheRecipeAndTheGearReachesTheMapAfterItsTimeForTheHeroToWear()
+        public void CraftingOpensOnceTheForgeIsHealedAndItemButtonsFollowTheItemsStates()
         {
             MergeKingdomMain main = TestScene.StartGame();
             DataProvider data = main.dataProvider;
             GameEntity knight = main.worldController.GetEntityInScene("knight_hut_1", true);
+            GameEntity spirit = main.worldController.GetEntityInScene("phoenix_spirit_1", true);
             data.AddResourceOfType(GameObjectType.WOOD_PILE, 8);
             data.AddResourceOfType(GameObjectType.STONE, 5);
 
-            // sword_2's resources are at hand: crafted at once from them and the knight's sword_1.
+            // Crafting opens once a phoenix heals the Old Forge.
+            Assert.False(TestScene.Clickable("craftingButton"));
+            Touch.Tap(main, spirit.row, spirit.col);
+            TestScene.RunFrames(30);
             TestScene.Click("craftingButton");
+
+            // sword_2's resources are at hand: crafted at once from them and the knight's sword_1,
+            // and the top bar's total power drops with the knight's weapon.
             TestScene.Click("ui.game.crafting_list_items.1");
             Assert.False(main.gramGUI.IsPanelOpen("crafting_buy_resources"));
             Assert.Equal(0, data.GetResourceOfTypeAmount(GameObjectType.WOOD_PILE) + data.GetResourceOfTypeAmount(GameObjectType.STONE));
             Assert.Equal(50, data.GetSoftCurrency());
             Assert.Null(knight.gearHolder.gearSlots[0].gearId);
+            Assert.Equal("39", TestScene.TextOf("totalPower"));
             Assert.Equal("sword_2 00:00:59", TestScene.TextOf("ui.game.crafting_slots_list_items.0"));
 
-            // sword_1 lacks its 5 wood: bought with gems, then crafted.
+            // Without a sword_1 left, sword_2's button does nothing.
+            TestScene.Click("ui.game.crafting_list_items.1");
+            Assert.False(main.gramGUI.IsPanelOpen("crafting_buy_resources"));
+            Assert.Single(data.GetAllSavedCraftingData());
+
+            // Short of gold, sword_1 opens the coin shop and spends nothing.
+            data.SpendSoftCurrency(40);
+            TestScene.Click("ui.game.crafting_list_items.0");
+            Assert.False(main.gramGUI.IsPanelOpen("crafting_buy_resources"));
+            Assert.Equal("CoinPack", TestScene.TextOf("currencyShopType"));
+            Assert.Equal("10", TestScene.TextOf("currencyShopMissing"));
+            Assert.Equal(20, data.GetHardCurrency());
+            TestScene.Click("currencyShopClose");
+
+            // With its gold, sword_1 lacks its 5 wood: bought with gems, then crafted.
+            data.AddSoftCurrency(40, false);
             TestScene.Click("ui.game.crafting_list_items.0");
             TestScene.Click("buyResources");
             Assert.Equal(new[] { "sword_2", "sword_1" }, data.GetAllSavedCraftingData().Select(s => s.id));
@@ -75,6 +99,10 @@ namespace MergeKingdom.Tests
             TestScene.Click("weapon");
             Assert.Equal("sword_1", knight.gearHolder.gearSlots[0].gearId);
             Assert.Equal(0, data.GetNumEntityWithId("sword_1"));
+
+            PlayerLoop.SendApplicationQuit();
+            TestScene.StartGame(false);
+            Assert.True(TestScene.Clickable("craftingButton"));
         }
     }
 }

@@ -151,8 +151,8 @@ namespace BrataRen.MergeKingdom
             gramGUI.ChangeState(GramGUI.DEFAULT_STATE);
             var shopPanelController = new ShopPanelController(actionController);
             var craftingBuyResourcesController = new CraftingBuyResourcesController(shopPanelController);
-            var craftingPanelController = new CraftingPanelController(craftingBuyResourcesController, actionController, worldController);
             var totalPowerIndicatorHUDController = new TotalPowerIndicatorHUDController(worldController);
+            var craftingPanelController = new CraftingPanelController(craftingBuyResourcesController, shopPanelController, totalPowerIndicatorHUDController, actionController, worldController);
             new TeamSelectionPanelController(persistenceManager);
             new HeroCollectionHUDController(worldController);
             new HeroCollectionController(worldController, shopPanelController);

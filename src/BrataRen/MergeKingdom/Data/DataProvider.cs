@@ -946,10 +946,18 @@ namespace BrataRen.MergeKingdom.Data
         }
 
         /// <summary>
-        /// True when the world (or, for one of each, a hero wearing it) holds every item the
-        /// recipe consumes and the player has its resources.
+        /// True when the recipe's crafting items are there and the player has its resources.
         /// </summary>
         public bool HasAllRequiredItems(CraftingData craftingData)
+        {
+            return HasCraftingItems(craftingData) && GetMissingResourceListForCraftingItem(craftingData).Count == 0;
+        }
+
+        /// <summary>
+        /// True when the world (or, for one of each, a hero wearing it) holds every item the
+        /// recipe consumes.
+        /// </summary>
+        public bool HasCraftingItems(CraftingData craftingData)
         {
             foreach (string itemId in craftingData.craftingItem)
             {
@@ -959,8 +967,7 @@ namespace BrataRen.MergeKingdom.Data
                     return false;
                 }
             }
-
-            return GetMissingResourceListForCraftingItem(craftingData).Count == 0;
+            return true;
         }
 
         /// <summary>

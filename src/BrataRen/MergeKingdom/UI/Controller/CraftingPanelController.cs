@@ -1,11 +1,15 @@
 /*
- * The crafting popup: lists the crafting items (only the focused gear when a gear is focused) and
- * the crafting slots. An item's button crafts it when its resources are there, else opens the
- * popup that buys its missing resources and crafts it once they are bought. Crafting spends the
- * item's crafting items (from the map, else from the hero wearing one), its resources and its gold,
- * and puts the crafted object into a crafting slot for the item's craft time (game seconds, counted
- * down each frame); when the time is up the object is spawned on the map.
+ * The crafting popup, opened by the top bar's crafting button while crafting is available: lists
+ * the crafting items (only the focused gear when a gear is focused) and the crafting slots. An
+ * item's button follows the item's state: an unlocked item is crafted; short of gold, the coin shop
+ * opens with the amount missing; with its gold and crafting items there, the popup that buys its
+ * missing resources opens and crafts it once they are bought; a locked item, or one whose crafting
+ * items are missing, does nothing. Crafting spends the item's crafting items (from the map, else
+ * from the hero wearing one), its resources and its gold, and puts the crafted object into a
+ * crafting slot for the item's craft time (game seconds, counted down each frame); when the time is
+ * up the object is spawned on the map.
  */
+using System;
 using System.Collections.Generic;
 using BrataRen.Framework.DataBinding.UnityComponents;
 using BrataRen.Framework.GUI;
@@ -26,6 +30,8 @@ namespace BrataRen.MergeKingdom.UI.Controller
         private GramGUIPanelView panelView;
         private GUINodeSystem guiNodeSystem = new GUINodeSystem();
         private CraftingBuyResourcesController craftingBuyResourcesController;
+        private ShopPanelController shopPanelController;
+        private TotalPowerIndicatorHUDController totalPowerIndicatorHUDController;
         private ActionController actionController;
         private WorldController worldController;
         private DataProvider dataProvider;
@@ -33,9 +39,11 @@ namespace BrataRen.MergeKingdom.UI.Controller
         private CraftingType type = CraftingType.SWORD;
         private string focusedGearId;
 
-        public CraftingPanelController(CraftingBuyResourcesController craftingBuyResourcesController, ActionController i_actionController, WorldController i_worldController)
+        public CraftingPanelController(CraftingBuyResourcesController craftingBuyResourcesController, ShopPanelController i_shopPanelController, TotalPowerIndicatorHUDController i_totalPowerIndicatorHUDController, ActionController i_actionController, WorldController i_worldController)
         {
             this.craftingBuyResourcesController = craftingBuyResourcesController;
+            shopPanelController = i_shopPanelController;
+            totalPowerIndicatorHUDController = i_totalPowerIndicatorHUDController;
             actionController = i_actionController;
             worldController = i_worldController;
             dataProvider = ServiceLocator.Instance.GetService<DataProvider>();
@@ -43,7 +51,9 @@ namespace BrataRen.MergeKingdom.UI.Controller
             panelView = gramGUI.GetPanelView(PANEL_ID);
             panelView.AssignController(this);
             panelView.GetView<GramGUIButtonView>("craftingClose").AddListener(() => guiNodeSystem.PopNode());
-            gramGUI.GetPanelView("top_bar").GetView<GramGUIButtonView>("craftingButton").AddListener(() => guiNodeSystem.AddPanelNode(PANEL_ID));
+            GramGUIButtonView craftingButton = gramGUI.GetPanelView("top_bar").GetView<GramGUIButtonView>("craftingButton");
+            craftingButton.AddListener(() => guiNodeSystem.AddPanelNode(PANEL_ID));
+            UIDataContext.instance.AddListener(UIDataContext.CRAFTING_AVAILABLE_STATE, available => craftingButton.GetComponent<Button>().enabled = Equals(available, true));
         }
 
         /// <summary>
@@ -76,11 +86,17 @@ namespace BrataRen.MergeKingdom.UI.Controller
 
         private void OnCraftingItem(CraftingData i_craftingData)
         {
-            if (dataProvider.GetMissingResourceListForCraftingItem(i_craftingData).Count == 0)
+            string state = UIDataContext.GetCraftingItemState(i_craftingData);
+            if (state == UIDataContext.CRAFTING_ITEM_UNLOCKED)
             {
                 Craft(i_craftingData);
             }
-            else
+            else if (state == UIDataContext.CRAFTING_ITEM_CANT_AFFORD && !dataProvider.HasGoldToCraftItem(i_craftingData))
+            {
+                shopPanelController.ShowCurrencyPanel(StoreItemType.CoinPack, (int)Math.Ceiling(i_craftingData.goldCost - dataProvider.GetSoftCurrency()));
+                EconomyTracker.TrackStoreFunnel("storeOpen", "null", PANEL_ID, -1);
+            }
+            else if (state == UIDataContext.CRAFTING_ITEM_CANT_AFFORD && dataProvider.HasCraftingItems(i_craftingData))
             {
                 OpenBuyResources(i_craftingData);
             }
@@ -114,6 +130,7 @@ namespace BrataRen.MergeKingdom.UI.Controller
                 else
                 {
                     UIDataContext.GetHeroWithItemId(itemId).gearHolder.gearSlots.Find(slot => slot.gearId == itemId).gearId = null;
+                    totalPowerIndicatorHUDController.RefreshTotalPower();
                 }
             }
             for (int i = 0; i < i_craftingData.requiredResource.Count; i++)

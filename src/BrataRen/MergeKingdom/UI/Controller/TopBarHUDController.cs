@@ -1,6 +1,6 @@
 /*
- * The top bar HUD's values: at start the player's experience, level, currencies and total power;
- * then the currencies each time they change.
+ * The top bar HUD's values: at start the player's experience, level, currencies, total power and
+ * whether crafting is available (from the save); then the currencies each time they change.
  */
 using BrataRen.Framework.Services;
 using BrataRen.MergeKingdom.Data;
@@ -29,6 +29,7 @@ namespace BrataRen.MergeKingdom.UI.Controller
             UIDataContext.SetAvailableSoftCurr(dataProvider.GetSoftCurrency());
             UIDataContext.SetAvailableHardCurr(dataProvider.GetHardCurrency());
             totalPowerIndicatorHUDController.RefreshTotalPower();
+            UIDataContext.UpdateCraftingAvailable();
         }
     }
 }
