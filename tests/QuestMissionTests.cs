@@ -22,7 +22,7 @@ namespace MergeKingdom.Tests
         }
 
         [Fact]
-        public void HeroesSentOnAQuestAreAwayUntilItIsCompletedAndItsLootIsClaimed()
+        public void HeroesSentOnAQuestAreAwayUntilItsLootIsClaimed()
         {
             MergeKingdomMain main = TestScene.StartGame();
             var adjust = (AdjustAnalyticsAdapter)((AnalyticsService)ServiceLocator.Instance.GetService<IAnalyticsService>()).GetImplementationById("Adjust");
@@ -47,10 +47,47 @@ namespace MergeKingdom.Tests
             Assert.Equal("completed", TestScene.TextOf("heroQuestState"));
             Assert.Equal("heroQuestBuidlingComplete", BoardUI(board));
 
+            // Reopened, the popup shows no affinity; the completed quest's knight is still away.
+            TestScene.Click("close");
+            Touch.Tap(main, board.row, board.col);
+            Assert.Equal("", TestScene.TextOf("heroQuestAffinity"));
+            TestScene.Click("ui.game.hero_quest_list_items.0");
+            Assert.Equal("archer_pedestal 0 locked 1/3", TestScene.TextOf("ui.game.hero_quest.hero_list_items.0"));
+
             TestScene.Click("heroQuestClaim");
             Assert.Equal("idle", TestScene.TextOf("heroQuestState"));
+            Assert.Equal("knight_hut_1 54 unlocked", TestScene.TextOf("ui.game.hero_quest.hero_list_items.0"));
             Assert.Equal("heroQuestBuidlingIdle", BoardUI(board));
             Assert.Equal(wood + 2, main.worldController.GetEntitiesInScene("wood_1", false).Count);
+        }
+
+        [Fact]
+        public void TappingBothArcherStonesFillsThePedestalWhoseCrackedTapBringsTheArcherToTheQuests()
+        {
+            MergeKingdomMain main = TestScene.StartGame();
+            GameEntity pedestal = main.worldController.GetEntityInScene("archer_pedestal", true);
+
+            foreach (GameEntity stone in main.worldController.GetEntitiesInScene("archer_stone", true))
+            {
+                Touch.Tap(main, stone.row, stone.col);
+            }
+            Assert.Equal(3, pedestal.heroPedestal.currentCharges);
+            // The full pedestal turns into the cracked one 1.5 s later.
+            TestScene.RunFrames(60);
+            GameEntity cracked = main.worldController.GetEntityInScene("archer_pedestal_cracked", true);
+            Touch.Tap(main, cracked.row, cracked.col);
+
+            Assert.NotNull(main.worldController.GetEntityInScene("archer_hut_1", true));
+            TestScene.Click("heroCollectionButton");
+            TestScene.Click("game.ui.context.heroesCollection_item.1");
+            Assert.Equal("Archer", TestScene.TextOf("heroName"));
+            TestScene.Click("close");
+            GameEntity board = main.worldController.GetEntityInScene("hero_quest_building", true);
+            Touch.Tap(main, board.row, board.col);
+            TestScene.Click("ui.game.hero_quest_list_items.0");
+            TestScene.Click("ui.game.hero_quest.hero_list_items.0");
+            TestScene.Click("ui.game.hero_quest.hero_list_items.1");
+            Assert.Equal("knight_hut_1, archer_hut_1", TestScene.TextOf("heroQuestTeam"));
         }
 
         [Fact]

@@ -897,11 +897,11 @@ namespace BrataRen.MergeKingdom.Data
         }
 
         /// <summary>
-        /// True while a hero of that type is away on a quest.
+        /// True while a hero of that type is away on a quest: from its sending until its claim.
         /// </summary>
         public bool IsHeroWithTypeInQuestObject(GameObjectType heroType)
         {
-            return GetPlayerData().heroQuestObjects.Exists(q => q.questState == PlayerHeroQuestObject.STATE_IN_PROGRESS && q.heroTypes.Contains(heroType));
+            return GetPlayerData().heroQuestObjects.Exists(q => q.heroTypes.Contains(heroType));
         }
         #endregion
 

@@ -2,9 +2,9 @@
  * The hero quest popup, opened by tapping the quest board. Opening it loads the quest list
  * (UIDataContext.LoadAllHeroQuestsIntoContext); choosing a quest loads the heroes and pedestals for
  * its affinity. Heroes chosen from that list, one for each of the quest's slots at most, are sent on
- * an idle quest with "heroQuestSend": the quest is in progress and its heroes are away (left out of
- * the lists) for the quest's duration, then it is completed; "heroQuestClaim" spawns a completed
- * quest's loot by the board and makes it idle again. Both are tracked (TrackHeroQuest, with the
+ * an idle quest with "heroQuestSend": the quest is in progress for its duration, then completed;
+ * its heroes are away (left out of the lists) until "heroQuestClaim" spawns the completed quest's
+ * loot by the board and makes it idle again. Both are tracked (TrackHeroQuest, with the
  * state as type). As a system it counts the time left of the quests in progress down each frame
  * and, while the popup is open, shows it.
  */
@@ -78,6 +78,7 @@ namespace BrataRen.MergeKingdom.UI.Controller
             selectedQuest = null;
             team.Clear();
             UIDataContext.instance.SetValue(UIDataContext.HERO_QUESTS_HEROES_LIST_KEY, string.Empty);
+            UIDataContext.instance.SetValue("quest_panel_affinity", string.Empty);
             ShowSelectedQuest();
         }
 
@@ -158,6 +159,7 @@ namespace BrataRen.MergeKingdom.UI.Controller
             questObject.questState = PlayerHeroQuestObject.STATE_IDLE;
             questObject.heroTypes.Clear();
             persistenceManager.SavePlayerData();
+            UIDataContext.LoadAllHeroesForHeroQuestIntoContext(worldController, selectedQuest.affinity);
             ShowSelectedQuest();
         }
 
