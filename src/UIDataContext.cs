@@ -1671,4 +1671,21 @@ public class UIDataContext : Context
         }
         return output;
     }
+
+    /// <summary>
+    /// Makes the button of each item of a list loaded under rootPath call onClick with its item.
+    /// </summary>
+    public static void OnListItemButtons<T>(string rootPath, List<T> items, Action<T> onClick)
+    {
+        for (int i = 0; i < items.Count; i++)
+        {
+            T item = items[i];
+            instance.RegisterOnComponentBindingEvent(rootPath + "." + i, (BrataRen.Framework.DataBinding.UnityComponents.ComponentBinding binding) =>
+            {
+                UnityEngine.UI.Button button = binding.GetComponent<UnityEngine.UI.Button>();
+                button.onClick.RemoveAllListeners();
+                button.onClick.AddListener(() => onClick(item));
+            });
+        }
+    }
 }

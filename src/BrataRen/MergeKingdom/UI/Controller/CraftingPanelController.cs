@@ -11,7 +11,6 @@
  */
 using System;
 using System.Collections.Generic;
-using BrataRen.Framework.DataBinding.UnityComponents;
 using BrataRen.Framework.GUI;
 using BrataRen.Framework.Services;
 using BrataRen.MergeKingdom.Controllers;
@@ -71,16 +70,7 @@ namespace BrataRen.MergeKingdom.UI.Controller
         private void LoadCraftingItems()
         {
             List<CraftingData> craftingItems = UIDataContext.LoadAllCraftingItemsOfItemType(category, type, focusedGearId);
-            for (int i = 0; i < craftingItems.Count; i++)
-            {
-                CraftingData craftingData = craftingItems[i];
-                UIDataContext.instance.RegisterOnComponentBindingEvent(UIDataContext.CRAFTING_ITEMS_LIST_ITEM_KEY + "." + i, (ComponentBinding binding) =>
-                {
-                    Button button = binding.GetComponent<Button>();
-                    button.onClick.RemoveAllListeners();
-                    button.onClick.AddListener(() => OnCraftingItem(craftingData));
-                });
-            }
+            UIDataContext.OnListItemButtons(UIDataContext.CRAFTING_ITEMS_LIST_ITEM_KEY, craftingItems, OnCraftingItem);
             UIDataContext.LoadAllCraftingSlotItems();
         }
 

@@ -7,14 +7,12 @@
  */
 using System;
 using System.Collections.Generic;
-using BrataRen.Framework.DataBinding.UnityComponents;
 using BrataRen.Framework.GUI;
 using BrataRen.Framework.Services;
 using BrataRen.MergeKingdom.Controllers;
 using BrataRen.MergeKingdom.Data;
 using BrataRen.MergeKingdom.Tracker;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace BrataRen.MergeKingdom.UI.Controller
 {
@@ -78,16 +76,7 @@ namespace BrataRen.MergeKingdom.UI.Controller
         {
             List<ShopItemDataVO> shopItems = UIDataContext.LoadAllShopItemsOfItemType(groupType);
             UIDataContext.UpdateItemStatesForShopCategory(groupType);
-            for (int i = 0; i < shopItems.Count; i++)
-            {
-                ShopItemDataVO shopItem = shopItems[i];
-                UIDataContext.instance.RegisterOnComponentBindingEvent(UIDataContext.SHOP_LIST_ITEM_KEY + "." + i, (ComponentBinding binding) =>
-                {
-                    Button button = binding.GetComponent<Button>();
-                    button.onClick.RemoveAllListeners();
-                    button.onClick.AddListener(() => PurchaseItem(shopItem));
-                });
-            }
+            UIDataContext.OnListItemButtons(UIDataContext.SHOP_LIST_ITEM_KEY, shopItems, PurchaseItem);
         }
 
         /// <summary>
