@@ -30,6 +30,8 @@ namespace MergeKingdom.Tests
             var main = TestScene.StartGame();
             var coin = main.worldController.GetEntityInScene("coin_1", true);
             var cell = coin.cell;
+            // The second tap finds the coin already paid and flying off.
+            Touch.Tap(main, cell.row, cell.column);
             Touch.Tap(main, cell.row, cell.column);
             // A hero stone flies with its cell locked.
             var stoneCell = main.worldController.GetEntityInScene("knight_stone", true).cell;

@@ -11,7 +11,8 @@ namespace BrataRen.MergeKingdom.Controllers
     /// registered until one reports it handled. A press released near where it began is a tap
     /// (TapDown, then TapUp); one that moves further is a drag (StartDrag, Drag while it moves,
     /// EndDrag on release). The entity under a touch is a free-standing object (no grid cell)
-    /// whose view is within pickRadius of it, else the occupant of the cell under it.
+    /// whose view is within pickRadius of it, else the occupant of the cell under it unless a tap
+    /// has already collected or sent it.
     /// </summary>
     public class InputController : IExecuteSystem
     {
@@ -135,8 +136,10 @@ namespace BrataRen.MergeKingdom.Controllers
                 return closest;
             }
 
+            // An item already paid and flying off (left out of the save) is not handed on again.
             var cell = worldController.GetCell(world);
-            return cell != null ? cell.GetOccupant() : null;
+            GameEntity occupant = cell != null ? cell.GetOccupant() : null;
+            return occupant != null && occupant.hasGameObject && occupant.gameObject.excludeFromSave ? null : occupant;
         }
     }
 }
