@@ -70,6 +70,22 @@ namespace MergeKingdom.Tests
         }
 
         [Fact]
+        public void AnObjectWithoutAKnightWalksToItsTargetCellAtSpeedOne()
+        {
+            var main = TestScene.StartGame();
+            var bag = main.worldController.GetEntityInScene("seed_bag", true);
+            var target = main.worldController.GetClosestEmptyCell(bag.row, bag.col);
+            float distance = Vector3.Distance(bag.GetPosition(), main.worldController.GetWorldPosOfCell(target));
+            bag.AddPathFinder(target, Vector3.zero);
+
+            bag.TweenToTarget(main.worldController, Vector3.zero);
+            TestScene.RunFrames((int)(distance * 30) + 2);
+
+            Assert.Equal(distance, bag.tween.duration, 3);
+            Assert.True(bag.HasReachedDestination());
+        }
+
+        [Fact]
         public void QuittingAndStartingAgainRestoresTheWorldAndCurrencies()
         {
             var main = TestScene.StartGame();

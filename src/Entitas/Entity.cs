@@ -223,9 +223,9 @@ namespace Entitas
             // The distance is measured to the cell's world position without the offset, so the
             // offset never changes the duration.
             float distance = Vector3.Distance(GetPosition(), worldController.GetWorldPosOfCell(pathFinder.targetCell));
-            // The knight getter goes through GetComponent, which throws when slot 27 is empty, so
-            // this method needs a knight component as well as a path finder and a view.
-            float moveSpeed = (knight != null) ? knight.moveSpeed : 1f;
+            // A knight walks at its own moveSpeed, any other entity at 1; the method needs a path
+            // finder and a view.
+            float moveSpeed = hasKnight ? knight.moveSpeed : 1f;
 
             // Duration is distance over speed: a cell 6 units away at speed 2 gives 3. A moveSpeed
             // of 0 gives positive infinity, or NaN when the distance is also 0.
