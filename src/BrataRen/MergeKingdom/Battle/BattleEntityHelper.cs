@@ -246,6 +246,7 @@ namespace BrataRen.MergeKingdom.Battle
             float fTargetArmour = Mathf.Max(targetstats.GetArmour() - attackerstats.GetArmourIgnore(), 0f);
 
             float reduceFraction = fTargetArmour / (battleConfig.armourReductionXVal + targetstats.GetStarLevel() * battleConfig.armourReductionYVal);
+            fReducedDamage = fReducedDamage * (1f - reduceFraction);
             float destBlockChance = targetstats.GetBlock() - attackerstats.GetHit();
 
             float bbb = UnityEngine.Random.value * 100;

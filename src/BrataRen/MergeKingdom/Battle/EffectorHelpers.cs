@@ -50,6 +50,7 @@ namespace BrataRen.MergeKingdom.Battle
         public static int CalcHealthIncOverTime(HeroController ownerHero, Effector effector, ref float modAmount)
         {
             float currModAmount = GetModValueForParameter(ownerHero, effector, Effector.EXPEDITION_ITEM_HP_HEAL);
+            modAmount = currModAmount;
             float pg =  (ownerHero.MaxHealth * (effector.effectorData.hpPercHeal + currModAmount) / 100);
             return UnityEngine.Mathf.RoundToInt(pg + EffectorHelpers.CalcGlobalHealthMods(ownerHero, effector, pg));
 		}
@@ -82,7 +83,9 @@ namespace BrataRen.MergeKingdom.Battle
         public static float CalcTotalDamage(HeroController ownerHero, Skill ownerSkill, Effector effector, HeroController target, ref float expeditionModAmount)
         {
             float percDamage = CalcPercDamage(ownerHero, ownerSkill, effector, target, ref expeditionModAmount);
-            float ownerPerHPDamage = CalcOwnerPerHPDamage(ownerHero, ownerSkill, effector, target, ref expeditionModAmount);
+            float hpModAmount = 0f;
+            float ownerPerHPDamage = CalcOwnerPerHPDamage(ownerHero, ownerSkill, effector, target, ref hpModAmount);
+            expeditionModAmount += hpModAmount;
             float baseDamage = percDamage + ownerPerHPDamage;
             float totalDamage = baseDamage + EffectorHelpers.CalcGlobalDamageMods(ownerHero, effector, baseDamage);
             return totalDamage * ownerHero.CampaignMod;

@@ -330,8 +330,9 @@ namespace BrataRen.MergeKingdom.Battle
         // Handles skill execution change only
         public void TriggerCurrSkill(string skillId)
         {
-            // Skill Id is not currently used until more skills are
-            // Available to players and enemy AI skill execution.
+            // The hero's skill with this id becomes the active skill;
+            // an id the hero has no skill for starts nothing.
+            currActiveSkill = GetSkillById(skillId);
 
             if (currActiveSkill == null)
                 return;
@@ -474,6 +475,7 @@ namespace BrataRen.MergeKingdom.Battle
         private void LoadCombatantPrefab(string id, OldBattleSlot slot)
         {
             ObjectDataVO data = dataProvider.GetObject(id);
+            HeroEntity = objectFactory.CreateGridEntity(data, null, false, null);
             if (BattleSide == BattleSide.ENEMY)
                 UniqueId = HeroEntity.gameObject.uniqueId; //Temp for an issue with view and GameEntity stuff
 
@@ -582,7 +584,7 @@ namespace BrataRen.MergeKingdom.Battle
         
         public float GetPercentageHealth()
         {
-            return currHealth / heroStats.maxHP;
+            return currHealth / MaxHealth;
         }
 
         // Triggered when we receive a skill finished from the cooldown controller
@@ -777,7 +779,7 @@ namespace BrataRen.MergeKingdom.Battle
 
         public bool HasActiveSkillId(string skillId)
         {
-            if (currActiveSkill.GetSkillId() == skillId)
+            if (currActiveSkill != null && currActiveSkill.GetSkillId() == skillId)
                 return true;
 
             return false;

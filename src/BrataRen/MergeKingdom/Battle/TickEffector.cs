@@ -23,6 +23,9 @@ namespace BrataRen.MergeKingdom.Battle
 
         public override void OnUpdate()
         {
+            if (IsComplete)
+                return;
+
             currentRemaining -= Time.deltaTime;
 
             if (currentRemaining < 0)
@@ -34,6 +37,7 @@ namespace BrataRen.MergeKingdom.Battle
 
             if (numTicksRemaining <= 0)
             {
+                SetIsComplete();
                 OnEnd();
             }
 
@@ -64,7 +68,7 @@ namespace BrataRen.MergeKingdom.Battle
         protected virtual void CalculateEffectorParams()
         {
             currentRemaining = effectorData.tickTime;
-            numTicksRemaining = Mathf.FloorToInt(effectorData.duration + EffectorHelpers.GetModValueForParameter(ownerHero, this, "duration") / effectorData.tickTime);
+            numTicksRemaining = Mathf.FloorToInt((effectorData.duration + EffectorHelpers.GetModValueForParameter(ownerHero, this, "duration")) / effectorData.tickTime);
             totalTicks = numTicksRemaining;
         }
 

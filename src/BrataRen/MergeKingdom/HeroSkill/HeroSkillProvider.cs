@@ -18,9 +18,9 @@ namespace BrataRen.MergeKingdom.HeroSkill
                 case SkillType.SET_SEGMENT_SIZE:
                     return new SetSegmentSizeSkill();
                 case SkillType.SET_SEGMENT_SIZE_MAX:
-                    return new SetMinSegmentSizeSkill();
-                case SkillType.SET_SEGMENT_SIZE_MIN:
                     return new SetMaxSegmentSizeSkill();
+                case SkillType.SET_SEGMENT_SIZE_MIN:
+                    return new SetMinSegmentSizeSkill();
                 case SkillType.FLURRY:
                     return new FlurrySkill();
                 case SkillType.BATTLE_SONG:

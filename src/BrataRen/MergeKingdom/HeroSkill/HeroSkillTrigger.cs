@@ -52,7 +52,7 @@ namespace BrataRen.MergeKingdom.HeroSkill
             skillParticleFX = objectFactory.CreateParticleFX(skillData.resultFX, wheelRectView.transform.position);
             LeanTween.cancel(skillParticleFX);
             skillParticleFX.transform.SetParent(battleMeterRectView.transform, true);
-            skillParticleFX.transform.localScale = Vector3.one;
+            skillParticleFX.transform.localScale = Vector3.zero;
             LeanTween.scale(skillParticleFX, Vector3.one, scaleTime).setEaseOutBack();
             CanvasGroup canvasGroup = skillParticleFX.GetComponent<CanvasGroup>();
             canvasGroup.alpha = 0f;

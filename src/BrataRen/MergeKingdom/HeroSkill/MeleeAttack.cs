@@ -22,7 +22,7 @@ namespace BrataRen.MergeKingdom.HeroSkill
 				var defenderStatsModifier = heroController.BattleSide == BattleSide.ENEMY ? heroCombatData.defenderStatsModifier : 1f;
 				var damageValue = (int) (heroCombatData.attackPower * defenderStatsModifier * heroController.GetAllBaseAttackDamageBuffs());
 				targetHero.SetHealth(targetHero.GetHealth() - damageValue);
-				battleFxController.CreateFloatingTextObject("-1", heroController.UniqueId, targetHero.GetEffectAnchorPosition("floatingText"), string.Format("-{0}", heroCombatData.attackPower), Color.red, 1f, 1f, "battleFloatingText");
+				battleFxController.CreateFloatingTextObject("-1", heroController.UniqueId, targetHero.GetEffectAnchorPosition("floatingText"), string.Format("-{0}", damageValue), Color.red, 1f, 1f, "battleFloatingText");
 				OnTargetEffect();
 				heroController.SetAnimationBool("Attack", false);
 			}

@@ -81,7 +81,7 @@ namespace BrataRen.MergeKingdom.Battle.Effectors
 
         public virtual void OnStart()
         {
-            endTime = effectorData.duration;
+            endTime = effectorData.duration + EffectorHelpers.GetModValueForParameter(ownerHero, this, "duration");
             AddEffectorsToTargets();
             hasStarted = true;
         }
@@ -131,7 +131,7 @@ namespace BrataRen.MergeKingdom.Battle.Effectors
 
         public int CompareTo(string otherId)
         {
-            return otherId.CompareTo(effectorData.id);
+            return effectorData.id.CompareTo(otherId);
 
         }
 
@@ -158,7 +158,7 @@ namespace BrataRen.MergeKingdom.Battle.Effectors
 
         public virtual float GetEffectorTimeNormalized()
         {
-            return endTime / (effectorData.duration);
+            return endTime / (effectorData.duration + EffectorHelpers.GetModValueForParameter(ownerHero, this, "duration"));
         }
         public virtual void ShowEffectorPopupTextOnTarget(float delay)
         {

@@ -11,7 +11,7 @@ namespace BrataRen.MergeKingdom.Battle.Effectors
         public override void OnEnd()
         {
             base.OnEnd();
-            ownerSkill.heroController.RemoveEffector(this);
+            currTarget.RemoveEffector(this);
         }
         protected override void OnTick()
         {

@@ -47,7 +47,7 @@ namespace BrataRen.MergeKingdom.Battle.Effectors
                 float modAmount = EffectorHelpers.GetModValueForParameter(ownerHero, this, "shieldDamageMod");
                 shieldValue -= (damage * (effectorData.shieldDamageMod + modAmount) / 100);
                 ownerHero.OnHeroEffectorTick(this);
-                return modAmount;
+                return (effectorData.shieldDamageMod + modAmount) / 100;
             }
             else
             {
