@@ -26,6 +26,6 @@ public class LocalFileReader
 
     public void Close()
     {
-        m_reader.Close();
+        m_reader?.Close();
     }
 }

@@ -24,6 +24,6 @@ public class LocalFileWriter
 
     public void Close()
     {
-        m_writer.Close();
+        m_writer?.Close();
     }
 }

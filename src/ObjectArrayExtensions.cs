@@ -11,7 +11,7 @@ public static class ObjectArrayExtensions
         for (int i = 0; i < len; i++) {
             try
             {
-                newArr[i] = ConvertTo<T>(myArr[i]);
+                newArr[i - numUnparseableNumbers] = ConvertTo<T>(myArr[i]);
             } catch {
                 ++numUnparseableNumbers;
             }          

@@ -131,6 +131,31 @@ namespace MergeKingdom.Tests
             Assert.Contains(adjust.SentEvents, e => e.Key == "retention" && e.Value["day"] == "2");
         }
 
+        [Fact]
+        public void APartitionedAsyncBufferWritesTheEventOnTheNextFrame()
+        {
+            var config = NewConfig("user-partitioned");
+            config.bufferType = BufferType.ASYNC_PARTITIONED;
+            var service = new AnalyticsService(new GramAnalyticsAdapter(config));
+            service.Awake();
+            service.Start();
+
+            service.TrackEvent("next_frame_event");
+            Assert.DoesNotContain(ReadBuffer(), line => line.Contains("next_frame_event"));
+            PlayerLoop.RunFrame(0.02f);
+            Assert.Contains(ReadBuffer(), line => line.Contains("next_frame_event"));
+        }
+
+        [Fact]
+        public void AStoreInAMissingFolderLeavesNothingToFailOnCollection()
+        {
+            var store = new DictionaryFile(Path.Combine("missing", "store"));
+            store.SetInt("count", 1, true);
+            Assert.False(File.Exists(Path.Combine(folder, "missing", "store")));
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+        }
+
         private GAConfig NewConfig(string userId)
         {
             return new GAConfig

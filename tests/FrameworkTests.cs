@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using BrataRen.Framework.Event;
 using BrataRen.Framework.Logger;
 using BrataRen.Framework.Logger.Plugin;
 using BrataRen.Framework.Services.Analytics.Lib.File;
@@ -57,6 +58,52 @@ namespace MergeKingdom.Tests
             Assert.Equal("120", next.GetString("coins", null));
             Assert.True(next.GetBool("sound", false));
             Assert.False(next.HasKey("gone"));
+        }
+
+        [Fact]
+        public void RemoveAndDeleteAllTouchOnlyTheDatabasesOwnKeys()
+        {
+            TestScene.NewPersistentFolder();
+            var first = new PlayerPrefsDB(true, "a_");
+            var second = new PlayerPrefsDB(true, "b_");
+            first.SetInt(7, 1);
+            first.Remove(7);
+            Assert.Empty(first.GetKeys());
+
+            first.SetString("coins", "1");
+            second.SetString("coins", "2");
+            first.DeleteAll();
+            Assert.False(first.HasKey("coins"));
+            Assert.Equal("2", second.GetString("coins", null));
+        }
+
+        private class Ping : EventBase
+        {
+            public Ping() : base("framework-test-ping") { }
+        }
+
+        [Fact]
+        public void AHandlerMayRegisterAndUnregisterQueuesWhileAnEventIsDispatched()
+        {
+            EventQueue first = EventDispatcher.Register("framework-test-ping");
+            EventQueue second = EventDispatcher.Register("framework-test-ping");
+            EventQueue added = null;
+            first.OnEvent += (queue, evt) =>
+            {
+                EventDispatcher.Unregister(queue);
+                added = EventDispatcher.Register("framework-test-ping");
+            };
+
+            EventDispatcher.Dispatch(new Ping());
+            Assert.Equal(1, second.pendingCount);
+            EventDispatcher.Unregister(second);
+            EventDispatcher.Unregister(added);
+        }
+
+        [Fact]
+        public void ObjectArrayAsKeepsTheElementsAfterAnUnconvertibleOne()
+        {
+            Assert.Equal(new[] { "a", "c" }, new object[] { "a", null, "c" }.As<string>());
         }
 
         [Fact]

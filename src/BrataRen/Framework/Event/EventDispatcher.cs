@@ -18,7 +18,7 @@ namespace BrataRen.Framework.Event
         public static void Dispatch(EventBase evt)
         {
             if (!queues.ContainsKey(evt.name)) return;
-            foreach (EventQueue q in queues[evt.name])
+            foreach (EventQueue q in new List<EventQueue>(queues[evt.name]))
             {
                 q.QueueEvent(evt);
             }

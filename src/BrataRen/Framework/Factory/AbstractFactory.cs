@@ -74,7 +74,7 @@ namespace BrataRen.Framework.Factory
 
         public int Count()
         {
-            return this.factoryDataMap.Count();
+            return this.initialized == true ? this.factoryDataMap.Count() : 0;
         }
     }
 }

@@ -50,7 +50,7 @@ namespace BrataRen.Framework.Factory
 
         public static IFactory Remove(string i_factoryKey)
         {
-            IFactory factory = factoryMap[i_factoryKey];
+            IFactory factory = Get(i_factoryKey);
             Remove(i_factoryKey, false);
             return factory;
         }
@@ -60,7 +60,7 @@ namespace BrataRen.Framework.Factory
             bool removed = false;
             if (factoryMap != null && i_factoryKey != null)
             {
-                if (i_destroyFactory == true)
+                if (i_destroyFactory == true && factoryMap.ContainsKey(i_factoryKey))
                 {
                     IFactory factory = factoryMap[i_factoryKey];
                     factory.Destroy();

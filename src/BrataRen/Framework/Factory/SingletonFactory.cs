@@ -8,7 +8,7 @@ namespace BrataRen.Framework.Factory
             this.instanceFactory = true;
         }
 
-        public new bool Init(bool i_storeAsSingleton = false)
+        public override bool Init(bool i_storeAsSingleton = false)
         {
             bool initialized = base.Init(i_storeAsSingleton);
 

@@ -112,7 +112,7 @@ namespace BrataRen.Framework.GGAnalytics.SDK
             {
                 { "adid", i_attributionId },
                 { "idfa", i_idfa },
-                { "platform", "android" }
+                { "platform", m_config.OS }
             }, "id_mapping", 0);
 
             SendAttribution(attributionEvent);
@@ -238,7 +238,7 @@ namespace BrataRen.Framework.GGAnalytics.SDK
                 KillBuffer();
             }
 
-            if(config.bufferType == BufferType.ASYNC)
+            if(config.bufferType == BufferType.ASYNC || config.bufferType == BufferType.ASYNC_PARTITIONED)
             {
                 m_buffer = new BufferAsync(BUFFER_FILENAME, m_config, m_adapter);
             }

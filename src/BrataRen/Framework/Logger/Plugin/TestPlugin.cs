@@ -27,6 +27,7 @@ namespace BrataRen.Framework.Logger.Plugin
             if (stack.Count > 0)
             {
                 log = stack[stack.Count - 1];
+                stack.RemoveAt(stack.Count - 1);
             }
 
             return log;

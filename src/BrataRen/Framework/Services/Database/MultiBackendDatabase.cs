@@ -197,9 +197,8 @@ namespace BrataRen.Framework.Services.Database
 
         public void Remove(object key)
         {
-            System.Type t = GetTypeForKey(key);
-            if (t != null)
-                _localDB[t].Remove(key);
+            foreach (Dictionary<object, object> typedDB in _localDB.Values)
+                typedDB.Remove(key);
             foreach (IDataStore backEnd in _backEnds)
             {
                 backEnd.Remove(key);

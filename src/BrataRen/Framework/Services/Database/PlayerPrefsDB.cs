@@ -368,14 +368,17 @@ namespace BrataRen.Framework.Services.Database
 
         public void Remove(object key)
         {
+            // The key lists hold a key that is not a string in its serialized form (see AddKey)
+            string keyToRemove = key.GetType() != typeof(string) ? SerializeObject(key) : (string)key;
             foreach (List<string> entry in keys.Values)
             {
-                if (entry.Contains(ConvertObjectToString(key)))
+                if (entry.Contains(keyToRemove))
                 {
                     // Remove key from ALL entries...
-                    entry.Remove(ConvertObjectToString(key));
+                    entry.Remove(keyToRemove);
                 }
             }
+            _typeLookupTable.Remove(ConvertObjectToString(key));
             PlayerPrefs.DeleteKey(_prefix + ConvertObjectToString(key));
         }
 
@@ -410,6 +413,8 @@ namespace BrataRen.Framework.Services.Database
 
         public void DeleteAll()
         {
+            foreach (object key in GetKeys())
+                PlayerPrefs.DeleteKey(_prefix + ConvertObjectToString(key));
             keys.Clear();
             keys[typeof(int)] = new List<string>();
             keys[typeof(long)] = new List<string>();
@@ -417,7 +422,11 @@ namespace BrataRen.Framework.Services.Database
             keys[typeof(string)] = new List<string>();
             keys[typeof(bool)] = new List<string>();
             _typeLookupTable = new Dictionary<string, System.Type>();
-            PlayerPrefs.DeleteAll();
+            // A prefixed database shares PlayerPrefs with others: it deletes only its own keys and key lists
+            if (_prefix.Length > 0)
+                WriteKeys();
+            else
+                PlayerPrefs.DeleteAll();
         }
 
         #endregion

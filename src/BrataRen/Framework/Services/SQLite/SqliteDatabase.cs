@@ -16,7 +16,12 @@ namespace BrataRen.Framework.Services.SQLite {
             _connectionString = SqliteUtilities.GetConnectionString(schema.databaseName);
             _schema = new SqliteSchema(schema);
             OpenConnection();
-            CreateSchema(schema);
+            try {
+                CreateSchema(schema);
+            } catch {
+                CloseConnectionImmediately();
+                throw;
+            }
         }
 
         public SqliteConnection Connection {

@@ -5,7 +5,7 @@ namespace BrataRen.Framework.Services.DataPolicy.Localization {
 	public class DE : Translator {
         public DE() {
 			phraseMap = new Dictionary<string, string>() {
-				{ Phrase.Notice_Title, "Aviso" },
+				{ Phrase.Notice_Title, "Hinweis" },
 				{ Phrase.Notice_BodyForNewPlayers, "<color=#91959D>Indem Sie AKZEPTIEREN antippen, stimmen Sie {0}s allgemeinen <color=#1078FC><b><link=\"tosLink\">Nutzungsbedingungen</link></b></color> zu und erkennen an, dass {0}s <color=#1078FC><b><link=\"privacyPolicyLink\">Datenschutzrichtlinie </link></b></color>gilt.</color>"},
 				{ Phrase.Notice_BodyForExistingPlayers, "<color=#91959D>{0} ist nunmehr Teil der {1}-Spielefamilie. Indem Sie AKZEPTIEREN antippen, stimmen Sie {1}s <color=#1078FC><b><link=\"tosLink\"> Nutzungsbedingungen </link></b></color>zu und erkennen an, dass {1}s <color=#1078FC><b><link=\"privacyPolicyLink\">Datenschutzrichtlinie </link></b></color>gilt.</color>" },
 				{ Phrase.Notice_Accept, "Annehmen" },

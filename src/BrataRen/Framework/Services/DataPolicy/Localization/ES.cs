@@ -5,7 +5,7 @@ namespace BrataRen.Framework.Services.DataPolicy.Localization {
 	public class ES : Translator {
         public ES() {
 			phraseMap = new Dictionary<string, string>() {
-				{ Phrase.Notice_Title, "Attention" },
+				{ Phrase.Notice_Title, "Aviso" },
 				{ Phrase.Notice_BodyForNewPlayers, "<color=#91959D>Al pulsar ACEPTAR confirma que está de acuerdo con <color=#1078FC><b><link=\"tosLink\"> las condiciones del servicio </link></b></color>de {0} y reconoce la aplicación de <color=#1078FC><b><link=\"privacyPolicyLink\"> la política de privacidad </link></b></color> de {0}.</color>"},
 				{ Phrase.Notice_BodyForExistingPlayers, "<color=#91959D>{0} ahora forma parte de la familia de juegos de {1}. Al pulsar ACEPTAR confirma que está de acuerdo con <color=#1078FC><b><link=\"tosLink\"> las condiciones del servicio </link></b></color>de {1} y reconoce la aplicación de <color=#1078FC><b><link=\"privacyPolicyLink\"> la política de privacidad</link></b></color> de {1}.</color>" },
 				{ Phrase.Notice_Accept, "Aceptar" },

@@ -8,7 +8,7 @@ namespace BrataRen.Framework.Services.DataPolicy.Localization
         {
             phraseMap = new Dictionary<string, string>()
             {
-                {"Notice_Title", "Notice" },
+                {"Notice_Title", "Avviso" },
                 {"Notice_BodyForNewPlayers", "<color=#91959D>Premendo ACCETTA acconsenti ai <color=#1078FC><b><link=\"tosLink\">Termini di Servizio </link></b></color>di {0} e prendi atto dell'applicazione <color=#1078FC><b><link=\"privacyPolicyLink\">dell'Informativa sulla Privacy </link></b></color>di {0}.</color>" },
                 {"Notice_BodyForExistingPlayers", "<color=#91959D>Ora {0} fa parte dei giochi della famiglia {1}. Premendo ACCETTA acconsenti ai <color=#1078FC><b><link=\"tosLink\">Termini di Servizio </link></b></color> di {1} e prendi atto dell'applicazione <color=#1078FC><b><link=\"privacyPolicyLink\">dell'Informativa sulla Privacy </link></b></color>di {1}.</color>" },
                 { "Notice_Accept", "ACCETTA" },

@@ -250,6 +250,8 @@ namespace BrataRen.Framework.Services.Analytics.Lib.File
                 hash.Append(_fileSalt);
 
                 writerSignature.WriteLine(MD5Tool.CalculateMD5Hash(hash.ToString()));
+                writer.Close();
+                writerSignature.Close();
 
                 System.IO.File.Delete(_filePath);
                 System.IO.File.Delete(_fileSignaturePath);

@@ -41,7 +41,7 @@ namespace BrataRen.Framework.Services.Analytics.Lib.File
 
         public void Close()
         {
-            m_reader.Close();
+            m_reader?.Close();
         }
     }
 }

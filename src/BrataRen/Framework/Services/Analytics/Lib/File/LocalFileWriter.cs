@@ -28,7 +28,7 @@ namespace BrataRen.Framework.Services.Analytics.Lib.File
 
         public void Close()
         {
-            m_writer.Close();
+            m_writer?.Close();
         }
     }
 }
