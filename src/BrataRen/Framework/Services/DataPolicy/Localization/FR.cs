@@ -8,7 +8,7 @@ namespace BrataRen.Framework.Services.DataPolicy.Localization
         {
             phraseMap = new Dictionary<string, string>()
             {
-                {"Notice_Title", "Avis" },
+                {"Notice_Title", "Attention" },
                 {"Notice_BodyForNewPlayers", "<color=#91959D>En appuyant sur ACCEPTER, vous acceptez <color=#1078FC><b><link=\"tosLink\">les conditions de service </link></b></color> de {0} et reconnaissez que <color=#1078FC><b><link=\"privacyPolicyLink\">la politique de confidentialité </link></b></color> de {0} s'applique.</color>" },
                 {"Notice_BodyForExistingPlayers", "<color=#91959D>{0} fait maintenant partie de la famille de jeux de {1}. En appuyant sur ACCEPTER, vous acceptez <color=#1078FC><b><link=\"tosLink\"> les conditions de service </link></b></color>  de {1} et reconnaissez que <color=#1078FC><b><link=\"privacyPolicyLink\">la politique de confidentialité </link></b></color> de {1} s'applique.</color>" },
                 { "Notice_Accept", "Accepter" },
