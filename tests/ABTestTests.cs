@@ -97,6 +97,41 @@ namespace MergeKingdom.Tests
         }
 
         [Fact]
+        public void AnAcceptedRegisterRunsTheTestImplementation()
+        {
+            StartServer(Variant("rich_start", "rich_start"));
+            JObject tests = JObject.Parse(File.ReadAllText(testsFile));
+            tests["tests"][0]["AutoAccept"] = true;
+            File.WriteAllText(testsFile, tests.ToString());
+            var implementation = new RecordingTestImpl();
+            BrataRen.Framework.Context.Context.GetInstance().SetData(ABTestServiceContextDef.NAME, "testimplementations", new List<ITestImpl> { implementation });
+            try
+            {
+                StartGame();
+
+                Assert.Equal(new[] { "/register" }, Paths());
+                Assert.Equal(new[] { TEST_KEY }, implementation.Registered);
+            }
+            finally
+            {
+                BrataRen.Framework.Context.Context.GetInstance().SetData(ABTestServiceContextDef.NAME, "testimplementations", null);
+            }
+        }
+
+        private class RecordingTestImpl : ITestImpl
+        {
+            public readonly List<string> Registered = new List<string>();
+
+            public string TestSlug => "data_dir";
+
+            public void RegisterSuccessHandler(ABTestInstanceData i_testInstanceData) => Registered.Add(i_testInstanceData.TestKey);
+
+            public void ExitTestHandler(string i_testKey)
+            {
+            }
+        }
+
+        [Fact]
         public void AnAbortedTestReleasesTheUserOnTheNextStart()
         {
             StartServer(Variant("rich_start", "rich_start"));

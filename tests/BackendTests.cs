@@ -47,6 +47,17 @@ namespace MergeKingdom.Tests
             database.ClearData("combatData", () => { }, e => error = e);
             database.GetData("combatData", (key, value) => read = value, e => error = e);
             Assert.Null(read);
+
+            // The forms without a namespace use the Namespace property.
+            database.Namespace = "season2";
+            database.GetData("combatData", (key, value) => read = value, e => error = e);
+            Assert.Equal("other", read);
+            database.SetData("combatData", "third", () => { }, e => error = e);
+            database.GetData("combatData", null, (ns, key, value) => readNamespaced = value, e => error = e);
+            Assert.Equal("third", readNamespaced);
+            database.ClearData("combatData", () => { }, e => error = e);
+            database.GetData("combatData", "season2", (ns, key, value) => readNamespaced = value, e => error = e);
+            Assert.Null(readNamespaced);
         }
 
         [Fact]
@@ -69,6 +80,20 @@ namespace MergeKingdom.Tests
             Assert.False(loggedIn);
             Assert.Equal(false, failedWithReadPermissions);
             Assert.False(facebook.IsLoggedIn());
+            // Nobody is logged in, so no friend has loaded and there is no token; a logout reports back.
+            Assert.Null(facebook.GetFriend("1"));
+            Assert.Null(facebook.GetCurrentAccessToken());
+            bool loggedOut = false;
+            facebook.Logout(() => loggedOut = true, () => { });
+            Assert.True(loggedOut);
+
+            // A login before the SDK has initialized logs in once it has.
+            typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
+            initialized = false;
+            failedWithReadPermissions = null;
+            facebook.Login(() => loggedIn = true, hasReadPermissions => failedWithReadPermissions = hasReadPermissions);
+            Assert.True(initialized);
+            Assert.Equal(false, failedWithReadPermissions);
         }
     }
 }

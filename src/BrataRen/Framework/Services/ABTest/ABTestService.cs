@@ -379,6 +379,9 @@ namespace BrataRen.Framework.Services.ABTest
                                 //Persist local config
                                 this.persistLocalCurrentABTestInstanceData();
 
+                                //Calls current test created action...
+                                this.runCurrentTestClientImplementationRegisterSuccess(this.abTestUserData.currentInstance);
+
                                 //Set test data on analytics payload
                                 this.setABTestDataToAnalyticsPayload();
 

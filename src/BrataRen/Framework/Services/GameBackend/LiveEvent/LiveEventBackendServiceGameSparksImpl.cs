@@ -52,8 +52,9 @@ namespace BrataRen.Framework.Services.GameBackend.LiveEvent
           {
             // The liveEventData node is turned back into a JSON string and deserialized by
             // Json.NET into LiveEventRO, so its fields map onto that type by Json.NET's property
-            // matching.
-            onSuccess(JsonConvert.DeserializeObject<LiveEventRO>(response.ScriptData.GetGSData("result").GetGSData("data").GetGSData("liveEventData").JSON));
+            // matching; without the node (no such event) onSuccess gets null.
+            GSData liveEventData = response.ScriptData.GetGSData("result").GetGSData("data").GetGSData("liveEventData");
+            onSuccess(liveEventData == null ? null : JsonConvert.DeserializeObject<LiveEventRO>(liveEventData.JSON));
           }
           else
           {
@@ -81,7 +82,8 @@ namespace BrataRen.Framework.Services.GameBackend.LiveEvent
         {
           if (!response.HasErrors)
           {
-            onSuccess(JsonConvert.DeserializeObject<LiveEventRO>(response.ScriptData.GetGSData("result").GetGSData("data").GetGSData("liveEventData").JSON));
+            GSData liveEventData = response.ScriptData.GetGSData("result").GetGSData("data").GetGSData("liveEventData");
+            onSuccess(liveEventData == null ? null : JsonConvert.DeserializeObject<LiveEventRO>(liveEventData.JSON));
           }
           else
           {

@@ -67,7 +67,10 @@ namespace BrataRen.Framework.Services.SocialNetwork.Facebook {
 		public void Login(Action success, Action<bool> failure) {
 			if (!FB.IsInitialized) {
 				Debug.Log("[FB] Not yet initialized. Will init again!");
-				FB.Init(OnInitComplete, null, null);
+				FB.Init(delegate {
+					TriggerListeners(FacebookEvent.INIT_COMPLETE);
+					Login(success, failure);
+				}, null, null);
 				return;
 			}
 			new LoginWithReadPermissions(READ_PERMISSIONS,
@@ -85,6 +88,7 @@ namespace BrataRen.Framework.Services.SocialNetwork.Facebook {
 			FB.LogOut();
 			GetDataService().SetBool(FACEBOOK_BOUND_KEY, false, false);
 			TriggerListeners(FacebookEvent.LOGGED_OUT);
+			success();
 		}
 
 		public bool IsFacebookBound() {
@@ -104,7 +108,7 @@ namespace BrataRen.Framework.Services.SocialNetwork.Facebook {
 		}
 
 		public FBUser GetFriend(string id) {
-			for (int i = 0; i < _friends.Length; i++) {
+			for (int i = 0; _friends != null && i < _friends.Length; i++) {
 				if (_friends[i].Id == id) {
 					return _friends[i];
 				}
@@ -130,7 +134,7 @@ namespace BrataRen.Framework.Services.SocialNetwork.Facebook {
 		}
 
 		public string GetCurrentAccessToken() {
-			return AccessToken.CurrentAccessToken.TokenString;
+			return AccessToken.CurrentAccessToken?.TokenString;
 		}
 
 		public void RefreshFriends() {
@@ -193,14 +197,6 @@ namespace BrataRen.Framework.Services.SocialNetwork.Facebook {
 					Debug.Log("[FB] Will login");
 					Login(
 						delegate () {
-							OnLoginCompleted(
-								delegate {
-								},
-								delegate (bool hasReadPerm) {
-									Debug.LogError("[FB] Facebook failed to log in. Has read permissions: " + hasReadPerm);
-									OnError();
-								}
-							);
 						}, delegate (bool hasReadPerm) {
 							Debug.LogError("[FB] Facebook failed to log in. Has read permissions: " + hasReadPerm);
 							OnError();
@@ -437,7 +433,7 @@ namespace BrataRen.Framework.Services.SocialNetwork.Facebook {
 			var res = new string[permissions.Count];
 			for (int i = 0; i < permissions.Count; i++) {
 				var permission = (IDictionary)permissions[i];
-				res[i] = (string)permission["permission"];
+				res[i] = (string)permission["status"] == "granted" ? (string)permission["permission"] : null;
 			}
 			return res;
 		}

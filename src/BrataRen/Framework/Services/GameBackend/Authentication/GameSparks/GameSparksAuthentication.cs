@@ -59,6 +59,9 @@ namespace BrataRen.Framework.Services.GameBackend.Authentication.GameSparks
 				return;
 			}
 
+			// Signs in once per Authenticate call: later availability changes do not run it again.
+			GS.GameSparksAvailable -= _authenticate;
+
 			// The response arrives asynchronously, so every outcome is reported through the stored
 			// callbacks.
 			new DeviceAuthenticationRequest()

@@ -39,16 +39,19 @@ namespace BrataRen.Framework.Services.GameBackend.GameAction.GameSparks
 					if (!response.HasErrors)
 					{               
 						// Only the wrapping step sits inside this try. An exception thrown while
-						// reading the response is turned into onError, but one thrown inside
-						// onSuccess also lands in onError.
+						// reading the response is turned into onError; one thrown inside onSuccess
+						// is not caught here.
+						GameActionResponse actionResponse;
 						try
 						{
-							onSuccess(new GameActionResponse(response.ScriptData.GetGSData("result").GetGSData("data")));
+							actionResponse = new GameActionResponse(response.ScriptData.GetGSData("result").GetGSData("data"));
 						}
 						catch (Exception e)
 						{
 							onError(new GameBackendServiceException("Could not read response of HandleGameAction. Error details: " + e.Message));
+							return;
 						}
+						onSuccess(actionResponse);
 					}
 					else
 					{

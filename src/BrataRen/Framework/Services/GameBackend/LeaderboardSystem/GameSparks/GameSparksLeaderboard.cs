@@ -37,12 +37,12 @@ namespace BrataRen.Framework.Services.GameBackend.LeaderboardSystem.GameSparks
     public Ranking CurrentPlayersRanking { get; set; }
 
     /// <summary>
-    /// Goes through the four-argument overload, which passes false for isSocial, so repeating a
-    /// social query comes back without the social flag.
+    /// Goes through the five-argument overload with the stored index and flags, so a social query
+    /// is repeated as a social one.
     /// </summary>
     public void Update(Action onSuccess, Action<GameBackendServiceException> onError)
     {
-      Update(onSuccess, onError, _index, _isAroundMeLeaderboard);
+      Update(onSuccess, onError, _index, _isAroundMeLeaderboard, _isSocial);
     }
 
     /// <summary>

@@ -34,19 +34,21 @@ namespace BrataRen.Framework.Services.GameBackend.Persistency.GameSparks {
 
             LogEventRequest request = new LogEventRequest();
             if (request != null) {
+                string namespacedDataKey = _getNamespacedKey(dataKey);
                 request.SetEventKey("getGameData")
                        .SetEventAttribute("servogramUserID", servogramUserID)
-                       .SetEventAttribute("dataKey", dataKey)
+                       .SetEventAttribute("dataKey", namespacedDataKey)
                        .Send((response) => {
                     if (!response.HasErrors) {
                         string value = null;
                         try {
-                            value = response.ScriptData.GetGSData("result").GetGSData("data").GetString(dataKey);
-                            onSuccess(dataKey, value);
+                            value = response.ScriptData.GetGSData("result").GetGSData("data").GetString(namespacedDataKey);
                         }
                         catch (Exception e) {
                             onError(new GameBackendServiceException("Could not read response of GetData. Error details: " + e.Message));
+                            return;
                         }
+                        onSuccess(dataKey, value);
                     }
                     else {
                         onError(new GameBackendServiceException("Could not get game data for " + dataKey + ". Error details: " + response.Errors.JSON, response.Errors.JSON));
@@ -82,11 +84,12 @@ namespace BrataRen.Framework.Services.GameBackend.Persistency.GameSparks {
                         string value = null;
                         try {
                             value = response.ScriptData.GetGSData("result").GetGSData("data").GetString(namespacedDataKey);
-                            onSuccess(dataNamespace, dataKey, value);
                         }
                         catch (Exception e) {
                             onError(new GameBackendServiceException("Could not read response of GetData. Error details: " + e.Message));
+                            return;
                         }
+                        onSuccess(dataNamespace, dataKey, value);
                     }
                     else {
                         onError(new GameBackendServiceException("Could not get game data for " + namespacedDataKey + ". Error details: " + response.Errors.JSON, response.Errors.JSON));
@@ -98,7 +101,8 @@ namespace BrataRen.Framework.Services.GameBackend.Persistency.GameSparks {
             }
         }
 
-        public void SetData(string dataKey, string dataValue, Action onSuccess, Action<GameBackendServiceException> onError) {
+        public void SetData(string dataKey, string dataValue, string dataNamespace, Action onSuccess, Action<GameBackendServiceException> onError) {
+            dataKey = _getNamespacedKey(dataKey, dataNamespace);
             if (!GS.Authenticated) {
                 onError(new GameBackendServiceException("You are not authenticated to the GameSparks service. You must complete the authentication to continue."));
                 return;
@@ -131,9 +135,8 @@ namespace BrataRen.Framework.Services.GameBackend.Persistency.GameSparks {
             }
         }
 
-        public void SetData(string dataKey, string dataValue, string dataNamespace, Action onSuccess, Action<GameBackendServiceException> onError) {
-            dataKey = _getNamespacedKey(dataKey, dataNamespace);
-            SetData(dataKey, dataValue, onSuccess, onError);
+        public void SetData(string dataKey, string dataValue, Action onSuccess, Action<GameBackendServiceException> onError) {
+            SetData(dataKey, dataValue, null, onSuccess, onError);
         }
 
         public void SyncDataWithFacebookAuth(string accessToken, Action<Dictionary<string, string>> onSuccess, Action<GameBackendServiceException> onError) {
@@ -156,17 +159,18 @@ namespace BrataRen.Framework.Services.GameBackend.Persistency.GameSparks {
                        .SetEventAttribute("accessToken", accessToken)
                        .Send((response) => {
                     if (!response.HasErrors) {
+                        Dictionary<string, string> results = new Dictionary<string, string>();
                         try {
-                            Dictionary<string, string> results = new Dictionary<string, string>();
                             foreach (KeyValuePair<string, object> data in response.ScriptData.GetGSData("result").GetGSData("data").BaseData) {
                                 results[data.Key] = data.Value.ToString();
                             }
-                            onSuccess(results);
                         }
                         catch (Exception e) {
                             GameBackendService.Log("Could not parse response data. Error details: " + e.Message);
-                            onSuccess(new Dictionary<string, string>());
+                            onError(new GameBackendServiceException("Could not parse response data. Error details: " + e.Message));
+                            return;
                         }
+                        onSuccess(results);
                     }
                     else {
                         onError(new GameBackendServiceException("Could not sync game data using Facebook Authentication. Error details: " + response.Errors.JSON, response.Errors.JSON));

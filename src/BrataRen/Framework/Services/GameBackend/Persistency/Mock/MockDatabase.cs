@@ -28,7 +28,7 @@ namespace BrataRen.Framework.Services.GameBackend.Persistency.Mock {
                 return;
             }
 
-            _db.Remove(dataKey);
+            _db.Remove(_getNamespacedKey(dataKey));
             onSuccess();
         }
 
@@ -53,8 +53,9 @@ namespace BrataRen.Framework.Services.GameBackend.Persistency.Mock {
                 return;
             }
 
-            if (_db.ContainsKey(dataKey)) {
-                onSuccess(dataKey, _db[dataKey]);
+            string namespacedKey = _getNamespacedKey(dataKey);
+            if (_db.ContainsKey(namespacedKey)) {
+                onSuccess(dataKey, _db[namespacedKey]);
             }
             else {
                 onSuccess(dataKey, null);
@@ -77,7 +78,7 @@ namespace BrataRen.Framework.Services.GameBackend.Persistency.Mock {
                 return;
             }
 
-            _db[dataKey] = dataValue;
+            _db[_getNamespacedKey(dataKey)] = dataValue;
             onSuccess();
         }
 

@@ -59,6 +59,7 @@ namespace BrataRen.Framework.Services.GameBackend.SpecialOffers.GameSparksAdapte
                             if (specialOfferData == null)
                             {
                                 GameBackendService.Log("[GameSparksSpecialOfferService] No available special offers.");
+                                _specialOffer = null;
                                 onSuccess(null); // Success, but no offers available.
                             }
                             else
