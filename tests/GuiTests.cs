@@ -90,6 +90,17 @@ namespace MergeKingdom.Tests
         }
 
         [Fact]
+        public void PromotionGoesThroughForAHeroWithoutAHut()
+        {
+            MergeKingdomMain main = StartAndOpenKnightCard();
+            main.worldController.GetEntityInScene("knight_hut_1", true).RemoveHut();
+
+            TestScene.Click("levelCap");
+
+            Assert.Equal("1", TestScene.TextOf("heroPromotionLevel"));
+        }
+
+        [Fact]
         public void MissingCraftingResourcesOpenTheGemShopWithoutGemsAndAreBoughtWithThem()
         {
             MergeKingdomMain main = TestScene.StartGame();

@@ -41,11 +41,7 @@ namespace MergeKingdom.Tests
         public void TappingWithNoFreeCellShowsNoSpace()
         {
             var main = TestScene.StartGame();
-            foreach (var cell in main.gridController.GetAllEmptyCells())
-            {
-                var tree = main.objectFactory.CreateGridEntity(main.dataProvider.GetObject("pine_tree_1"), null, true, cell);
-                main.worldController.SetEntityPosition(tree, cell.row, cell.column);
-            }
+            FillEmptyCells(main, 0);
             var forge = main.worldController.GetEntityInScene("old_forge", false);
             Assert.True(forge.cell.IsDead());
 
@@ -53,6 +49,17 @@ namespace MergeKingdom.Tests
 
             Assert.Contains(PlayerLoop.SceneObjects, o => o.name == "floating_text" && o.GetComponent<Text>().text == "No Space!");
             Assert.False(main.dataProvider.IsCraftingEnabled());
+        }
+
+        [Fact]
+        public void SagaRewardsWithNoSagaChestAndNoFreeCellShowNoSpace()
+        {
+            var main = TestScene.StartGame();
+            FillEmptyCells(main, 0);
+
+            main.actionController.HandleAction("add_saga_rewards", (BrataRen.MergeKingdom.Controllers.Grid.Cell)null, Vector3.zero);
+
+            Assert.Contains(PlayerLoop.SceneObjects, o => o.name == "floating_text" && o.GetComponent<Text>().text == "No space!");
         }
 
         [Fact]
@@ -88,6 +95,18 @@ namespace MergeKingdom.Tests
             Assert.False(next.persistenceManager.IsNewPlayer);
             Assert.Equal(world, WorldObjects());
             Assert.Equal(currencies, (next.dataProvider.GetSoftCurrency(), next.dataProvider.GetHardCurrency()));
+        }
+
+        /// <summary>
+        /// Plants a sapling on each empty cell but the first i_leave ones.
+        /// </summary>
+        public static void FillEmptyCells(MergeKingdomMain main, int i_leave)
+        {
+            foreach (var cell in main.gridController.GetAllEmptyCells().Skip(i_leave))
+            {
+                var tree = main.objectFactory.CreateGridEntity(main.dataProvider.GetObject("pine_tree_1"), null, true, cell);
+                main.worldController.SetEntityPosition(tree, cell.row, cell.column);
+            }
         }
 
         private static List<string> WorldObjects()

@@ -1,4 +1,6 @@
+using System.Linq;
 using BrataRen.MergeKingdom;
+using BrataRen.MergeKingdom.Data;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -44,6 +46,21 @@ namespace MergeKingdom.Tests
             Assert.Null(next.gridController.GetCell(cell.row, cell.column).GetOccupant());
             Assert.Null(next.gridController.GetCell(stoneCell.row, stoneCell.column).GetOccupant());
             Assert.False(next.gridController.GetCell(stoneCell.row, stoneCell.column).IsLocked);
+        }
+
+        [Fact]
+        public void AContainerReleasingMoreThanTheFreeCellsPutsItsItemsInALootBubble()
+        {
+            var main = TestScene.StartGame();
+            var tree = main.worldController.GetEntityInScene("phoenix_tree", true);
+            WorldTests.FillEmptyCells(main, 1);
+            int spirits = main.worldController.GetEntitiesInScene("phoenix_spirit_1", false).Count;
+
+            main.actionController.HandleAction(new ActionData { type = ActionType.CONTAINER_SIZE, resultCount = -2 }, tree.cell, tree.GetPosition(), tree);
+
+            int inBubbles = Contexts.sharedInstance.game.GetEntities(GameMatcher.LootContainer).Sum(b => b.lootContainer.loot.Count(id => id == "phoenix_spirit_1"));
+            Assert.Equal(0, tree.objectContainer.currObjectCount);
+            Assert.Equal(spirits + 2, main.worldController.GetEntitiesInScene("phoenix_spirit_1", false).Count + inBubbles);
         }
 
         [Fact]

@@ -517,7 +517,7 @@ namespace BrataRen.MergeKingdom.Controllers
                 }
             }
 
-            if (playerData.cummulativeHeroStones.Find((c) => { return c.stoneId == heroData.heroStoneId; }) == null)
+            if (heroData != null && playerData.cummulativeHeroStones.Find((c) => { return c.stoneId == heroData.heroStoneId; }) == null)
             {
                 playerData.AddHeroStone(trigger.gameObject.id, 0);
             }
@@ -616,7 +616,7 @@ namespace BrataRen.MergeKingdom.Controllers
                             }
 
                             GameEntity lootBubbleEntity = null;
-                            if (emptyGridCenters.Count < 1)
+                            if (emptyGridCenters.Count < releaseAmount)
                             {
                                 var lootBubbleData = dataProvider.GetObject("loot_bubble_0");
                                 lootBubbleEntity = objectFactory.CreateLootBubbleEntity(lootBubbleData);
@@ -1114,7 +1114,7 @@ namespace BrataRen.MergeKingdom.Controllers
         {
             var startGold = dataProvider.GetSoftCurrency();
             var coinAmount = trigger != null && trigger.hasCoinBag ? trigger.coinBag.heldAmount : actionData.resultCount;
-            objectFactory.ShowFloatingTextInWorld(string.Format("+{0}", actionData.resultCount), trigger == null ? pos : trigger.GetPosition(), 2f, new Color(1f, 0.79f, 0f));
+            objectFactory.ShowFloatingTextInWorld(string.Format("+{0}", coinAmount), trigger == null ? pos : trigger.GetPosition(), 2f, new Color(1f, 0.79f, 0f));
 
             if (trigger != null && trigger.hasCoinBag)
             {
@@ -1286,6 +1286,13 @@ namespace BrataRen.MergeKingdom.Controllers
             GameEntity sagaChest = null;
             if (sagaChestEntities == null || sagaChestEntities.Length == 0)
             {
+                // a new saga chest needs spawnable space
+                if (0 >= gridController.GetAllEmptyCells().Count)
+                {
+                    objectFactory.ShowFloatingTextInWorld("No space!", initPos, 2f, Color.white);
+                    return spawnEntities;
+                }
+
                 var sagaChestAction = new ActionData();
                 sagaChestAction.type = ActionType.SPAWN;
                 sagaChestAction.resultId = "chest_saga_campaign";

@@ -46,12 +46,12 @@ namespace BrataRen.MergeKingdom.Controllers
 
         private void OnBuyResources()
         {
+            //Get a new copy of the list (update of the original list)
+            UpdateResourceList();
             int totalGemCost = GetTotalGemCost();
 
             if (dataProvider.HasHC(totalGemCost))
             {
-                //Get a new copy of the list (update of the original list)
-                UpdateResourceList();
                 foreach (CraftingResourceData craftingResource in resourceObjects)
                 {
                     ObjectDataVO objectData = dataProvider.GetObject(craftingResource.id);

@@ -221,7 +221,7 @@ namespace BrataRen.MergeKingdom.Controllers
             ObjectDataVO dataForNextLevelPostProm = dataProvider.GetObjectOfTypeAndLevel(heroType, currentHeroObjectData.level + 1);
             ObjectDataVO dataForCurrentLevel = dataProvider.GetObjectOfTypeAndLevel(heroType, currentHeroObjectData.level);
 
-            CombatData combatData = dataProvider.GetCombatData(heroEntity.hut.harvestersId);
+            CombatData combatData = dataProvider.GetCombatData(hutHarvesterId);
             bool gearRequirementsMet = combatData.promotionReqGear.Find(g => !heroEntity.gearHolder.HasGear(g)) == null;
 
             if (dataForNextLevelPreProm != null)

@@ -92,7 +92,7 @@ namespace BrataRen.MergeKingdom.Controllers
                 }
             }
 
-            string list = UIDataContext.BuildCommaSeparatedList("game.ui.missions.active_item", entities.count);
+            string list = UIDataContext.BuildCommaSeparatedList("game.ui.missions.active_item", count);
             UIDataContext.instance.SetValue("game.ui.missions.active", list, false);
         }
 

@@ -223,6 +223,10 @@ namespace BrataRen.MergeKingdom.Controllers
       foreach (SegmentUnit unit in segmentUnits)
       {
         GameObject.Destroy(unit.skillIcon);
+        if (unit.skillIconEffect != null)
+        {
+          GameObject.Destroy(unit.skillIconEffect.gameObject);
+        }
       }
       segmentUnits.Clear();
       selectedTowerToDestroy = String.Empty;
@@ -257,6 +261,10 @@ namespace BrataRen.MergeKingdom.Controllers
         if (unit.heroImage != null)
         {
           unit.heroImage.SetActive(false);
+        }
+        if (unit.skillIconEffect != null)
+        {
+          unit.skillIconEffect.gameObject.SetActive(false);
         }
 
         if (unit.isOpponent)
@@ -925,7 +933,7 @@ namespace BrataRen.MergeKingdom.Controllers
         // Ensure that home was emptied
         ObjectDataVO home = dataProvider.GetObject(hero.homeObjectId);
 
-        Entity knight = Pools.sharedInstance.game.GetEntities(GameMatcher.Knight).First(e => e.gameObject.id.Equals(heroSegment.id));
+        Entity knight = Pools.sharedInstance.game.GetEntities(GameMatcher.Knight).First(e => e.gameObject.uniqueId == heroSegment.uniqueId);
 
         ActionData data = new ActionData();
         data.type = ActionType.SPAWN;

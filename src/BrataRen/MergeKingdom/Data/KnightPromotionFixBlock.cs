@@ -68,6 +68,7 @@ namespace BrataRen.MergeKingdom.Data {
 				persistenceManager.DeletePlayerSave();
 				dataProvider.ClearData();
 				persistenceManager.LoadPlayerData();
+				didReset = true;
 				return true;
 			}
 			

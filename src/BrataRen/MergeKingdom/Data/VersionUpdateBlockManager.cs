@@ -81,7 +81,7 @@ namespace BrataRen.MergeKingdom.Data {
 			Version saveVer = new Version(currSaveVersion);
 			Version appVer = new Version(currAppVersion);
 
-			if(AppIsFromVersion(currSaveVersion) && appVer.CompareTo(saveVer) < 0) {
+			if(AppIsFromVersion(currSaveVersion) && saveVer.CompareTo(appVer) < 0) {
 				return true;
 			}
 

@@ -210,7 +210,7 @@ namespace BrataRen.MergeKingdom.Tracker
 
             var details = new Dictionary<string, string>();
             details.Add("element_id", objectId);
-            details.Add("chain_name ", chainName);
+            details.Add("chain_name", chainName);
             details.Add("panel_id", panelId);
             analytics.TrackEvent(eventName, details);
         }
@@ -233,7 +233,7 @@ namespace BrataRen.MergeKingdom.Tracker
             var details = new Dictionary<string, string>();
             details.Add("id", missionId);
             details.Add("m_state", missionState);
-            details.Add("type ", missionType.ToString());
+            details.Add("type", missionType.ToString());
             details.Add("duration", String.Format("{0:F1}", duration));
             details.Add("loot_id", lootId);
             if (xp > 0)
@@ -250,7 +250,7 @@ namespace BrataRen.MergeKingdom.Tracker
 
             var details = new Dictionary<string, string>();
 
-            details.Add("type ", type);
+            details.Add("type", type);
             details.Add("amount", amount.ToString());
             analytics.TrackEvent(eventName, details);
         }
@@ -465,7 +465,7 @@ namespace BrataRen.MergeKingdom.Tracker
             details.Add("quest_id", questId);
             details.Add("min_power", minPower.ToString());
             details.Add("total_power", totalHeroPower.ToString());
-            details.Add("percent", percentage.ToString("##.##"));
+            details.Add("percent", percentage.ToString("0.##"));
             details.Add("reward", rewardId);
             if (!string.IsNullOrEmpty(heroId1))
                 details.Add("hero_1", string.Format("{0}_s{1}_e{2}", heroId1, heroStarLevel1, heroPromotionLevel1));
