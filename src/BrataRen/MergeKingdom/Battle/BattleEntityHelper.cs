@@ -142,8 +142,8 @@ namespace BrataRen.MergeKingdom.Battle
                     if (attacker != null)
                     {
                         //gain an os that we killed someone
-                        var gainedos = battleConfig.energyGainOnKill;
-                        attacker.characterStats.Controller.GainEnergy(gainedos);
+                        var gainedEnergy = battleConfig.energyGainOnKill;
+                        attacker.characterStats.Controller.GainEnergy(gainedEnergy);
 
                         controller.TriggerSkillsOnEvent(SkillTriggerEvent.KillingBlow, attacker);
                         battlesystem.TrackKill(attacker);
@@ -249,10 +249,10 @@ namespace BrataRen.MergeKingdom.Battle
             fReducedDamage = fReducedDamage * (1f - reduceFraction);
             float destBlockChance = targetstats.GetBlock() - attackerstats.GetHit();
 
-            float bbb = UnityEngine.Random.value * 100;
-            BattleLog.Add(BattleLog.LogType.Info, "Reduced damage calculation chance: " + destBlockChance + ", Reduced damange calculation roll: " + bbb);
+            float blockRoll = UnityEngine.Random.value * 100;
+            BattleLog.Add(BattleLog.LogType.Info, "Reduced damage calculation chance: " + destBlockChance + ", Reduced damange calculation roll: " + blockRoll);
 
-            if (bbb < destBlockChance)
+            if (blockRoll < destBlockChance)
             {
                 fReducedDamage = fReducedDamage * (1f - (targetstats.GetReduceDamage() / 100f));
             }

@@ -51,8 +51,8 @@ namespace BrataRen.MergeKingdom.Battle
         {
             float currModAmount = GetModValueForParameter(ownerHero, effector, Effector.EXPEDITION_ITEM_HP_HEAL);
             modAmount = currModAmount;
-            float pg =  (ownerHero.MaxHealth * (effector.effectorData.hpPercHeal + currModAmount) / 100);
-            return UnityEngine.Mathf.RoundToInt(pg + EffectorHelpers.CalcGlobalHealthMods(ownerHero, effector, pg));
+            float baseHealAmount =  (ownerHero.MaxHealth * (effector.effectorData.hpPercHeal + currModAmount) / 100);
+            return UnityEngine.Mathf.RoundToInt(baseHealAmount + EffectorHelpers.CalcGlobalHealthMods(ownerHero, effector, baseHealAmount));
 		}
 
 		public static float CalcPercDamage(HeroController ownerHero, Skill ownerSkill, Effector effector, HeroController target, ref float expeditionModAmount)
