@@ -20,7 +20,7 @@ namespace BrataRen.MergeKingdom.HeroSkill
                 }
 
                 segment.segmentValue = dataProvider.GetGameConfig().maxWheelSegmentSize;
-                CreateSkillApplyEffect("battleSongShotFX", wheelAttackPanelController, segment.heroImage.transform.position, selected.heroImage.transform.position, (HeroSkillTrigger) => {
+                CreateSkillApplyEffect("battleSongShotFX", wheelAttackPanelController, segment.heroImage.transform.position, selected.heroImage.transform.position, (_) => {
                     objectFactory.CreateParticleFX("battleSongHitFX", segment.heroImage.transform.position);
                 });
             }

@@ -43,7 +43,7 @@ namespace BrataRen.MergeKingdom.HeroSkill
                 {
                     //the wall is dissappearing
                     CreateSkillApplyEffect("addPowerMeterFX", wheelPanelController, wheelPanelController.GetSkillIconPos(!selected.isOpponent),
-                        skillParticleFX.transform.position, (HeroSkillData) => {
+                        skillParticleFX.transform.position, (_) => {
                         wheelPanelController.SetAllShielded(!selected.isOpponent, false);
                         wheelPanelController.SetSkillIconActiveOnPlayer(!selected.isOpponent, false);
                         OnFlurryBlocked(wheelPanelController, selected, skillData, callback);

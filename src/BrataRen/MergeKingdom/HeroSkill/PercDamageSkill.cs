@@ -36,7 +36,7 @@ namespace BrataRen.MergeKingdom.HeroSkill
             {
                 SegmentUnit ally = allies[i];
                 if (ally == selected) continue;
-                CreateSkillApplyEffect("powerShotShotFX", wheelPanelController, selected.heroImage.transform.position, ally.heroImage.transform.position, (HeroSkillTrigger) => {
+                CreateSkillApplyEffect("powerShotShotFX", wheelPanelController, selected.heroImage.transform.position, ally.heroImage.transform.position, (_) => {
                     objectFactory.CreateParticleFX("powerShotHitFX", selected.heroImage.transform.position);
                 });
                 yield return new WaitForSeconds(0.5f);
@@ -47,7 +47,7 @@ namespace BrataRen.MergeKingdom.HeroSkill
                 //Flyout FX on other shield icon!
                 //the wall is dissapppearing on the opponent too
                 CreateSkillApplyEffect("addPowerMeterFX", wheelPanelController, wheelPanelController.GetSkillIconPos(!selected.isOpponent),
-                    skillParticleFX.transform.position, (HeroSkillData) => {
+                    skillParticleFX.transform.position, (_) => {
                     wheelPanelController.SetAllShielded(!selected.isOpponent, false);
                     wheelPanelController.SetSkillIconActiveOnPlayer(!selected.isOpponent, false);
                     OnPowerShotBlocked(wheelPanelController, selected, skillData, callback);

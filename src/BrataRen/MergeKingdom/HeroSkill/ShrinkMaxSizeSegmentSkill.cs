@@ -13,7 +13,7 @@ namespace BrataRen.MergeKingdom.HeroSkill
             if (segment != null)
             {
                 segment.segmentValue = dataProvider.GetGameConfig().minWheelSegmentSize;
-                CreateSkillApplyEffect("shrinkShotFX", wheelAttackPanelController, segment.heroImage.transform.position, skillParticleFX.transform.position, (HeroSkillTrigger) => {
+                CreateSkillApplyEffect("shrinkShotFX", wheelAttackPanelController, segment.heroImage.transform.position, skillParticleFX.transform.position, (_) => {
                     objectFactory.CreateParticleFX("shrinkHitFX", segment.heroImage.transform.position);
                 });
 

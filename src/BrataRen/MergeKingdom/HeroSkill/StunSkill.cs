@@ -23,7 +23,7 @@ namespace BrataRen.MergeKingdom.HeroSkill
                 segment.skillIconEffect.SetSkillIconActive(true);
                 segment.skillIconEffect.SetSkillEffect(SkillType.STUN);
 
-                CreateSkillApplyEffect("trampleShotFX", wheelPanelController, segment.heroImage.transform.position, skillParticleFX.transform.position, (HeroSkillTrigger) => {
+                CreateSkillApplyEffect("trampleShotFX", wheelPanelController, segment.heroImage.transform.position, skillParticleFX.transform.position, (_) => {
                     objectFactory.CreateParticleFX("trampleHitFX", segment.heroImage.transform.position);
                 });
             }
