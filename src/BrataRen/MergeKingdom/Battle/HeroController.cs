@@ -182,7 +182,7 @@ namespace BrataRen.MergeKingdom.Battle
 
         public OldBattleContextUIController ContextUI
         {
-            get { return (OldBattleContextUIController)this.battleController.contextUIController.GetContextUI<OldBattleContextUIController>(Transform); }
+            get { return this.battleController.contextUIController.GetContextUI<OldBattleContextUIController>(Transform); }
         }
 
         public bool CanCurrStateTriggerSkill()

@@ -20,7 +20,7 @@ namespace BrataRen.MergeKingdom.Battle.Effectors
                 float modAmount = 0f;
                 int healAmount = EffectorHelpers.CalcHealthIncOverTime(ownerHero, this, ref modAmount);
                 currTarget.SetHealth(currTarget.GetHealth() + healAmount);
-                EffectorHelpers.DoAddHealthTextPopup(battleFxController, currTarget, (int)healAmount, modAmount);
+                EffectorHelpers.DoAddHealthTextPopup(battleFxController, currTarget, healAmount, modAmount);
             }
 
             base.OnTick();
