@@ -64,8 +64,7 @@ namespace BrataRen.MergeKingdom.Battle
         {
             int xdist = me.battleEntity.gridEntity.battleCell.pos.x - them.battleEntity.gridEntity.battleCell.pos.x;
             int ydist = me.battleEntity.gridEntity.battleCell.pos.y - them.battleEntity.gridEntity.battleCell.pos.y;
-            int result = (int)Mathf.Sqrt((xdist * xdist) + (ydist * ydist));
-            return result;
+            return (int)Mathf.Sqrt((xdist * xdist) + (ydist * ydist));
         }
 
         public static void NoteEntityDead(GameEntity heroEntity)
@@ -88,8 +87,7 @@ namespace BrataRen.MergeKingdom.Battle
 
         public static Side GetOpposingSide(Side mySide)
         {
-            Side oppSide = mySide == Side.Ally ? Side.Enemy : Side.Ally;
-            return oppSide;
+            return mySide == Side.Ally ? Side.Enemy : Side.Ally;
         }
 
         public static Transform GetAnchorTransform(GameEntity hero, AnchorPointType anchor)

@@ -66,8 +66,7 @@ namespace BrataRen.MergeKingdom.Battle{
         public static int GetDistanceSquared(CellPos p1, CellPos p2){
             int distX = p1.x - p2.x;
             int distY = p1.y - p2.y;
-            int distance = (distX*distX) + (distY*distY);
-            return distance;
+            return (distX*distX) + (distY*distY);
         }
 	}
 }

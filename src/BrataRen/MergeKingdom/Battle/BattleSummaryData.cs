@@ -110,8 +110,7 @@ namespace BrataRen.MergeKingdom.Battle{
 
 			private SummaryHeroData FindHero(long id)
 			{
-				SummaryHeroData herodata = Heroes.Find((SummaryHeroData element) => element.InternalID == id);
-				return herodata;
+				return Heroes.Find((SummaryHeroData element) => element.InternalID == id);
 			}
 		}
 		
@@ -182,14 +181,12 @@ namespace BrataRen.MergeKingdom.Battle{
 		
 		public bool AddHero(TeamType team, long heroid, GameObjectType objtype, HeroBattleData battledata)
 		{
-			bool bAdded = GetTeamData(team).AddHero(heroid, objtype, battledata);
-			return bAdded;
+			return GetTeamData(team).AddHero(heroid, objtype, battledata);
 		}
 		
 		public bool KillHero(TeamType team, long heroid)
 		{
-			bool bKilled = GetTeamData(team).KillHero(heroid);
-			return bKilled;
+			return GetTeamData(team).KillHero(heroid);
 		}
 
 		public void TrackAutoAttack(TeamType team, long heroid)
