@@ -484,12 +484,12 @@ namespace BrataRen.MergeKingdom.Controllers
                         {
                             MergeKingdomUtils.DelayedCall(1f, () =>
                             {
-                                var actionData2 = new ActionData();
-                                actionData2.destroyTrigger = true;
-                                actionData2.resultCount = 1;
-                                actionData2.type = ActionType.SPAWN;
-                                actionData2.resultId = heroData.heroCrackedPedestal;
-                                HandleAction(actionData2, pedestalEntity.cell, pedestalEntity.GetPosition(), pedestalEntity,  home, spawnEntities);
+                                var crackedPedestalAction = new ActionData();
+                                crackedPedestalAction.destroyTrigger = true;
+                                crackedPedestalAction.resultCount = 1;
+                                crackedPedestalAction.type = ActionType.SPAWN;
+                                crackedPedestalAction.resultId = heroData.heroCrackedPedestal;
+                                HandleAction(crackedPedestalAction, pedestalEntity.cell, pedestalEntity.GetPosition(), pedestalEntity,  home, spawnEntities);
                             }, false);
                         }, false);
                     }
