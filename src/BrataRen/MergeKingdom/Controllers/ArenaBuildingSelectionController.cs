@@ -4,7 +4,6 @@ using BrataRen.Framework.Services;
 using BrataRen.MergeKingdom.Battle;
 using BrataRen.MergeKingdom.Data;
 using BrataRen.Framework.Tutorial;
-using BrataRen.MergeKingdom.Battle;
 using BrataRen.Framework.SceneAttach;
 
 namespace BrataRen.MergeKingdom.Controllers
