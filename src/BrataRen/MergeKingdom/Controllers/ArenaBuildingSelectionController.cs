@@ -50,10 +50,10 @@ namespace BrataRen.MergeKingdom.Controllers
 
         public void Execute()
         {
-            bool doUpdateContextUi = playerData.currentTokens > 0;
-            if (doUpdateContextUi != hasArenaTokens)
+            bool hasTokens = playerData.currentTokens > 0;
+            if (hasTokens != hasArenaTokens)
             {
-                hasArenaTokens = doUpdateContextUi;
+                hasArenaTokens = hasTokens;
 
                 SearchAndUpdateArenaBuildingContextUI();
             }
