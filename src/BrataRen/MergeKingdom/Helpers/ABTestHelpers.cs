@@ -120,11 +120,11 @@ namespace BrataRen.MergeKingdom.Helpers
                 MergeKingdomServices.GetABTestService().IsABTestLoaded())
             {
                 JObject variants = (MergeKingdomServices.GetABTestService().GetRegisteredTest() != null) ? MergeKingdomServices.GetABTestService().GetRegisteredTest().VariantData : null;
-                JToken dataDir = (JToken)string.Empty;
+                JToken variantValue = (JToken)string.Empty;
 
-                if (variants != null && variants.TryGetValue(key, out dataDir))
+                if (variants != null && variants.TryGetValue(key, out variantValue))
                 {
-                    return dataDir.ToString();
+                    return variantValue.ToString();
                 }
             }
 
