@@ -38,8 +38,7 @@ namespace BrataRen.MergeKingdom
             AnalyticsService service = (AnalyticsService)ServiceLocator.Instance.GetService<IAnalyticsService>();
             if (service != null)
             {
-                IAnalyticsAdapter adjust = service.GetImplementationById("Adjust");
-                return adjust;
+                return service.GetImplementationById("Adjust");
             }
 
             return null;

@@ -130,8 +130,7 @@ namespace BrataRen.MergeKingdom.Controllers
         {
             GameEntity gameEntity = worldController.GetEntityByUniqueId(heroController.HutUniqueId);
 
-            GameEntity heroEntity = worldController.GetEntitiyHutInSceneFast(gameEntity.gameObject.id, true);
-            return heroEntity;
+            return worldController.GetEntitiyHutInSceneFast(gameEntity.gameObject.id, true);
         }
 
         public static void InitHeroWithEquipment(HeroController heroController, string gearId)

@@ -1014,8 +1014,7 @@ namespace BrataRen.MergeKingdom.Controllers
 
     private CombatSkillIconController GetSkillIconController(bool isOpponent)
     {
-      CombatSkillIconController controller = (isOpponent) ? opponentSkillIconController : playerSkillIconController;
-      return controller;
+      return (isOpponent) ? opponentSkillIconController : playerSkillIconController;
     }
 
     public void SetSkillIconOnPlayer(bool isOpponent, HeroSkillData skillData)
