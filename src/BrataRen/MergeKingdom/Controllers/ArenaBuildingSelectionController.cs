@@ -4,7 +4,6 @@ using BrataRen.Framework.Services;
 using BrataRen.MergeKingdom.Battle;
 using BrataRen.MergeKingdom.Data;
 using BrataRen.Framework.Tutorial;
-using BrataRen.MergeKingdom.Battle;
 using BrataRen.Framework.SceneAttach;
 
 namespace BrataRen.MergeKingdom.Controllers
@@ -51,10 +50,10 @@ namespace BrataRen.MergeKingdom.Controllers
 
         public void Execute()
         {
-            bool doUpdateContextUi = playerData.currentTokens > 0;
-            if (doUpdateContextUi != hasArenaTokens)
+            bool hasTokens = playerData.currentTokens > 0;
+            if (hasTokens != hasArenaTokens)
             {
-                hasArenaTokens = doUpdateContextUi;
+                hasArenaTokens = hasTokens;
 
                 SearchAndUpdateArenaBuildingContextUI();
             }
