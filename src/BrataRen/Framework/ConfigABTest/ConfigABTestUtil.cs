@@ -95,7 +95,7 @@ namespace BrataRen.Framework.ConfigABTest
             }
             set {
                 configDataMap = value;
-                ((IWDataStore)multiBackendDatabase).SetString (SAVED_CONFIG_KEY, Newtonsoft.Json.JsonConvert.SerializeObject (configDataMap), true);
+                multiBackendDatabase.SetString (SAVED_CONFIG_KEY, Newtonsoft.Json.JsonConvert.SerializeObject (configDataMap), true);
             }
         }
 
@@ -153,14 +153,14 @@ namespace BrataRen.Framework.ConfigABTest
                 }
             }
 
-            ((IWDataStore)multiBackendDatabase).SetString (SAVED_CONFIG_KEY, Newtonsoft.Json.JsonConvert.SerializeObject (configDataMap), true);
+            multiBackendDatabase.SetString (SAVED_CONFIG_KEY, Newtonsoft.Json.JsonConvert.SerializeObject (configDataMap), true);
         }
 
         public static void HandleABTestRegister(string jsonString)
         {
             try {
                 // response
-                ((IWDataStore)multiBackendDatabase).SetString (ABTEST_REGISTER_KEY, jsonString, true);
+                multiBackendDatabase.SetString (ABTEST_REGISTER_KEY, jsonString, true);
                 RegisterSuccessResponse registerResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<RegisterSuccessResponse>(jsonString);
 
                 // variants
@@ -174,7 +174,7 @@ namespace BrataRen.Framework.ConfigABTest
                     }
                 }
                 var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject (configDataMap);
-                ((IWDataStore)multiBackendDatabase).SetString (SAVED_CONFIG_KEY, jsonStr, true);
+                multiBackendDatabase.SetString (SAVED_CONFIG_KEY, jsonStr, true);
             }
             catch (Exception e) {
                 throw e;
