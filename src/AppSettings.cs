@@ -5,24 +5,14 @@ public static class AppSettings {
     public static string version
     {
         get {
-            string version = null;
-
-            var pluginClass = GetPackageInfo();
-            version = pluginClass.Get<string>("versionName");
-
-            return version;
+            return GetPackageInfo().Get<string>("versionName");
         }
     }
 
     public static int buildNumber
     {
         get {
-            int buildNumber = 0;
-
-            var pluginClass = GetPackageInfo();
-            buildNumber = pluginClass.Get<int>("versionCode");
-
-            return buildNumber;
+            return GetPackageInfo().Get<int>("versionCode");
         }
     }
 
@@ -36,11 +26,7 @@ public static class AppSettings {
     {
         get
         {
-            string bundleIdentifier = string.Empty;
-
-            bundleIdentifier = GetPackageInfo().Get<string>("packageName");
-
-            return bundleIdentifier;
+            return GetPackageInfo().Get<string>("packageName");
         }
     }
 

@@ -107,9 +107,7 @@ namespace BrataRen.Framework.ConfigABTest
                         {"app_v", appVersion},
                         {"platform_id", platformId}
                     });
-            var bodyRaw = Encoding.UTF8.GetBytes (body);
-
-            return bodyRaw;
+            return Encoding.UTF8.GetBytes (body);
         }
 
         // status: Accept or Reject test
@@ -127,9 +125,8 @@ namespace BrataRen.Framework.ConfigABTest
             else
                 dict.Add("status", "R"); // REJECT
             Debug.Log(testResponse.test_key + " " + testResponse.variants.key);
-            var obj = Newtonsoft.Json.JsonConvert.SerializeObject(dict);
-            var objRaw = Encoding.UTF8.GetBytes(obj);
-            return objRaw;
+            var body = Newtonsoft.Json.JsonConvert.SerializeObject(dict);
+            return Encoding.UTF8.GetBytes(body);
         }
 
         public static string GetStatusPostUrl()

@@ -38,8 +38,7 @@ namespace BrataRen.Framework.Core.App
         
         public bool Validate()
         {
-            var yAppId = (!string.IsNullOrEmpty(VelveTorID));
-            return yAppId;
+            return !string.IsNullOrEmpty(VelveTorID);
         }
     }
 }

@@ -66,8 +66,7 @@ namespace BrataRen.Framework.GGAnalytics.SDK
                     parameters.Add(pair.Key, pair.Value);
                 }
             }
-            Event anEvent = GetEvent(EventType.EVENT, parameters, i_eventType, 0);
-            SendEvent(anEvent);
+            SendEvent(GetEvent(EventType.EVENT, parameters, i_eventType, 0));
         }
 
         public void TrackRevenue(int i_amount, Dictionary<string, string> i_parameters)
@@ -76,8 +75,7 @@ namespace BrataRen.Framework.GGAnalytics.SDK
             {
                 UnityEngine.Debug.Log("[GA] Tracking Revenue.");
             }
-            Event anEvent = createRevenueEvent(EventType.REVENUE, i_amount, i_parameters);
-            SendEvent(anEvent);
+            SendEvent(createRevenueEvent(EventType.REVENUE, i_amount, i_parameters));
         }
 
         public Event CreateServerRevenueEvent(int i_amount, Dictionary<string, string> i_parameters)
@@ -125,8 +123,7 @@ namespace BrataRen.Framework.GGAnalytics.SDK
             {
                 UnityEngine.Debug.Log("[GA] Tracking install.");
             }
-            Event anEvent = GetEvent(EventType.INSTALL, null, null, 0);
-            SendEvent(anEvent);
+            SendEvent(GetEvent(EventType.INSTALL, null, null, 0));
             m_storage.SetBool(IS_INSTALL_SENT, true, true);
         }
 
@@ -136,8 +133,7 @@ namespace BrataRen.Framework.GGAnalytics.SDK
             {
                 UnityEngine.Debug.Log("[GA] Tracking login.");
             }
-            Event anEvent = GetEvent(EventType.LOGIN, null, null, 0);
-            SendEvent(anEvent);
+            SendEvent(GetEvent(EventType.LOGIN, null, null, 0));
         }
 
 

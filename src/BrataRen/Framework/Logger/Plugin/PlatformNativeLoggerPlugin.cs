@@ -6,10 +6,7 @@ namespace BrataRen.Framework.Logger.Plugin
     {
         public static IPlugin Create()
         {
-            IPlugin plugin = null;
-
-            plugin = new PlatformNativeLoggerMock();
-            return plugin;
+            return new PlatformNativeLoggerMock();
         }
     }
 
