@@ -21,9 +21,9 @@ public class Crypter
 		string result = string.Empty;
 		if ((i_value != null) && (i_value.Trim() != string.Empty))
 		{
-			ICryptoTransform m_encryptor = _aes.CreateEncryptor();
-			byte[] m_val = System.Text.Encoding.UTF8.GetBytes(i_value);
-			byte[] encrypted = m_encryptor.TransformFinalBlock(m_val, 0, m_val.Length);
+			ICryptoTransform encryptor = _aes.CreateEncryptor();
+			byte[] valueBytes = System.Text.Encoding.UTF8.GetBytes(i_value);
+			byte[] encrypted = encryptor.TransformFinalBlock(valueBytes, 0, valueBytes.Length);
 			result = Convert.ToBase64String(encrypted);
 		}
 		return result;
@@ -34,9 +34,9 @@ public class Crypter
 		string result = string.Empty;
 		if ((i_value != null) && (i_value.Trim() != string.Empty))
 		{
-			ICryptoTransform m_decryptor = _aes.CreateDecryptor();
-			byte[] m_base64 = Convert.FromBase64CharArray(i_value.ToCharArray(), 0, i_value.Length);
-			byte[] decrypted = m_decryptor.TransformFinalBlock(m_base64, 0, m_base64.Length);
+			ICryptoTransform decryptor = _aes.CreateDecryptor();
+			byte[] encryptedBytes = Convert.FromBase64CharArray(i_value.ToCharArray(), 0, i_value.Length);
+			byte[] decrypted = decryptor.TransformFinalBlock(encryptedBytes, 0, encryptedBytes.Length);
 			result = System.Text.Encoding.UTF8.GetString(decrypted);
 		}
 		return result;
