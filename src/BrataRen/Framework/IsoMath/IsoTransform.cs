@@ -34,9 +34,9 @@ namespace BrataRen.Framework.IsoMath
         /// </summary>
         public Vector2 IsoToCart(Vector2 iso)
         {
-            float a = (iso.x - origin.x) / (tileWidth * 0.5f);
-            float b = (origin.y - iso.y) / (tileHeight * 0.5f);
-            return new Vector2((float)Math.Floor((b - a) * 0.5f), (float)Math.Floor((a + b) * 0.5f));
+            float columnMinusRow = (iso.x - origin.x) / (tileWidth * 0.5f);
+            float columnPlusRow = (origin.y - iso.y) / (tileHeight * 0.5f);
+            return new Vector2((float)Math.Floor((columnPlusRow - columnMinusRow) * 0.5f), (float)Math.Floor((columnMinusRow + columnPlusRow) * 0.5f));
         }
 
         public Vector2 ScreenToCart(Vector2 touchPos)
