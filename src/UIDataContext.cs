@@ -828,8 +828,8 @@ public class UIDataContext : Context
 
 	public static void SetResourceAmount(GameObjectType type, double amount)
 	{
-		string TYPE = PLAYER_RES_CURR_AMOUNT + type.ToString();
-        instance.SetValue(TYPE, MergeKingdomUtils.GetFormattedCeilingValue(amount));
+		string path = PLAYER_RES_CURR_AMOUNT + type.ToString();
+        instance.SetValue(path, MergeKingdomUtils.GetFormattedCeilingValue(amount));
 	}
 
 	public static void SetAvailableHardCurr(double amount)
