@@ -7,10 +7,10 @@ namespace BrataRen.Framework.GGAnalytics.SDK
 		public BufferTaskType type;
 		public Event taskEvent;
 
-		public BufferTask(BufferTaskType i_type, Event i_actionEvent)
+		public BufferTask(BufferTaskType i_type, Event i_taskEvent)
 		{
 			type = i_type;
-			taskEvent = i_actionEvent;
+			taskEvent = i_taskEvent;
 		}
 	}
 }
