@@ -17,19 +17,19 @@ namespace Game.Scripts
         public static string CalcAndShowGearUpgradePopup(GameEntity gearHolder, GearData gearData, DataProvider dataProvider, ObjectFactory objectFactory, AudioService audioService)
         {
             ObjectDataVO heroObjectData = dataProvider.GetObject(gearHolder.hut.harvestersId);
-            HeroStats prePromotionStats = dataProvider.CalculateHeroStats(heroObjectData.objectType, gearHolder.heroLevel.experience, gearHolder.heroLevel.promotionLevel, gearHolder.heroLevel.starLevel, gearHolder.gearHolder.GetAllGearsId(ignoreExtraSlots : true));
+            HeroStats preEquipStats = dataProvider.CalculateHeroStats(heroObjectData.objectType, gearHolder.heroLevel.experience, gearHolder.heroLevel.promotionLevel, gearHolder.heroLevel.starLevel, gearHolder.gearHolder.GetAllGearsId(ignoreExtraSlots : true));
 
             int currentPower = dataProvider.GetHeroPower(heroObjectData.objectType, gearHolder.heroLevel.experience, gearHolder.heroLevel.promotionLevel, gearHolder.heroLevel.starLevel, gearHolder.gearHolder.GetAllGearsId(ignoreExtraSlots: true));
 
             audioService.PlayEffect(gearData.onEquipAudioClipId);
             string resultGearId = gearHolder.gearHolder.AddOrReplaceGear(gearData.gearId, gearData.type);
-            HeroStats postPromotionStats = dataProvider.CalculateHeroStats(heroObjectData.objectType, gearHolder.heroLevel.experience, gearHolder.heroLevel.promotionLevel, gearHolder.heroLevel.starLevel, gearHolder.gearHolder.GetAllGearsId(ignoreExtraSlots: true));
+            HeroStats postEquipStats = dataProvider.CalculateHeroStats(heroObjectData.objectType, gearHolder.heroLevel.experience, gearHolder.heroLevel.promotionLevel, gearHolder.heroLevel.starLevel, gearHolder.gearHolder.GetAllGearsId(ignoreExtraSlots: true));
 
             int postPower = dataProvider.GetHeroPower(heroObjectData.objectType, gearHolder.heroLevel.experience, gearHolder.heroLevel.promotionLevel, gearHolder.heroLevel.starLevel, gearHolder.gearHolder.GetAllGearsId(ignoreExtraSlots: true));
 
             postPower = postPower - currentPower;
             GameObject particleObject = objectFactory.CreateParticleFX("addedStats", gearHolder.GetPosition());
-            particleObject.GetComponent<AddedStatFX>().DisplayStats("equip", prePromotionStats, postPromotionStats, postPower > 0 ? MergeKingdomUtils.GetFormattedCeilingValue(postPower) : string.Empty, false);
+            particleObject.GetComponent<AddedStatFX>().DisplayStats("equip", preEquipStats, postEquipStats, postPower > 0 ? MergeKingdomUtils.GetFormattedCeilingValue(postPower) : string.Empty, false);
 
             return resultGearId;
         }
