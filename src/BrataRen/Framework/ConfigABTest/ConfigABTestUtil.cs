@@ -95,7 +95,7 @@ namespace BrataRen.Framework.ConfigABTest
             }
             set {
                 configDataMap = value;
-                ((IWDataStore)multiBackendDatabase).SetString (SAVED_CONFIG_KEY, Newtonsoft.Json.JsonConvert.SerializeObject (configDataMap), true);
+                multiBackendDatabase.SetString (SAVED_CONFIG_KEY, Newtonsoft.Json.JsonConvert.SerializeObject (configDataMap), true);
             }
         }
 
@@ -107,9 +107,7 @@ namespace BrataRen.Framework.ConfigABTest
                         {"app_v", appVersion},
                         {"platform_id", platformId}
                     });
-            var bodyRaw = Encoding.UTF8.GetBytes (body);
-
-            return bodyRaw;
+            return Encoding.UTF8.GetBytes (body);
         }
 
         // status: Accept or Reject test
@@ -127,9 +125,8 @@ namespace BrataRen.Framework.ConfigABTest
             else
                 dict.Add("status", "R"); // REJECT
             Debug.Log(testResponse.test_key + " " + testResponse.variants.key);
-            var obj = Newtonsoft.Json.JsonConvert.SerializeObject(dict);
-            var objRaw = Encoding.UTF8.GetBytes(obj);
-            return objRaw;
+            var body = Newtonsoft.Json.JsonConvert.SerializeObject(dict);
+            return Encoding.UTF8.GetBytes(body);
         }
 
         public static string GetStatusPostUrl()
@@ -153,14 +150,14 @@ namespace BrataRen.Framework.ConfigABTest
                 }
             }
 
-            ((IWDataStore)multiBackendDatabase).SetString (SAVED_CONFIG_KEY, Newtonsoft.Json.JsonConvert.SerializeObject (configDataMap), true);
+            multiBackendDatabase.SetString (SAVED_CONFIG_KEY, Newtonsoft.Json.JsonConvert.SerializeObject (configDataMap), true);
         }
 
         public static void HandleABTestRegister(string jsonString)
         {
             try {
                 // response
-                ((IWDataStore)multiBackendDatabase).SetString (ABTEST_REGISTER_KEY, jsonString, true);
+                multiBackendDatabase.SetString (ABTEST_REGISTER_KEY, jsonString, true);
                 RegisterSuccessResponse registerResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<RegisterSuccessResponse>(jsonString);
 
                 // variants
@@ -174,7 +171,7 @@ namespace BrataRen.Framework.ConfigABTest
                     }
                 }
                 var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject (configDataMap);
-                ((IWDataStore)multiBackendDatabase).SetString (SAVED_CONFIG_KEY, jsonStr, true);
+                multiBackendDatabase.SetString (SAVED_CONFIG_KEY, jsonStr, true);
             }
             catch (Exception e) {
                 throw e;
