@@ -296,9 +296,9 @@ namespace Entitas
         /// Typed getters cast the slot's content and throw through GetComponent when the slot is
         /// empty, so guard them with the matching has property.
         /// </summary>
-        public BattleKnightComponent battleKnight { get { return (BattleKnightComponent)GetComponent(0); } }
+        public BattleKnightComponent battleKnight { get { return (BattleKnightComponent)GetComponent(GameComponentsLookup.BattleKnight); } }
 
-        public bool hasBattleKnight { get { return HasComponent(0); } }
+        public bool hasBattleKnight { get { return HasComponent(GameComponentsLookup.BattleKnight); } }
 
         /// <summary>
         /// Every Add method pops a pooled instance for its index, or builds one, and then assigns
@@ -307,14 +307,14 @@ namespace Entitas
         /// </summary>
         public Entity AddBattleKnight(System.String newHomeObjectId, System.Int64 newHutUniqueId, Entity newTarget, System.Single newMoveSpeed)
         {
-            var component = CreateComponent<BattleKnightComponent>(0);
+            var component = CreateComponent<BattleKnightComponent>(GameComponentsLookup.BattleKnight);
             component.homeObjectId = newHomeObjectId;
             component.hutUniqueId = newHutUniqueId;
             component.target = newTarget;
             component.moveSpeed = newMoveSpeed;
             // AddComponent throws if the slot is already filled; on success it returns this, so
             // Add calls can be chained.
-            return AddComponent(0, component);
+            return AddComponent(GameComponentsLookup.BattleKnight, component);
         }
 
         /// <summary>
@@ -324,14 +324,14 @@ namespace Entitas
         /// </summary>
         public Entity ReplaceBattleKnight(System.String newHomeObjectId, System.Int64 newHutUniqueId, Entity newTarget, System.Single newMoveSpeed)
         {
-            var component = CreateComponent<BattleKnightComponent>(0);
+            var component = CreateComponent<BattleKnightComponent>(GameComponentsLookup.BattleKnight);
             component.homeObjectId = newHomeObjectId;
             component.hutUniqueId = newHutUniqueId;
             component.target = newTarget;
             component.moveSpeed = newMoveSpeed;
             // Because the old instance goes back to the pool, a reference to it kept elsewhere may
             // later point at a component reused by another Add or Replace.
-            ReplaceComponent(0, component);
+            ReplaceComponent(GameComponentsLookup.BattleKnight, component);
             return this;
         }
 
@@ -341,14 +341,14 @@ namespace Entitas
         /// </summary>
         public Entity RemoveBattleKnight()
         {
-            return RemoveComponent(0);
+            return RemoveComponent(GameComponentsLookup.BattleKnight);
         }
         /// <summary>
         /// A flag property: true means the shared instance is stored in its slot, here index 3.
         /// </summary>
         public bool isDirtyCloud
         {
-            get { return HasComponent(3); }
+            get { return HasComponent(GameComponentsLookup.DirtyCloud); }
             set
             {
                 // Acting only on a change avoids AddComponent throwing on a flag that is already
@@ -359,11 +359,11 @@ namespace Entitas
                     if (value)
                     {
                         // Adds the one shared static instance rather than a pooled one.
-                        AddComponent(3, dirtyCloudComponent);
+                        AddComponent(GameComponentsLookup.DirtyCloud, dirtyCloudComponent);
                     }
                     else
                     {
-                        RemoveComponent(3);
+                        RemoveComponent(GameComponentsLookup.DirtyCloud);
                     }
                 }
             }
@@ -383,18 +383,18 @@ namespace Entitas
         /// </summary>
         public bool isDirtyObject
         {
-            get { return HasComponent(4); }
+            get { return HasComponent(GameComponentsLookup.DirtyObject); }
             set
             {
                 if (value != isDirtyObject)
                 {
                     if (value)
                     {
-                        AddComponent(4, dirtyObjectComponent);
+                        AddComponent(GameComponentsLookup.DirtyObject, dirtyObjectComponent);
                     }
                     else
                     {
-                        RemoveComponent(4);
+                        RemoveComponent(GameComponentsLookup.DirtyObject);
                     }
                 }
             }
@@ -410,18 +410,18 @@ namespace Entitas
         /// </summary>
         public bool isDirtyTween
         {
-            get { return HasComponent(5); }
+            get { return HasComponent(GameComponentsLookup.DirtyTween); }
             set
             {
                 if (value != isDirtyTween)
                 {
                     if (value)
                     {
-                        AddComponent(5, dirtyTweenComponent);
+                        AddComponent(GameComponentsLookup.DirtyTween, dirtyTweenComponent);
                     }
                     else
                     {
-                        RemoveComponent(5);
+                        RemoveComponent(GameComponentsLookup.DirtyTween);
                     }
                 }
             }
@@ -437,18 +437,18 @@ namespace Entitas
         /// </summary>
         public bool isDungeonBoss
         {
-            get { return HasComponent(6); }
+            get { return HasComponent(GameComponentsLookup.DungeonBoss); }
             set
             {
                 if (value != isDungeonBoss)
                 {
                     if (value)
                     {
-                        AddComponent(6, dungeonBossComponent);
+                        AddComponent(GameComponentsLookup.DungeonBoss, dungeonBossComponent);
                     }
                     else
                     {
-                        RemoveComponent(6);
+                        RemoveComponent(GameComponentsLookup.DungeonBoss);
                     }
                 }
             }
@@ -464,18 +464,18 @@ namespace Entitas
         /// </summary>
         public bool isDungeonCampaign
         {
-            get { return HasComponent(7); }
+            get { return HasComponent(GameComponentsLookup.DungeonCampaign); }
             set
             {
                 if (value != isDungeonCampaign)
                 {
                     if (value)
                     {
-                        AddComponent(7, dungeonCampaignComponent);
+                        AddComponent(GameComponentsLookup.DungeonCampaign, dungeonCampaignComponent);
                     }
                     else
                     {
-                        RemoveComponent(7);
+                        RemoveComponent(GameComponentsLookup.DungeonCampaign);
                     }
                 }
             }
@@ -491,18 +491,18 @@ namespace Entitas
         /// </summary>
         public bool isEntityIsHealed
         {
-            get { return HasComponent(9); }
+            get { return HasComponent(GameComponentsLookup.EntityIsHealed); }
             set
             {
                 if (value != isEntityIsHealed)
                 {
                     if (value)
                     {
-                        AddComponent(9, entityIsHealedComponent);
+                        AddComponent(GameComponentsLookup.EntityIsHealed, entityIsHealedComponent);
                     }
                     else
                     {
-                        RemoveComponent(9);
+                        RemoveComponent(GameComponentsLookup.EntityIsHealed);
                     }
                 }
             }
@@ -519,18 +519,18 @@ namespace Entitas
         /// </summary>
         public bool isHeroQuestBuilding
         {
-            get { return HasComponent(25); }
+            get { return HasComponent(GameComponentsLookup.HeroQuestBuilding); }
             set
             {
                 if (value != isHeroQuestBuilding)
                 {
                     if (value)
                     {
-                        AddComponent(25, heroQuestBuildingComponent);
+                        AddComponent(GameComponentsLookup.HeroQuestBuilding, heroQuestBuildingComponent);
                     }
                     else
                     {
-                        RemoveComponent(25);
+                        RemoveComponent(GameComponentsLookup.HeroQuestBuilding);
                     }
                 }
             }
@@ -545,46 +545,46 @@ namespace Entitas
         /// Position component on slot 33. SetPosition edits its field in place and raises no event,
         /// while ReplacePosition swaps in another instance and raises OnComponentReplaced.
         /// </summary>
-        public PositionComponent position { get { return (PositionComponent)GetComponent(33); } }
+        public PositionComponent position { get { return (PositionComponent)GetComponent(GameComponentsLookup.Position); } }
 
-        public bool hasPosition { get { return HasComponent(33); } }
+        public bool hasPosition { get { return HasComponent(GameComponentsLookup.Position); } }
 
         public Entity AddPosition(UnityEngine.Vector3 newPosition)
         {
-            var component = CreateComponent<PositionComponent>(33);
+            var component = CreateComponent<PositionComponent>(GameComponentsLookup.Position);
             component.position = newPosition;
-            return AddComponent(33, component);
+            return AddComponent(GameComponentsLookup.Position, component);
         }
 
         public Entity ReplacePosition(UnityEngine.Vector3 newPosition)
         {
-            var component = CreateComponent<PositionComponent>(33);
+            var component = CreateComponent<PositionComponent>(GameComponentsLookup.Position);
             component.position = newPosition;
-            ReplaceComponent(33, component);
+            ReplaceComponent(GameComponentsLookup.Position, component);
             return this;
         }
 
         public Entity RemovePosition()
         {
-            return RemoveComponent(33);
+            return RemoveComponent(GameComponentsLookup.Position);
         }
         /// <summary>
         /// Flag on slot 42.
         /// </summary>
         public bool isTimedChest
         {
-            get { return HasComponent(42); }
+            get { return HasComponent(GameComponentsLookup.TimedChest); }
             set
             {
                 if (value != isTimedChest)
                 {
                     if (value)
                     {
-                        AddComponent(42, timedChestComponent);
+                        AddComponent(GameComponentsLookup.TimedChest, timedChestComponent);
                     }
                     else
                     {
-                        RemoveComponent(42);
+                        RemoveComponent(GameComponentsLookup.TimedChest);
                     }
                 }
             }
@@ -599,108 +599,108 @@ namespace Entitas
         /// Cloud component on slot 1. Its row and column are stored as given, separately from
         /// coveredCell.
         /// </summary>
-        public CloudComponent cloud { get { return (CloudComponent)GetComponent(1); } }
+        public CloudComponent cloud { get { return (CloudComponent)GetComponent(GameComponentsLookup.Cloud); } }
 
-        public bool hasCloud { get { return HasComponent(1); } }
+        public bool hasCloud { get { return HasComponent(GameComponentsLookup.Cloud); } }
 
         public Entity AddCloud(System.Int32 newCastleLevel, System.Int32 newRow, System.Int32 newCol, System.Boolean newIsVisible, Cell newCoveredCell)
         {
-            var component = CreateComponent<CloudComponent>(1);
+            var component = CreateComponent<CloudComponent>(GameComponentsLookup.Cloud);
             component.castleLevel = newCastleLevel;
             component.row = newRow;
             component.col = newCol;
             component.isVisible = newIsVisible;
             component.coveredCell = newCoveredCell;
-            return AddComponent(1, component);
+            return AddComponent(GameComponentsLookup.Cloud, component);
         }
 
         public Entity ReplaceCloud(System.Int32 newCastleLevel, System.Int32 newRow, System.Int32 newCol, System.Boolean newIsVisible, Cell newCoveredCell)
         {
-            var component = CreateComponent<CloudComponent>(1);
+            var component = CreateComponent<CloudComponent>(GameComponentsLookup.Cloud);
             component.castleLevel = newCastleLevel;
             component.row = newRow;
             component.col = newCol;
             component.isVisible = newIsVisible;
             component.coveredCell = newCoveredCell;
-            ReplaceComponent(1, component);
+            ReplaceComponent(GameComponentsLookup.Cloud, component);
             return this;
         }
 
         public Entity RemoveCloud()
         {
-            return RemoveComponent(1);
+            return RemoveComponent(GameComponentsLookup.Cloud);
         }
         /// <summary>
         /// Coin bag component on slot 2, holding its amount as a double.
         /// </summary>
-        public CoinBagComponent coinBag { get { return (CoinBagComponent)GetComponent(2); } }
+        public CoinBagComponent coinBag { get { return (CoinBagComponent)GetComponent(GameComponentsLookup.CoinBag); } }
 
-        public bool hasCoinBag { get { return HasComponent(2); } }
+        public bool hasCoinBag { get { return HasComponent(GameComponentsLookup.CoinBag); } }
 
         public Entity AddCoinBag(System.Double newHeldAmount)
         {
-            var component = CreateComponent<CoinBagComponent>(2);
+            var component = CreateComponent<CoinBagComponent>(GameComponentsLookup.CoinBag);
             component.heldAmount = newHeldAmount;
-            return AddComponent(2, component);
+            return AddComponent(GameComponentsLookup.CoinBag, component);
         }
 
         public Entity ReplaceCoinBag(System.Double newHeldAmount)
         {
-            var component = CreateComponent<CoinBagComponent>(2);
+            var component = CreateComponent<CoinBagComponent>(GameComponentsLookup.CoinBag);
             component.heldAmount = newHeldAmount;
-            ReplaceComponent(2, component);
+            ReplaceComponent(GameComponentsLookup.CoinBag, component);
             return this;
         }
 
         public Entity RemoveCoinBag()
         {
-            return RemoveComponent(2);
+            return RemoveComponent(GameComponentsLookup.CoinBag);
         }
         /// <summary>
         /// Dupe component on slot 8.
         /// </summary>
-        public DupeComponent dupe { get { return (DupeComponent)GetComponent(8); } }
+        public DupeComponent dupe { get { return (DupeComponent)GetComponent(GameComponentsLookup.Dupe); } }
 
-        public bool hasDupe { get { return HasComponent(8); } }
+        public bool hasDupe { get { return HasComponent(GameComponentsLookup.Dupe); } }
 
         public Entity AddDupe(System.String newDupedObjectId, System.Int32 newDupePrice)
         {
-            var component = CreateComponent<DupeComponent>(8);
+            var component = CreateComponent<DupeComponent>(GameComponentsLookup.Dupe);
             component.dupedObjectId = newDupedObjectId;
             component.dupePrice = newDupePrice;
-            return AddComponent(8, component);
+            return AddComponent(GameComponentsLookup.Dupe, component);
         }
 
         public Entity ReplaceDupe(System.String newDupedObjectId, System.Int32 newDupePrice)
         {
-            var component = CreateComponent<DupeComponent>(8);
+            var component = CreateComponent<DupeComponent>(GameComponentsLookup.Dupe);
             component.dupedObjectId = newDupedObjectId;
             component.dupePrice = newDupePrice;
-            ReplaceComponent(8, component);
+            ReplaceComponent(GameComponentsLookup.Dupe, component);
             return this;
         }
 
         public Entity RemoveDupe()
         {
-            return RemoveComponent(8);
+            return RemoveComponent(GameComponentsLookup.Dupe);
         }
         /// <summary>
         /// Flag on slot 10.
         /// </summary>
         public bool isExpansionPiece
         {
-            get { return HasComponent(10); }
+            get { return HasComponent(GameComponentsLookup.ExpansionPiece); }
             set
             {
                 if (value != isExpansionPiece)
                 {
                     if (value)
                     {
-                        AddComponent(10, expansionPieceComponent);
+                        AddComponent(GameComponentsLookup.ExpansionPiece, expansionPieceComponent);
                     }
                     else
                     {
-                        RemoveComponent(10);
+                        RemoveComponent(GameComponentsLookup.ExpansionPiece);
                     }
                 }
             }
@@ -714,73 +714,73 @@ namespace Entitas
         /// <summary>
         /// Floating component on slot 13.
         /// </summary>
-        public FloatingComponent floating { get { return (FloatingComponent)GetComponent(13); } }
+        public FloatingComponent floating { get { return (FloatingComponent)GetComponent(GameComponentsLookup.Floating); } }
 
-        public bool hasFloating { get { return HasComponent(13); } }
+        public bool hasFloating { get { return HasComponent(GameComponentsLookup.Floating); } }
 
         public Entity AddFloating(System.Single newMoveSpeed, System.Single newLifeTime, System.Boolean newCanTap)
         {
-            var component = CreateComponent<FloatingComponent>(13);
+            var component = CreateComponent<FloatingComponent>(GameComponentsLookup.Floating);
             component.moveSpeed = newMoveSpeed;
             component.lifeTime = newLifeTime;
             component.canTap = newCanTap;
-            return AddComponent(13, component);
+            return AddComponent(GameComponentsLookup.Floating, component);
         }
 
         public Entity ReplaceFloating(System.Single newMoveSpeed, System.Single newLifeTime, System.Boolean newCanTap)
         {
-            var component = CreateComponent<FloatingComponent>(13);
+            var component = CreateComponent<FloatingComponent>(GameComponentsLookup.Floating);
             component.moveSpeed = newMoveSpeed;
             component.lifeTime = newLifeTime;
             component.canTap = newCanTap;
-            ReplaceComponent(13, component);
+            ReplaceComponent(GameComponentsLookup.Floating, component);
             return this;
         }
 
         public Entity RemoveFloating()
         {
-            return RemoveComponent(13);
+            return RemoveComponent(GameComponentsLookup.Floating);
         }
         /// <summary>
         /// Footprint component on slot 14. The currOverride entity is stored by reference, not
         /// copied.
         /// </summary>
-        public FootprintComponent footprint { get { return (FootprintComponent)GetComponent(14); } }
+        public FootprintComponent footprint { get { return (FootprintComponent)GetComponent(GameComponentsLookup.Footprint); } }
 
-        public bool hasFootprint { get { return HasComponent(14); } }
+        public bool hasFootprint { get { return HasComponent(GameComponentsLookup.Footprint); } }
 
         public Entity AddFootprint(FootprintDataVO newFootprint, Entity newCurrOverride)
         {
-            var component = CreateComponent<FootprintComponent>(14);
+            var component = CreateComponent<FootprintComponent>(GameComponentsLookup.Footprint);
             component.footprint = newFootprint;
             component.currOverride = newCurrOverride;
-            return AddComponent(14, component);
+            return AddComponent(GameComponentsLookup.Footprint, component);
         }
 
         public Entity ReplaceFootprint(FootprintDataVO newFootprint, Entity newCurrOverride)
         {
-            var component = CreateComponent<FootprintComponent>(14);
+            var component = CreateComponent<FootprintComponent>(GameComponentsLookup.Footprint);
             component.footprint = newFootprint;
             component.currOverride = newCurrOverride;
-            ReplaceComponent(14, component);
+            ReplaceComponent(GameComponentsLookup.Footprint, component);
             return this;
         }
 
         public Entity RemoveFootprint()
         {
-            return RemoveComponent(14);
+            return RemoveComponent(GameComponentsLookup.Footprint);
         }
         /// <summary>
         /// Returns the GameObjectComponent on slot 15, not the Unity GameObject of the view;
         /// viewObject returns that one.
         /// </summary>
-        public GameObjectComponent gameObject { get { return (GameObjectComponent)GetComponent(15); } }
+        public GameObjectComponent gameObject { get { return (GameObjectComponent)GetComponent(GameComponentsLookup.GameObject); } }
 
-        public bool hasGameObject { get { return HasComponent(15); } }
+        public bool hasGameObject { get { return HasComponent(GameComponentsLookup.GameObject); } }
 
         public Entity AddGameObject(System.String newId, System.Boolean newIsMergeable, System.Boolean newCanDrag, System.Int64 newUniqueId, System.Int32 newLevel, GameObjectType newType, System.Boolean newExcludeFromSave)
         {
-            var component = CreateComponent<GameObjectComponent>(15);
+            var component = CreateComponent<GameObjectComponent>(GameComponentsLookup.GameObject);
             component.id = newId;
             component.isMergeable = newIsMergeable;
             component.canDrag = newCanDrag;
@@ -788,12 +788,12 @@ namespace Entitas
             component.level = newLevel;
             component.type = newType;
             component.excludeFromSave = newExcludeFromSave;
-            return AddComponent(15, component);
+            return AddComponent(GameComponentsLookup.GameObject, component);
         }
 
         public Entity ReplaceGameObject(System.String newId, System.Boolean newIsMergeable, System.Boolean newCanDrag, System.Int64 newUniqueId, System.Int32 newLevel, GameObjectType newType, System.Boolean newExcludeFromSave)
         {
-            var component = CreateComponent<GameObjectComponent>(15);
+            var component = CreateComponent<GameObjectComponent>(GameComponentsLookup.GameObject);
             component.id = newId;
             component.isMergeable = newIsMergeable;
             component.canDrag = newCanDrag;
@@ -801,164 +801,164 @@ namespace Entitas
             component.level = newLevel;
             component.type = newType;
             component.excludeFromSave = newExcludeFromSave;
-            ReplaceComponent(15, component);
+            ReplaceComponent(GameComponentsLookup.GameObject, component);
             return this;
         }
 
         public Entity RemoveGameObject()
         {
-            return RemoveComponent(15);
+            return RemoveComponent(GameComponentsLookup.GameObject);
         }
         /// <summary>
         /// Gear component on slot 16.
         /// </summary>
-        public GearComponent gear { get { return (GearComponent)GetComponent(16); } }
+        public GearComponent gear { get { return (GearComponent)GetComponent(GameComponentsLookup.Gear); } }
 
-        public bool hasGear { get { return HasComponent(16); } }
+        public bool hasGear { get { return HasComponent(GameComponentsLookup.Gear); } }
 
         public Entity AddGear(System.String newId)
         {
-            var component = CreateComponent<GearComponent>(16);
+            var component = CreateComponent<GearComponent>(GameComponentsLookup.Gear);
             component.id = newId;
-            return AddComponent(16, component);
+            return AddComponent(GameComponentsLookup.Gear, component);
         }
 
         public Entity ReplaceGear(System.String newId)
         {
-            var component = CreateComponent<GearComponent>(16);
+            var component = CreateComponent<GearComponent>(GameComponentsLookup.Gear);
             component.id = newId;
-            ReplaceComponent(16, component);
+            ReplaceComponent(GameComponentsLookup.Gear, component);
             return this;
         }
 
         public Entity RemoveGear()
         {
-            return RemoveComponent(16);
+            return RemoveComponent(GameComponentsLookup.Gear);
         }
         /// <summary>
         /// Gear holder component on slot 17. The slot list passed in is stored by reference, so
         /// later edits to that list show through the component.
         /// </summary>
-        public GearHolderComponent gearHolder { get { return (GearHolderComponent)GetComponent(17); } }
+        public GearHolderComponent gearHolder { get { return (GearHolderComponent)GetComponent(GameComponentsLookup.GearHolder); } }
 
-        public bool hasGearHolder { get { return HasComponent(17); } }
+        public bool hasGearHolder { get { return HasComponent(GameComponentsLookup.GearHolder); } }
 
         public Entity AddGearHolder(System.Collections.Generic.List<GearSlot> newGearSlots)
         {
-            var component = CreateComponent<GearHolderComponent>(17);
+            var component = CreateComponent<GearHolderComponent>(GameComponentsLookup.GearHolder);
             component.gearSlots = newGearSlots;
-            return AddComponent(17, component);
+            return AddComponent(GameComponentsLookup.GearHolder, component);
         }
 
         public Entity ReplaceGearHolder(System.Collections.Generic.List<GearSlot> newGearSlots)
         {
-            var component = CreateComponent<GearHolderComponent>(17);
+            var component = CreateComponent<GearHolderComponent>(GameComponentsLookup.GearHolder);
             component.gearSlots = newGearSlots;
-            ReplaceComponent(17, component);
+            ReplaceComponent(GameComponentsLookup.GearHolder, component);
             return this;
         }
 
         public Entity RemoveGearHolder()
         {
-            return RemoveComponent(17);
+            return RemoveComponent(GameComponentsLookup.GearHolder);
         }
         /// <summary>
         /// Component on slot 18.
         /// </summary>
-        public GemChest30DayComponent gemChest30Day { get { return (GemChest30DayComponent)GetComponent(18); } }
+        public GemChest30DayComponent gemChest30Day { get { return (GemChest30DayComponent)GetComponent(GameComponentsLookup.GemChest30Day); } }
 
-        public bool hasGemChest30Day { get { return HasComponent(18); } }
+        public bool hasGemChest30Day { get { return HasComponent(GameComponentsLookup.GemChest30Day); } }
 
         public Entity AddGemChest30Day(System.Int32 newCurrentPackValue, System.Int32 newDayLeft, GEM_CHEST_STATE newGemChestState)
         {
-            var component = CreateComponent<GemChest30DayComponent>(18);
+            var component = CreateComponent<GemChest30DayComponent>(GameComponentsLookup.GemChest30Day);
             component.currentPackValue = newCurrentPackValue;
             component.dayLeft = newDayLeft;
             component.gemChestState = newGemChestState;
-            return AddComponent(18, component);
+            return AddComponent(GameComponentsLookup.GemChest30Day, component);
         }
 
         public Entity ReplaceGemChest30Day(System.Int32 newCurrentPackValue, System.Int32 newDayLeft, GEM_CHEST_STATE newGemChestState)
         {
-            var component = CreateComponent<GemChest30DayComponent>(18);
+            var component = CreateComponent<GemChest30DayComponent>(GameComponentsLookup.GemChest30Day);
             component.currentPackValue = newCurrentPackValue;
             component.dayLeft = newDayLeft;
             component.gemChestState = newGemChestState;
-            ReplaceComponent(18, component);
+            ReplaceComponent(GameComponentsLookup.GemChest30Day, component);
             return this;
         }
 
         public Entity RemoveGemChest30Day()
         {
-            return RemoveComponent(18);
+            return RemoveComponent(GameComponentsLookup.GemChest30Day);
         }
         /// <summary>
         /// Grid component on slot 19; cell, row and col read through it.
         /// </summary>
-        public GridComponent grid { get { return (GridComponent)GetComponent(19); } }
+        public GridComponent grid { get { return (GridComponent)GetComponent(GameComponentsLookup.Grid); } }
 
-        public bool hasGrid { get { return HasComponent(19); } }
+        public bool hasGrid { get { return HasComponent(GameComponentsLookup.Grid); } }
 
         public Entity AddGrid(Cell newCell)
         {
-            var component = CreateComponent<GridComponent>(19);
+            var component = CreateComponent<GridComponent>(GameComponentsLookup.Grid);
             component.cell = newCell;
-            return AddComponent(19, component);
+            return AddComponent(GameComponentsLookup.Grid, component);
         }
 
         public Entity ReplaceGrid(Cell newCell)
         {
-            var component = CreateComponent<GridComponent>(19);
+            var component = CreateComponent<GridComponent>(GameComponentsLookup.Grid);
             component.cell = newCell;
-            ReplaceComponent(19, component);
+            ReplaceComponent(GameComponentsLookup.Grid, component);
             return this;
         }
 
         public Entity RemoveGrid()
         {
-            return RemoveComponent(19);
+            return RemoveComponent(GameComponentsLookup.Grid);
         }
         /// <summary>
         /// Harvestable component on slot 20.
         /// </summary>
-        public HarvestableComponent harvestable { get { return (HarvestableComponent)GetComponent(20); } }
+        public HarvestableComponent harvestable { get { return (HarvestableComponent)GetComponent(GameComponentsLookup.Harvestable); } }
 
-        public bool hasHarvestable { get { return HasComponent(20); } }
+        public bool hasHarvestable { get { return HasComponent(GameComponentsLookup.Harvestable); } }
 
         public Entity AddHarvestable(System.Single newHarvestTime, System.Int32 newMaxWorkingHarvester, System.Int32 newHarvestCharges)
         {
-            var component = CreateComponent<HarvestableComponent>(20);
+            var component = CreateComponent<HarvestableComponent>(GameComponentsLookup.Harvestable);
             component.harvestTime = newHarvestTime;
             component.maxWorkingHarvester = newMaxWorkingHarvester;
             component.harvestCharges = newHarvestCharges;
-            return AddComponent(20, component);
+            return AddComponent(GameComponentsLookup.Harvestable, component);
         }
 
         public Entity ReplaceHarvestable(System.Single newHarvestTime, System.Int32 newMaxWorkingHarvester, System.Int32 newHarvestCharges)
         {
-            var component = CreateComponent<HarvestableComponent>(20);
+            var component = CreateComponent<HarvestableComponent>(GameComponentsLookup.Harvestable);
             component.harvestTime = newHarvestTime;
             component.maxWorkingHarvester = newMaxWorkingHarvester;
             component.harvestCharges = newHarvestCharges;
-            ReplaceComponent(20, component);
+            ReplaceComponent(GameComponentsLookup.Harvestable, component);
             return this;
         }
 
         public Entity RemoveHarvestable()
         {
-            return RemoveComponent(20);
+            return RemoveComponent(GameComponentsLookup.Harvestable);
         }
         /// <summary>
         /// Harvester component on slot 21. Its target is a reference to another entity, which may
         /// be destroyed independently.
         /// </summary>
-        public HarvesterComponent harvester { get { return (HarvesterComponent)GetComponent(21); } }
+        public HarvesterComponent harvester { get { return (HarvesterComponent)GetComponent(GameComponentsLookup.Harvester); } }
 
-        public bool hasHarvester { get { return HasComponent(21); } }
+        public bool hasHarvester { get { return HasComponent(GameComponentsLookup.Harvester); } }
 
         public Entity AddHarvester(System.String newHomeObjectId, System.Int64 newHutUniqueId, Entity newTarget, System.Single newIdleTime, System.Single newMoveSpeed, System.Single newHarvestSpeed, System.Single newHarvestRemainingTime)
         {
-            var component = CreateComponent<HarvesterComponent>(21);
+            var component = CreateComponent<HarvesterComponent>(GameComponentsLookup.Harvester);
             component.homeObjectId = newHomeObjectId;
             component.hutUniqueId = newHutUniqueId;
             component.target = newTarget;
@@ -966,12 +966,12 @@ namespace Entitas
             component.moveSpeed = newMoveSpeed;
             component.harvestSpeed = newHarvestSpeed;
             component.harvestRemainingTime = newHarvestRemainingTime;
-            return AddComponent(21, component);
+            return AddComponent(GameComponentsLookup.Harvester, component);
         }
 
         public Entity ReplaceHarvester(System.String newHomeObjectId, System.Int64 newHutUniqueId, Entity newTarget, System.Single newIdleTime, System.Single newMoveSpeed, System.Single newHarvestSpeed, System.Single newHarvestRemainingTime)
         {
-            var component = CreateComponent<HarvesterComponent>(21);
+            var component = CreateComponent<HarvesterComponent>(GameComponentsLookup.Harvester);
             component.homeObjectId = newHomeObjectId;
             component.hutUniqueId = newHutUniqueId;
             component.target = newTarget;
@@ -979,325 +979,325 @@ namespace Entitas
             component.moveSpeed = newMoveSpeed;
             component.harvestSpeed = newHarvestSpeed;
             component.harvestRemainingTime = newHarvestRemainingTime;
-            ReplaceComponent(21, component);
+            ReplaceComponent(GameComponentsLookup.Harvester, component);
             return this;
         }
 
         public Entity RemoveHarvester()
         {
-            return RemoveComponent(21);
+            return RemoveComponent(GameComponentsLookup.Harvester);
         }
         /// <summary>
         /// Hero level component on slot 23.
         /// </summary>
-        public HeroLevelComponent heroLevel { get { return (HeroLevelComponent)GetComponent(23); } }
+        public HeroLevelComponent heroLevel { get { return (HeroLevelComponent)GetComponent(GameComponentsLookup.HeroLevel); } }
 
-        public bool hasHeroLevel { get { return HasComponent(23); } }
+        public bool hasHeroLevel { get { return HasComponent(GameComponentsLookup.HeroLevel); } }
 
         public Entity AddHeroLevel(System.Single newExperience, System.Int32 newPromotionLevel, System.Int32 newStarLevel, System.Int32 nextLevelCap)
         {
-            var component = CreateComponent<HeroLevelComponent>(23);
+            var component = CreateComponent<HeroLevelComponent>(GameComponentsLookup.HeroLevel);
             component.experience = newExperience;
             component.promotionLevel = newPromotionLevel;
             component.starLevel = newStarLevel;
             component.nextLevelCap = nextLevelCap;
-            return AddComponent(23, component);
+            return AddComponent(GameComponentsLookup.HeroLevel, component);
         }
 
         public Entity ReplaceHeroLevel(System.Single newExperience, System.Int32 newPromotionLevel, System.Int32 newStarLevel, System.Int32 nextLevelCap)
         {
-            var component = CreateComponent<HeroLevelComponent>(23);
+            var component = CreateComponent<HeroLevelComponent>(GameComponentsLookup.HeroLevel);
             component.experience = newExperience;
             component.promotionLevel = newPromotionLevel;
             component.starLevel = newStarLevel;
             component.nextLevelCap = nextLevelCap;
-            ReplaceComponent(23, component);
+            ReplaceComponent(GameComponentsLookup.HeroLevel, component);
             return this;
         }
 
         public Entity RemoveHeroLevel()
         {
-            return RemoveComponent(23);
+            return RemoveComponent(GameComponentsLookup.HeroLevel);
         }
         /// <summary>
         /// Hero pedestal component on slot 24.
         /// </summary>
-        public HeroPedestalComponent heroPedestal { get { return (HeroPedestalComponent)GetComponent(24); } }
+        public HeroPedestalComponent heroPedestal { get { return (HeroPedestalComponent)GetComponent(GameComponentsLookup.HeroPedestal); } }
 
-        public bool hasHeroPedestal { get { return HasComponent(24); } }
+        public bool hasHeroPedestal { get { return HasComponent(GameComponentsLookup.HeroPedestal); } }
 
         public Entity AddHeroPedestal(System.String newContainedObject, System.Int32 newCurrentCharges, System.Int32 newTargetCharges)
         {
-            var component = CreateComponent<HeroPedestalComponent>(24);
+            var component = CreateComponent<HeroPedestalComponent>(GameComponentsLookup.HeroPedestal);
             component.containedObject = newContainedObject;
             component.currentCharges = newCurrentCharges;
             component.targetCharges = newTargetCharges;
-            return AddComponent(24, component);
+            return AddComponent(GameComponentsLookup.HeroPedestal, component);
         }
 
         public Entity ReplaceHeroPedestal(System.String newContainedObject, System.Int32 newCurrentCharges, System.Int32 newTargetCharges)
         {
-            var component = CreateComponent<HeroPedestalComponent>(24);
+            var component = CreateComponent<HeroPedestalComponent>(GameComponentsLookup.HeroPedestal);
             component.containedObject = newContainedObject;
             component.currentCharges = newCurrentCharges;
             component.targetCharges = newTargetCharges;
-            ReplaceComponent(24, component);
+            ReplaceComponent(GameComponentsLookup.HeroPedestal, component);
             return this;
         }
 
         public Entity RemoveHeroPedestal()
         {
-            return RemoveComponent(24);
+            return RemoveComponent(GameComponentsLookup.HeroPedestal);
         }
         /// <summary>
         /// Hut component on slot 26.
         /// </summary>
-        public HutComponent hut { get { return (HutComponent)GetComponent(26); } }
+        public HutComponent hut { get { return (HutComponent)GetComponent(GameComponentsLookup.Hut); } }
 
-        public bool hasHut { get { return HasComponent(26); } }
+        public bool hasHut { get { return HasComponent(GameComponentsLookup.Hut); } }
 
         public Entity AddHut(System.Int32 newWorkActionCapIncrease, System.String newHarvestersId)
         {
-            var component = CreateComponent<HutComponent>(26);
+            var component = CreateComponent<HutComponent>(GameComponentsLookup.Hut);
             component.workActionCapIncrease = newWorkActionCapIncrease;
             component.harvestersId = newHarvestersId;
-            return AddComponent(26, component);
+            return AddComponent(GameComponentsLookup.Hut, component);
         }
 
         public Entity ReplaceHut(System.Int32 newWorkActionCapIncrease, System.String newHarvestersId)
         {
-            var component = CreateComponent<HutComponent>(26);
+            var component = CreateComponent<HutComponent>(GameComponentsLookup.Hut);
             component.workActionCapIncrease = newWorkActionCapIncrease;
             component.harvestersId = newHarvestersId;
-            ReplaceComponent(26, component);
+            ReplaceComponent(GameComponentsLookup.Hut, component);
             return this;
         }
 
         public Entity RemoveHut()
         {
-            return RemoveComponent(26);
+            return RemoveComponent(GameComponentsLookup.Hut);
         }
         /// <summary>
         /// Knight component on slot 27; TweenToTarget reads its moveSpeed.
         /// </summary>
-        public KnightComponent knight { get { return (KnightComponent)GetComponent(27); } }
+        public KnightComponent knight { get { return (KnightComponent)GetComponent(GameComponentsLookup.Knight); } }
 
-        public bool hasKnight { get { return HasComponent(27); } }
+        public bool hasKnight { get { return HasComponent(GameComponentsLookup.Knight); } }
 
         public Entity AddKnight(System.String newHomeObjectId, System.Int64 newHutUniqueId, Entity newTarget, System.Single newMoveSpeed)
         {
-            var component = CreateComponent<KnightComponent>(27);
+            var component = CreateComponent<KnightComponent>(GameComponentsLookup.Knight);
             component.homeObjectId = newHomeObjectId;
             component.hutUniqueId = newHutUniqueId;
             component.target = newTarget;
             component.moveSpeed = newMoveSpeed;
-            return AddComponent(27, component);
+            return AddComponent(GameComponentsLookup.Knight, component);
         }
 
         public Entity ReplaceKnight(System.String newHomeObjectId, System.Int64 newHutUniqueId, Entity newTarget, System.Single newMoveSpeed)
         {
-            var component = CreateComponent<KnightComponent>(27);
+            var component = CreateComponent<KnightComponent>(GameComponentsLookup.Knight);
             component.homeObjectId = newHomeObjectId;
             component.hutUniqueId = newHutUniqueId;
             component.target = newTarget;
             component.moveSpeed = newMoveSpeed;
-            ReplaceComponent(27, component);
+            ReplaceComponent(GameComponentsLookup.Knight, component);
             return this;
         }
 
         public Entity RemoveKnight()
         {
-            return RemoveComponent(27);
+            return RemoveComponent(GameComponentsLookup.Knight);
         }
         /// <summary>
         /// Loot container component on slot 28. The loot list is stored by reference.
         /// </summary>
-        public LootContainer lootContainer { get { return (LootContainer)GetComponent(28); } }
+        public LootContainer lootContainer { get { return (LootContainer)GetComponent(GameComponentsLookup.LootContainer); } }
 
-        public bool hasLootContainer { get { return HasComponent(28); } }
+        public bool hasLootContainer { get { return HasComponent(GameComponentsLookup.LootContainer); } }
 
         public Entity AddLootContainer(System.Collections.Generic.List<System.String> newLoot)
         {
-            var component = CreateComponent<LootContainer>(28);
+            var component = CreateComponent<LootContainer>(GameComponentsLookup.LootContainer);
             component.loot = newLoot;
-            return AddComponent(28, component);
+            return AddComponent(GameComponentsLookup.LootContainer, component);
         }
 
         public Entity ReplaceLootContainer(System.Collections.Generic.List<System.String> newLoot)
         {
-            var component = CreateComponent<LootContainer>(28);
+            var component = CreateComponent<LootContainer>(GameComponentsLookup.LootContainer);
             component.loot = newLoot;
-            ReplaceComponent(28, component);
+            ReplaceComponent(GameComponentsLookup.LootContainer, component);
             return this;
         }
 
         public Entity RemoveLootContainer()
         {
-            return RemoveComponent(28);
+            return RemoveComponent(GameComponentsLookup.LootContainer);
         }
         /// <summary>
         /// Mission component on slot 29.
         /// </summary>
-        public MissionComponent mission { get { return (MissionComponent)GetComponent(29); } }
+        public MissionComponent mission { get { return (MissionComponent)GetComponent(GameComponentsLookup.Mission); } }
 
-        public bool hasMission { get { return HasComponent(29); } }
+        public bool hasMission { get { return HasComponent(GameComponentsLookup.Mission); } }
 
         public Entity AddMission(System.String newId, MissionState newCurrentState, MissionType newMissionType, System.Single newCooldownTime, System.Int32 newCurrentGoalCount, System.Single newProgressDuration)
         {
-            var component = CreateComponent<MissionComponent>(29);
+            var component = CreateComponent<MissionComponent>(GameComponentsLookup.Mission);
             component.id = newId;
             component.currentState = newCurrentState;
             component.missionType = newMissionType;
             component.cooldownTime = newCooldownTime;
             component.currentGoalCount = newCurrentGoalCount;
             component.progressDuration = newProgressDuration;
-            return AddComponent(29, component);
+            return AddComponent(GameComponentsLookup.Mission, component);
         }
 
         public Entity ReplaceMission(System.String newId, MissionState newCurrentState, MissionType newMissionType, System.Single newCooldownTime, System.Int32 newCurrentGoalCount, System.Single newProgressDuration)
         {
-            var component = CreateComponent<MissionComponent>(29);
+            var component = CreateComponent<MissionComponent>(GameComponentsLookup.Mission);
             component.id = newId;
             component.currentState = newCurrentState;
             component.missionType = newMissionType;
             component.cooldownTime = newCooldownTime;
             component.currentGoalCount = newCurrentGoalCount;
             component.progressDuration = newProgressDuration;
-            ReplaceComponent(29, component);
+            ReplaceComponent(GameComponentsLookup.Mission, component);
             return this;
         }
 
         public Entity RemoveMission()
         {
-            return RemoveComponent(29);
+            return RemoveComponent(GameComponentsLookup.Mission);
         }
         /// <summary>
         /// Object container component on slot 30.
         /// </summary>
-        public ObjectContainerComponent objectContainer { get { return (ObjectContainerComponent)GetComponent(30); } }
+        public ObjectContainerComponent objectContainer { get { return (ObjectContainerComponent)GetComponent(GameComponentsLookup.ObjectContainer); } }
 
-        public bool hasObjectContainer { get { return HasComponent(30); } }
+        public bool hasObjectContainer { get { return HasComponent(GameComponentsLookup.ObjectContainer); } }
 
         public Entity AddObjectContainer(System.String newContainedObjectId, System.Int32 newMaxSize, System.Int32 newCurrObjectCount)
         {
-            var component = CreateComponent<ObjectContainerComponent>(30);
+            var component = CreateComponent<ObjectContainerComponent>(GameComponentsLookup.ObjectContainer);
             component.containedObjectId = newContainedObjectId;
             component.maxSize = newMaxSize;
             component.currObjectCount = newCurrObjectCount;
-            return AddComponent(30, component);
+            return AddComponent(GameComponentsLookup.ObjectContainer, component);
         }
 
         public Entity ReplaceObjectContainer(System.String newContainedObjectId, System.Int32 newMaxSize, System.Int32 newCurrObjectCount)
         {
-            var component = CreateComponent<ObjectContainerComponent>(30);
+            var component = CreateComponent<ObjectContainerComponent>(GameComponentsLookup.ObjectContainer);
             component.containedObjectId = newContainedObjectId;
             component.maxSize = newMaxSize;
             component.currObjectCount = newCurrObjectCount;
-            ReplaceComponent(30, component);
+            ReplaceComponent(GameComponentsLookup.ObjectContainer, component);
             return this;
         }
 
         public Entity RemoveObjectContainer()
         {
-            return RemoveComponent(30);
+            return RemoveComponent(GameComponentsLookup.ObjectContainer);
         }
         /// <summary>
         /// Path finder component on slot 31. TweenToTarget overwrites its targetPos in place, and
         /// HasReachedDestination reads it.
         /// </summary>
-        public PathFinderComponent pathFinder { get { return (PathFinderComponent)GetComponent(31); } }
+        public PathFinderComponent pathFinder { get { return (PathFinderComponent)GetComponent(GameComponentsLookup.PathFinder); } }
 
-        public bool hasPathFinder { get { return HasComponent(31); } }
+        public bool hasPathFinder { get { return HasComponent(GameComponentsLookup.PathFinder); } }
 
         public Entity AddPathFinder(Cell newTargetCell, UnityEngine.Vector3 newTargetPos)
         {
-            var component = CreateComponent<PathFinderComponent>(31);
+            var component = CreateComponent<PathFinderComponent>(GameComponentsLookup.PathFinder);
             component.targetCell = newTargetCell;
             component.targetPos = newTargetPos;
-            return AddComponent(31, component);
+            return AddComponent(GameComponentsLookup.PathFinder, component);
         }
 
         public Entity ReplacePathFinder(Cell newTargetCell, UnityEngine.Vector3 newTargetPos)
         {
-            var component = CreateComponent<PathFinderComponent>(31);
+            var component = CreateComponent<PathFinderComponent>(GameComponentsLookup.PathFinder);
             component.targetCell = newTargetCell;
             component.targetPos = newTargetPos;
-            ReplaceComponent(31, component);
+            ReplaceComponent(GameComponentsLookup.PathFinder, component);
             return this;
         }
 
         public Entity RemovePathFinder()
         {
-            return RemoveComponent(31);
+            return RemoveComponent(GameComponentsLookup.PathFinder);
         }
         /// <summary>
         /// Phoenix component on slot 32.
         /// </summary>
-        public PhoenixComponent phoenix { get { return (PhoenixComponent)GetComponent(32); } }
+        public PhoenixComponent phoenix { get { return (PhoenixComponent)GetComponent(GameComponentsLookup.Phoenix); } }
 
-        public bool hasPhoenix { get { return HasComponent(32); } }
+        public bool hasPhoenix { get { return HasComponent(GameComponentsLookup.Phoenix); } }
 
         public Entity AddPhoenix(System.Single newMoveSpeed, System.Single newHealingPower, System.Single newLeftoverHealingPower, Cell newHealingCell)
         {
-            var component = CreateComponent<PhoenixComponent>(32);
+            var component = CreateComponent<PhoenixComponent>(GameComponentsLookup.Phoenix);
             component.moveSpeed = newMoveSpeed;
             component.healingPower = newHealingPower;
             component.leftoverHealingPower = newLeftoverHealingPower;
             component.healingCell = newHealingCell;
-            return AddComponent(32, component);
+            return AddComponent(GameComponentsLookup.Phoenix, component);
         }
 
         public Entity ReplacePhoenix(System.Single newMoveSpeed, System.Single newHealingPower, System.Single newLeftoverHealingPower, Cell newHealingCell)
         {
-            var component = CreateComponent<PhoenixComponent>(32);
+            var component = CreateComponent<PhoenixComponent>(GameComponentsLookup.Phoenix);
             component.moveSpeed = newMoveSpeed;
             component.healingPower = newHealingPower;
             component.leftoverHealingPower = newLeftoverHealingPower;
             component.healingCell = newHealingCell;
-            ReplaceComponent(32, component);
+            ReplaceComponent(GameComponentsLookup.Phoenix, component);
             return this;
         }
 
         public Entity RemovePhoenix()
         {
-            return RemoveComponent(32);
+            return RemoveComponent(GameComponentsLookup.Phoenix);
         }
         /// <summary>
         /// Quest actor component on slot 34.
         /// </summary>
-        public QuestActor questActor { get { return (QuestActor)GetComponent(34); } }
+        public QuestActor questActor { get { return (QuestActor)GetComponent(GameComponentsLookup.QuestActor); } }
 
-        public bool hasQuestActor { get { return HasComponent(34); } }
+        public bool hasQuestActor { get { return HasComponent(GameComponentsLookup.QuestActor); } }
 
         public Entity AddQuestActor(Entity newCurrQuestEntity)
         {
-            var component = CreateComponent<QuestActor>(34);
+            var component = CreateComponent<QuestActor>(GameComponentsLookup.QuestActor);
             component.currQuestEntity = newCurrQuestEntity;
-            return AddComponent(34, component);
+            return AddComponent(GameComponentsLookup.QuestActor, component);
         }
 
         public Entity ReplaceQuestActor(Entity newCurrQuestEntity)
         {
-            var component = CreateComponent<QuestActor>(34);
+            var component = CreateComponent<QuestActor>(GameComponentsLookup.QuestActor);
             component.currQuestEntity = newCurrQuestEntity;
-            ReplaceComponent(34, component);
+            ReplaceComponent(GameComponentsLookup.QuestActor, component);
             return this;
         }
 
         public Entity RemoveQuestActor()
         {
-            return RemoveComponent(34);
+            return RemoveComponent(GameComponentsLookup.QuestActor);
         }
         /// <summary>
         /// Quest component on slot 35. The currActors list is stored by reference.
         /// </summary>
-        public QuestComponent quest { get { return (QuestComponent)GetComponent(35); } }
+        public QuestComponent quest { get { return (QuestComponent)GetComponent(GameComponentsLookup.Quest); } }
 
-        public bool hasQuest { get { return HasComponent(35); } }
+        public bool hasQuest { get { return HasComponent(GameComponentsLookup.Quest); } }
 
         public Entity AddQuest(QuestState newQuestState, System.String newCurrQuestId, System.Single newTotalTime, System.Single newRemainingTime, Entity newOwner, System.Single newCoolDownTime, System.Collections.Generic.List<System.Int64> newCurrActors)
         {
-            var component = CreateComponent<QuestComponent>(35);
+            var component = CreateComponent<QuestComponent>(GameComponentsLookup.Quest);
             component.questState = newQuestState;
             component.currQuestId = newCurrQuestId;
             component.totalTime = newTotalTime;
@@ -1305,12 +1305,12 @@ namespace Entitas
             component.owner = newOwner;
             component.coolDownTime = newCoolDownTime;
             component.currActors = newCurrActors;
-            return AddComponent(35, component);
+            return AddComponent(GameComponentsLookup.Quest, component);
         }
 
         public Entity ReplaceQuest(QuestState newQuestState, System.String newCurrQuestId, System.Single newTotalTime, System.Single newRemainingTime, Entity newOwner, System.Single newCoolDownTime, System.Collections.Generic.List<System.Int64> newCurrActors)
         {
-            var component = CreateComponent<QuestComponent>(35);
+            var component = CreateComponent<QuestComponent>(GameComponentsLookup.Quest);
             component.questState = newQuestState;
             component.currQuestId = newCurrQuestId;
             component.totalTime = newTotalTime;
@@ -1318,54 +1318,54 @@ namespace Entitas
             component.owner = newOwner;
             component.coolDownTime = newCoolDownTime;
             component.currActors = newCurrActors;
-            ReplaceComponent(35, component);
+            ReplaceComponent(GameComponentsLookup.Quest, component);
             return this;
         }
 
         public Entity RemoveQuest()
         {
-            return RemoveComponent(35);
+            return RemoveComponent(GameComponentsLookup.Quest);
         }
         /// <summary>
         /// Recipe component on slot 36.
         /// </summary>
-        public RecipeComponent recipe { get { return (RecipeComponent)GetComponent(36); } }
+        public RecipeComponent recipe { get { return (RecipeComponent)GetComponent(GameComponentsLookup.Recipe); } }
 
-        public bool hasRecipe { get { return HasComponent(36); } }
+        public bool hasRecipe { get { return HasComponent(GameComponentsLookup.Recipe); } }
 
         public Entity AddRecipe(System.Collections.Generic.List<Ingredient> newIngredients, RecipeState newCurrentState, System.Single newCooldown)
         {
-            var component = CreateComponent<RecipeComponent>(36);
+            var component = CreateComponent<RecipeComponent>(GameComponentsLookup.Recipe);
             component.ingredients = newIngredients;
             component.currentState = newCurrentState;
             component.cooldown = newCooldown;
-            return AddComponent(36, component);
+            return AddComponent(GameComponentsLookup.Recipe, component);
         }
 
         public Entity ReplaceRecipe(System.Collections.Generic.List<Ingredient> newIngredients, RecipeState newCurrentState, System.Single newCooldown)
         {
-            var component = CreateComponent<RecipeComponent>(36);
+            var component = CreateComponent<RecipeComponent>(GameComponentsLookup.Recipe);
             component.ingredients = newIngredients;
             component.currentState = newCurrentState;
             component.cooldown = newCooldown;
-            ReplaceComponent(36, component);
+            ReplaceComponent(GameComponentsLookup.Recipe, component);
             return this;
         }
 
         public Entity RemoveRecipe()
         {
-            return RemoveComponent(36);
+            return RemoveComponent(GameComponentsLookup.Recipe);
         }
         /// <summary>
         /// Region member component on slot 37.
         /// </summary>
-        public RegionMemberComponent regionMember { get { return (RegionMemberComponent)GetComponent(37); } }
+        public RegionMemberComponent regionMember { get { return (RegionMemberComponent)GetComponent(GameComponentsLookup.RegionMember); } }
 
-        public bool hasRegionMember { get { return HasComponent(37); } }
+        public bool hasRegionMember { get { return HasComponent(GameComponentsLookup.RegionMember); } }
 
         public Entity AddRegionMember(System.String newId, System.String newName, System.Boolean newOnline, System.Int32 newTrophiesReward, System.Single newProtectionTime, System.Boolean newIsOwner, System.Int32 newSlot, System.Int32 newLeaderboardRank)
         {
-            var component = CreateComponent<RegionMemberComponent>(37);
+            var component = CreateComponent<RegionMemberComponent>(GameComponentsLookup.RegionMember);
             component.id = newId;
             component.name = newName;
             component.online = newOnline;
@@ -1374,12 +1374,12 @@ namespace Entitas
             component.isOwner = newIsOwner;
             component.slot = newSlot;
             component.leaderboardRank = newLeaderboardRank;
-            return AddComponent(37, component);
+            return AddComponent(GameComponentsLookup.RegionMember, component);
         }
 
         public Entity ReplaceRegionMember(System.String newId, System.String newName, System.Boolean newOnline, System.Int32 newTrophiesReward, System.Single newProtectionTime, System.Boolean newIsOwner, System.Int32 newSlot, System.Int32 newLeaderboardRank)
         {
-            var component = CreateComponent<RegionMemberComponent>(37);
+            var component = CreateComponent<RegionMemberComponent>(GameComponentsLookup.RegionMember);
             component.id = newId;
             component.name = newName;
             component.online = newOnline;
@@ -1388,31 +1388,31 @@ namespace Entitas
             component.isOwner = newIsOwner;
             component.slot = newSlot;
             component.leaderboardRank = newLeaderboardRank;
-            ReplaceComponent(37, component);
+            ReplaceComponent(GameComponentsLookup.RegionMember, component);
             return this;
         }
 
         public Entity RemoveRegionMember()
         {
-            return RemoveComponent(37);
+            return RemoveComponent(GameComponentsLookup.RegionMember);
         }
         /// <summary>
         /// Flag on slot 38.
         /// </summary>
         public bool isShowUnselectSpeedUpHUD
         {
-            get { return HasComponent(38); }
+            get { return HasComponent(GameComponentsLookup.ShowUnselectSpeedUpHUD); }
             set
             {
                 if (value != isShowUnselectSpeedUpHUD)
                 {
                     if (value)
                     {
-                        AddComponent(38, showUnselectSpeedUpHUDComponent);
+                        AddComponent(GameComponentsLookup.ShowUnselectSpeedUpHUD, showUnselectSpeedUpHUDComponent);
                     }
                     else
                     {
-                        RemoveComponent(38);
+                        RemoveComponent(GameComponentsLookup.ShowUnselectSpeedUpHUD);
                     }
                 }
             }
@@ -1426,203 +1426,203 @@ namespace Entitas
         /// <summary>
         /// State component on slot 39; it stores a state machine reference.
         /// </summary>
-        public StateComponent state { get { return (StateComponent)GetComponent(39); } }
+        public StateComponent state { get { return (StateComponent)GetComponent(GameComponentsLookup.State); } }
 
-        public bool hasState { get { return HasComponent(39); } }
+        public bool hasState { get { return HasComponent(GameComponentsLookup.State); } }
 
         public Entity AddState(StateMachine newStateMachine)
         {
-            var component = CreateComponent<StateComponent>(39);
+            var component = CreateComponent<StateComponent>(GameComponentsLookup.State);
             component.stateMachine = newStateMachine;
-            return AddComponent(39, component);
+            return AddComponent(GameComponentsLookup.State, component);
         }
 
         public Entity ReplaceState(StateMachine newStateMachine)
         {
-            var component = CreateComponent<StateComponent>(39);
+            var component = CreateComponent<StateComponent>(GameComponentsLookup.State);
             component.stateMachine = newStateMachine;
-            ReplaceComponent(39, component);
+            ReplaceComponent(GameComponentsLookup.State, component);
             return this;
         }
 
         public Entity RemoveState()
         {
-            return RemoveComponent(39);
+            return RemoveComponent(GameComponentsLookup.State);
         }
         /// <summary>
         /// Tap sequence action component on slot 40. The actions array is stored by reference.
         /// </summary>
-        public TapSequenceActionComponent tapSequenceAction { get { return (TapSequenceActionComponent)GetComponent(40); } }
+        public TapSequenceActionComponent tapSequenceAction { get { return (TapSequenceActionComponent)GetComponent(GameComponentsLookup.TapSequenceAction); } }
 
-        public bool hasTapSequenceAction { get { return HasComponent(40); } }
+        public bool hasTapSequenceAction { get { return HasComponent(GameComponentsLookup.TapSequenceAction); } }
 
         public Entity AddTapSequenceAction(System.String[] newActions, System.Int32 newIndex)
         {
-            var component = CreateComponent<TapSequenceActionComponent>(40);
+            var component = CreateComponent<TapSequenceActionComponent>(GameComponentsLookup.TapSequenceAction);
             component.actions = newActions;
             component.index = newIndex;
-            return AddComponent(40, component);
+            return AddComponent(GameComponentsLookup.TapSequenceAction, component);
         }
 
         public Entity ReplaceTapSequenceAction(System.String[] newActions, System.Int32 newIndex)
         {
-            var component = CreateComponent<TapSequenceActionComponent>(40);
+            var component = CreateComponent<TapSequenceActionComponent>(GameComponentsLookup.TapSequenceAction);
             component.actions = newActions;
             component.index = newIndex;
-            ReplaceComponent(40, component);
+            ReplaceComponent(GameComponentsLookup.TapSequenceAction, component);
             return this;
         }
 
         public Entity RemoveTapSequenceAction()
         {
-            return RemoveComponent(40);
+            return RemoveComponent(GameComponentsLookup.TapSequenceAction);
         }
         /// <summary>
         /// Timed action component on slot 41.
         /// </summary>
-        public TimedActionComponent timedAction { get { return (TimedActionComponent)GetComponent(41); } }
+        public TimedActionComponent timedAction { get { return (TimedActionComponent)GetComponent(GameComponentsLookup.TimedAction); } }
 
-        public bool hasTimedAction { get { return HasComponent(41); } }
+        public bool hasTimedAction { get { return HasComponent(GameComponentsLookup.TimedAction); } }
 
         public Entity AddTimedAction(System.Boolean newEnabled, System.Single newTargetTime, System.Single newInitTime, System.Int32 newLoops)
         {
-            var component = CreateComponent<TimedActionComponent>(41);
+            var component = CreateComponent<TimedActionComponent>(GameComponentsLookup.TimedAction);
             component.enabled = newEnabled;
             component.targetTime = newTargetTime;
             component.initTime = newInitTime;
             component.loops = newLoops;
-            return AddComponent(41, component);
+            return AddComponent(GameComponentsLookup.TimedAction, component);
         }
 
         public Entity ReplaceTimedAction(System.Boolean newEnabled, System.Single newTargetTime, System.Single newInitTime, System.Int32 newLoops)
         {
-            var component = CreateComponent<TimedActionComponent>(41);
+            var component = CreateComponent<TimedActionComponent>(GameComponentsLookup.TimedAction);
             component.enabled = newEnabled;
             component.targetTime = newTargetTime;
             component.initTime = newInitTime;
             component.loops = newLoops;
-            ReplaceComponent(41, component);
+            ReplaceComponent(GameComponentsLookup.TimedAction, component);
             return this;
         }
 
         public Entity RemoveTimedAction()
         {
-            return RemoveComponent(41);
+            return RemoveComponent(GameComponentsLookup.TimedAction);
         }
         /// <summary>
         /// Tween component on slot 43; MoveToPosition and UpdateOrientation both need it.
         /// </summary>
-        public TweenComponent tween { get { return (TweenComponent)GetComponent(43); } }
+        public TweenComponent tween { get { return (TweenComponent)GetComponent(GameComponentsLookup.Tween); } }
 
-        public bool hasTween { get { return HasComponent(43); } }
+        public bool hasTween { get { return HasComponent(GameComponentsLookup.Tween); } }
 
         public Entity AddTween(UnityEngine.Vector3 newStartPosition, UnityEngine.Vector3 newTargetPosition, Easing.Functions newEaseType, System.Boolean newIsDirty, System.Single newCurrDuration, System.Single newDuration)
         {
-            var component = CreateComponent<TweenComponent>(43);
+            var component = CreateComponent<TweenComponent>(GameComponentsLookup.Tween);
             component.startPosition = newStartPosition;
             component.targetPosition = newTargetPosition;
             component.easeType = newEaseType;
             component.isDirty = newIsDirty;
             component.currDuration = newCurrDuration;
             component.duration = newDuration;
-            return AddComponent(43, component);
+            return AddComponent(GameComponentsLookup.Tween, component);
         }
 
         public Entity ReplaceTween(UnityEngine.Vector3 newStartPosition, UnityEngine.Vector3 newTargetPosition, Easing.Functions newEaseType, System.Boolean newIsDirty, System.Single newCurrDuration, System.Single newDuration)
         {
-            var component = CreateComponent<TweenComponent>(43);
+            var component = CreateComponent<TweenComponent>(GameComponentsLookup.Tween);
             component.startPosition = newStartPosition;
             component.targetPosition = newTargetPosition;
             component.easeType = newEaseType;
             component.isDirty = newIsDirty;
             component.currDuration = newCurrDuration;
             component.duration = newDuration;
-            ReplaceComponent(43, component);
+            ReplaceComponent(GameComponentsLookup.Tween, component);
             return this;
         }
 
         public Entity RemoveTween()
         {
-            return RemoveComponent(43);
+            return RemoveComponent(GameComponentsLookup.Tween);
         }
         /// <summary>
         /// View component on slot 44; transform, viewObject and every movement and animation helper
         /// depend on it.
         /// </summary>
-        public ViewComponent view { get { return (ViewComponent)GetComponent(44); } }
+        public ViewComponent view { get { return (ViewComponent)GetComponent(GameComponentsLookup.View); } }
 
-        public bool hasView { get { return HasComponent(44); } }
+        public bool hasView { get { return HasComponent(GameComponentsLookup.View); } }
 
         public Entity AddView(UnityEngine.GameObject newView, System.Collections.Generic.List<UnityEngine.SpriteRenderer> newRenderers)
         {
-            var component = CreateComponent<ViewComponent>(44);
+            var component = CreateComponent<ViewComponent>(GameComponentsLookup.View);
             component.view = newView;
             component.renderers = newRenderers;
-            return AddComponent(44, component);
+            return AddComponent(GameComponentsLookup.View, component);
         }
 
         public Entity ReplaceView(UnityEngine.GameObject newView, System.Collections.Generic.List<UnityEngine.SpriteRenderer> newRenderers)
         {
-            var component = CreateComponent<ViewComponent>(44);
+            var component = CreateComponent<ViewComponent>(GameComponentsLookup.View);
             component.view = newView;
             component.renderers = newRenderers;
-            ReplaceComponent(44, component);
+            ReplaceComponent(GameComponentsLookup.View, component);
             return this;
         }
 
         public Entity RemoveView()
         {
-            return RemoveComponent(44);
+            return RemoveComponent(GameComponentsLookup.View);
         }
         /// <summary>
         /// Slots 11 and 12 appear after the others. Member order does not matter, since each
         /// accessor hard-codes its own index.
         /// </summary>
-        public ExpeditionItemComponent expeditionItem { get { return (ExpeditionItemComponent)GetComponent(11); } }
+        public ExpeditionItemComponent expeditionItem { get { return (ExpeditionItemComponent)GetComponent(GameComponentsLookup.ExpeditionItem); } }
 
-        public bool hasExpeditionItem { get { return HasComponent(11); } }
+        public bool hasExpeditionItem { get { return HasComponent(GameComponentsLookup.ExpeditionItem); } }
 
         public Entity AddExpeditionItem(System.String newItemType)
         {
-            var component = CreateComponent<ExpeditionItemComponent>(11);
+            var component = CreateComponent<ExpeditionItemComponent>(GameComponentsLookup.ExpeditionItem);
             component.itemType = newItemType;
-            return AddComponent(11, component);
+            return AddComponent(GameComponentsLookup.ExpeditionItem, component);
         }
 
         public Entity ReplaceExpeditionItem(System.String newItemType)
         {
-            var component = CreateComponent<ExpeditionItemComponent>(11);
+            var component = CreateComponent<ExpeditionItemComponent>(GameComponentsLookup.ExpeditionItem);
             component.itemType = newItemType;
-            ReplaceComponent(11, component);
+            ReplaceComponent(GameComponentsLookup.ExpeditionItem, component);
             return this;
         }
 
         public Entity RemoveExpeditionItem()
         {
-            return RemoveComponent(11);
+            return RemoveComponent(GameComponentsLookup.ExpeditionItem);
         }
-        public ExperienceValueItemComponent experienceValueItem { get { return (ExperienceValueItemComponent)GetComponent(12); } }
+        public ExperienceValueItemComponent experienceValueItem { get { return (ExperienceValueItemComponent)GetComponent(GameComponentsLookup.ExperienceValueItem); } }
 
-        public bool hasExperienceValueItem { get { return HasComponent(12); } }
+        public bool hasExperienceValueItem { get { return HasComponent(GameComponentsLookup.ExperienceValueItem); } }
 
         public Entity AddExperienceValueItem(System.Single newValue)
         {
-            var component = CreateComponent<ExperienceValueItemComponent>(12);
+            var component = CreateComponent<ExperienceValueItemComponent>(GameComponentsLookup.ExperienceValueItem);
             component.value = newValue;
-            return AddComponent(12, component);
+            return AddComponent(GameComponentsLookup.ExperienceValueItem, component);
         }
 
         public Entity ReplaceExperienceValueItem(System.Single newValue)
         {
-            var component = CreateComponent<ExperienceValueItemComponent>(12);
+            var component = CreateComponent<ExperienceValueItemComponent>(GameComponentsLookup.ExperienceValueItem);
             component.value = newValue;
-            ReplaceComponent(12, component);
+            ReplaceComponent(GameComponentsLookup.ExperienceValueItem, component);
             return this;
         }
 
         public Entity RemoveExperienceValueItem()
         {
-            return RemoveComponent(12);
+            return RemoveComponent(GameComponentsLookup.ExperienceValueItem);
         }
         /// <summary>
         /// Size of the slot array, fixed at construction.
