@@ -191,8 +191,7 @@ namespace BrataRen.Framework.Services.Database
             try
             {
                 TypeConverter convertConverter = TypeDescriptor.GetConverter(convertedType);
-                object obj = convertConverter.ConvertFromInvariantString(objectConvertedToString);
-                return obj;
+                return convertConverter.ConvertFromInvariantString(objectConvertedToString);
             } catch(Exception t)
             {
                 UnityEngine.Debug.LogError("[PlayerPrefsDB] Something went wrong rebuilding our object! Error: '" + t.Message + "', Stack trace: " + t.StackTrace);
@@ -394,8 +393,7 @@ namespace BrataRen.Framework.Services.Database
             {
                 if (collectedStringKeys[i].Contains(TYPE_DELIMETER))
                 {
-                    object reconstitutedObject = DeserializeObject(collectedStringKeys[i]);
-                    keyz[i] = reconstitutedObject;
+                    keyz[i] = DeserializeObject(collectedStringKeys[i]);
                 }
                 else
                 {
@@ -450,22 +448,19 @@ namespace BrataRen.Framework.Services.Database
                     {
                         if (defaultValue == null)
                             defaultValue = 0;
-                        int returnValue = GetInt(key, (int)defaultValue);
-                        return returnValue;
+                        return GetInt(key, (int)defaultValue);
                     }
                     if (pfType == typeof(float))
                     {
                         if (defaultValue == null)
                             defaultValue = 0f;
-                        float returnValue = GetFloat(key, (float)defaultValue);
-                        return returnValue;
+                        return GetFloat(key, (float)defaultValue);
                     }
                     if (pfType == typeof(bool))
                     {
                         if (defaultValue == null)
                             defaultValue = false;
-                        bool returnValue = GetBool(key, (bool)defaultValue);
-                        return returnValue;
+                        return GetBool(key, (bool)defaultValue);
                     }
 
                     if (defaultValue == null)
@@ -476,8 +471,7 @@ namespace BrataRen.Framework.Services.Database
                         if (returnValueStr == defaultValue.ToString())
                             return defaultValue;
 
-                        object reconstitutedObject = DeserializeObject(returnValueStr);
-                        return reconstitutedObject;
+                        return DeserializeObject(returnValueStr);
                     }
                     // If not (marked appropriately) returned above - we must (thus) be a string
                     return returnValueStr;
