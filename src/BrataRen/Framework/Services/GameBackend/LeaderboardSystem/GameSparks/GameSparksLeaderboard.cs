@@ -99,7 +99,7 @@ namespace BrataRen.Framework.Services.GameBackend.LeaderboardSystem.GameSparks
                   // but still reports success.
                   Rankings.Clear();
                   if (response.ScriptData != null) {
-                      var frieldsList = response.ScriptData.GetGSData("result").GetGSDataList("data") as List<GSData>;
+                      var frieldsList = response.ScriptData.GetGSData("result").GetGSDataList("data");
                       foreach (GSData data in frieldsList) {
                         bool isCurrentUser = false;
                         if (data.ContainsKey("isCurrentUser")) {
