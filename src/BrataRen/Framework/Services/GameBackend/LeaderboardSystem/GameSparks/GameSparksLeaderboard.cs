@@ -99,8 +99,8 @@ namespace BrataRen.Framework.Services.GameBackend.LeaderboardSystem.GameSparks
                   // but still reports success.
                   Rankings.Clear();
                   if (response.ScriptData != null) {
-                      var frieldsList = response.ScriptData.GetGSData("result").GetGSDataList("data");
-                      foreach (GSData data in frieldsList) {
+                      var rankingRows = response.ScriptData.GetGSData("result").GetGSDataList("data");
+                      foreach (GSData data in rankingRows) {
                         bool isCurrentUser = false;
                         if (data.ContainsKey("isCurrentUser")) {
                           if (data.GetBoolean("isCurrentUser").HasValue) {
