@@ -20,11 +20,11 @@ namespace BrataRen.Framework.Services.Analytics.Lib.File
         private readonly string _fileSignaturePath;
 
         private Dictionary<string, string> _dataDict;
-        private Semaphore threadPool;
+        private Semaphore fileLock;
 
         public DictionaryFile(string fileName, string signatureFileName = "", string fileSalt = "")
         {
-            threadPool = new Semaphore(1, 1);
+            fileLock = new Semaphore(1, 1);
             _filePath = Application.persistentDataPath + "/" + fileName;
             if (signatureFileName.Equals(string.Empty))
             {
@@ -48,7 +48,7 @@ namespace BrataRen.Framework.Services.Analytics.Lib.File
 
         private void Load()
         {
-            threadPool.WaitOne();
+            fileLock.WaitOne();
             StringBuilder toBeChecked = new StringBuilder();
             bool isValid;
 
@@ -112,14 +112,14 @@ namespace BrataRen.Framework.Services.Analytics.Lib.File
 
             if (isValid)
             {
-                threadPool.Release();
+                fileLock.Release();
                 return;
             }
 
             Debug.LogError("[GA, Persistence: " + _filePath + "] Failed.");
 
             _dataDict = new Dictionary<string, string>();
-            threadPool.Release();
+            fileLock.Release();
         }
 
         public bool HasKey(string key)
@@ -204,25 +204,25 @@ namespace BrataRen.Framework.Services.Analytics.Lib.File
 
         public void Remove(string key)
         {
-            threadPool.WaitOne();
+            fileLock.WaitOne();
             if (_dataDict.ContainsKey(key))
             {
                 _dataDict.Remove(key);
             }
-            threadPool.Release();
+            fileLock.Release();
             Write();
         }
 
         private void PutData(string key, string val, bool flush)
         {
-            threadPool.WaitOne();
+            fileLock.WaitOne();
             if (_dataDict.ContainsKey(key))
             {
                 _dataDict.Remove(key);
             }
 
             _dataDict.Add(key, val);
-            threadPool.Release();
+            fileLock.Release();
             if (flush)
             {
                 Write();
@@ -231,7 +231,7 @@ namespace BrataRen.Framework.Services.Analytics.Lib.File
 
         public void Write()
         {
-            threadPool.WaitOne();
+            fileLock.WaitOne();
             StringBuilder hash = new StringBuilder();
             EncryptedLocalWriter writer = null;
             EncryptedLocalWriter writerSignature = null;
@@ -293,7 +293,7 @@ namespace BrataRen.Framework.Services.Analytics.Lib.File
                     }
                 }
             }
-            threadPool.Release();
+            fileLock.Release();
         }
     }
 }
