@@ -224,8 +224,8 @@ namespace BrataRen.Framework.Services.SocialNetwork.Facebook {
 			new GetMe(OnSelfRetrieved, OnError, detailedProfileFlag);
 		}
 
-		private void OnSelfRetrieved(FBUser obj) {
-			_self = obj;
+		private void OnSelfRetrieved(FBUser self) {
+			_self = self;
 			LoadFriends();
 		}
 
@@ -238,8 +238,8 @@ namespace BrataRen.Framework.Services.SocialNetwork.Facebook {
 			TriggerListeners(FacebookEvent.FACEBOOK_PROVIDER_ERROR);
 		}
 
-		private void OnFriendsCompleted(FBUser[] obj) {
-			_friends = obj;
+		private void OnFriendsCompleted(FBUser[] friends) {
+			_friends = friends;
 			TriggerListeners(FacebookEvent.LOGGED_IN);
 		}
 
@@ -303,9 +303,9 @@ namespace BrataRen.Framework.Services.SocialNetwork.Facebook {
 			return hasEveryPerm;
 		}
 
-		private static bool ArrayContains(IList<string> userPermissions, string s) {
+		private static bool ArrayContains(IList<string> userPermissions, string permission) {
 			for (int i = 0; i < userPermissions.Count; i++) {
-				if (userPermissions[i] == s)
+				if (userPermissions[i] == permission)
 					return true;
 			}
 			return false;
