@@ -169,10 +169,10 @@ namespace BrataRen.Framework.Services.ABTest
                 //user is not in an A/B test but we need to wait more time until a new register call can happen... so we silently on boot flow.
                 else
                 {
-                    long remainingSeconds = 43200L;//Max value for a 12 hour in seconds
+                    long remainingSeconds = ABTestServiceConsts.Config.CALL_REGISTER_TIME_RATE_LIMIT_SECONDS;//Max value for a 12 hour in seconds
                     if (this.abTestServiceConfigData.LastRegisterCalledTimestamp != -1)
                     {
-                        remainingSeconds = 43200L - (TimeUtils.GetEpochTimestamp() - this.abTestServiceConfigData.LastRegisterCalledTimestamp);//Max value for a 12 hour in seconds minus current epoch timestap minus last register call timestamp
+                        remainingSeconds = ABTestServiceConsts.Config.CALL_REGISTER_TIME_RATE_LIMIT_SECONDS - (TimeUtils.GetEpochTimestamp() - this.abTestServiceConfigData.LastRegisterCalledTimestamp);//Max value for a 12 hour in seconds minus current epoch timestap minus last register call timestamp
                     }
                     Loggable.Info($"AB test register call is throttled (for another {remainingSeconds} seconds)...");
 
