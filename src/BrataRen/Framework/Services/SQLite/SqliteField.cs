@@ -8,16 +8,16 @@ namespace BrataRen.Framework.Services.SQLite {
         public SqliteFieldType type;
         public object value;
 
-        public SqliteField(string n, SqliteFieldType t, object v = null) {
-            name = n;
-            type = t;
-            value = v;
+        public SqliteField(string fieldName, SqliteFieldType fieldType, object fieldValue = null) {
+            name = fieldName;
+            type = fieldType;
+            value = fieldValue;
         }
 
-        public SqliteField(string n, string t, object v = null) {
-            name = n;
-            type = GetFieldTypeFromNativeType(t);
-            value = v;
+        public SqliteField(string fieldName, string nativeType, object fieldValue = null) {
+            name = fieldName;
+            type = GetFieldTypeFromNativeType(nativeType);
+            value = fieldValue;
         }
 
         public SqliteField(SqliteField copyField) {
@@ -67,14 +67,14 @@ namespace BrataRen.Framework.Services.SQLite {
             return "UNDEFINED";
         }
 
-        static SqliteFieldType GetFieldTypeFromNativeType(string t) {
-            switch (t) {
+        static SqliteFieldType GetFieldTypeFromNativeType(string nativeType) {
+            switch (nativeType) {
                 case "INTEGER": return SqliteFieldType.Int;
                 case "REAL": return SqliteFieldType.Float;
                 case "TEXT": return SqliteFieldType.String;
             }
 
-            Debug.LogError("[SQLITE] Tried to get undefined SQLite field type=" + t);
+            Debug.LogError("[SQLITE] Tried to get undefined SQLite field type=" + nativeType);
             return SqliteFieldType.Undefined;
         }
     }
