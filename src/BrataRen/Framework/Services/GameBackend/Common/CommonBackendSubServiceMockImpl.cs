@@ -9,7 +9,7 @@ namespace BrataRen.Framework.Services.GameBackend.Common
 	public class CommonBackendSubServiceMockImpl : ICommonBackendSubService
 	{
 
-		public void GetCurrentServerUTC(string _callbackPayload, Action<string, double?, double?> onSuccess, Action<GameBackendServiceException> onError)
+		public void GetCurrentServerUTC(string i_callbackPayload, Action<string, double?, double?> onSuccess, Action<GameBackendServiceException> onError)
 		{
 			throw new NotSupportedException();
 		}

@@ -117,10 +117,10 @@ namespace BrataRen.Framework.Services.GameBackend.Social.Adapter.Facebook.GameSp
                             IsConnected = true;
 
 
-                            var _user = new SocialUser(response.UserId, response.DisplayName,true,_facebook.fbPicture.ToString(),false);
+                            var user = new SocialUser(response.UserId, response.DisplayName,true,_facebook.fbPicture.ToString(),false);
                             try
                             {
-                                _user.SocialNetworkType = innerResponse.ScriptData
+                                user.SocialNetworkType = innerResponse.ScriptData
                                                             .GetGSData("result")
                                                             .GetGSData("data")
                                                             .GetGSData("socialUserData")
@@ -134,7 +134,7 @@ namespace BrataRen.Framework.Services.GameBackend.Social.Adapter.Facebook.GameSp
 
                             try
                             {
-                                _user.SocialNetworkUserId = innerResponse.ScriptData
+                                user.SocialNetworkUserId = innerResponse.ScriptData
                                                             .GetGSData("result")
                                                             .GetGSData("data")
                                                             .GetGSData("socialUserData")
@@ -146,7 +146,7 @@ namespace BrataRen.Framework.Services.GameBackend.Social.Adapter.Facebook.GameSp
                                     "the 'connectWithFacebookRequest' response. Error details: " + ex.Message);
                             }
 
-                            onSuccess(_user);
+                            onSuccess(user);
                         });
                 });
         }
