@@ -1,31 +1,31 @@
 namespace BrataRen.Framework.Services.SQLite
 {
-	public interface ISubSelect<T> : BrataRen.Framework.Services.SQLite.ISelect, BrataRen.Framework.Services.SQLite.ISqliteCommandBuilder, BrataRen.Framework.Services.SQLite.ISelectFieldsDelegate, BrataRen.Framework.Services.SQLite.IExprDelegate, BrataRen.Framework.Services.SQLite.IJoinOrSubQueryExprDelegate, BrataRen.Framework.Services.SQLite.IConditionalExprDelegate, BrataRen.Framework.Services.SQLite.ISelectGroupByDelegate, BrataRen.Framework.Services.SQLite.ISelectOrderByDelegate, BrataRen.Framework.Services.SQLite.IHavingExprDelegate, BrataRen.Framework.Services.SQLite.ISubSelectDelegate where T : BrataRen.Framework.Services.SQLite.ISubSelectDelegate
+	public interface ISubSelect<T> : ISelect, ISqliteCommandBuilder, ISelectFieldsDelegate, IExprDelegate, IJoinOrSubQueryExprDelegate, IConditionalExprDelegate, ISelectGroupByDelegate, ISelectOrderByDelegate, IHavingExprDelegate, ISubSelectDelegate where T : ISubSelectDelegate
 	{
-		BrataRen.Framework.Services.SQLite.ISubSelect<T> Select(string tableName, string asAlias = null);
-		BrataRen.Framework.Services.SQLite.ISubSelect<T> Fields(params string[] fields);
-		BrataRen.Framework.Services.SQLite.ISelectFields<BrataRen.Framework.Services.SQLite.ISubSelect<T>> Fields();
-		BrataRen.Framework.Services.SQLite.ISubSelect<T> LeftJoin(string tableName, string asAlias, string expression);
-		BrataRen.Framework.Services.SQLite.IJoinOrSubQueryExprScope<BrataRen.Framework.Services.SQLite.ISubSelect<T>> LeftJoin(string tableName, string asAlias);
-		BrataRen.Framework.Services.SQLite.ISubSelect<T> RightJoin(string tableName, string asAlias, string expression);
-		BrataRen.Framework.Services.SQLite.IJoinOrSubQueryExprScope<BrataRen.Framework.Services.SQLite.ISubSelect<T>> RightJoin(string tableName, string asAlias);
-		BrataRen.Framework.Services.SQLite.ISubSelect<T> InnerJoin(string tableName, string asAlias, string expression);
-		BrataRen.Framework.Services.SQLite.IJoinOrSubQueryExprScope<BrataRen.Framework.Services.SQLite.ISubSelect<T>> InnerJoin(string tableName, string asAlias);
-		BrataRen.Framework.Services.SQLite.ISubSelect<T> CrossJoin(string tableName, string asAlias, string expression);
-		BrataRen.Framework.Services.SQLite.IJoinOrSubQueryExprScope<BrataRen.Framework.Services.SQLite.ISubSelect<T>> CrossJoin(string tableName, string asAlias);
-		BrataRen.Framework.Services.SQLite.ISubSelect<T> FullOuterJoin(string tableName, string asAlias, string expression);
-		BrataRen.Framework.Services.SQLite.IJoinOrSubQueryExprScope<BrataRen.Framework.Services.SQLite.ISubSelect<T>> FullOuterJoin(string tableName, string asAlias);
-		BrataRen.Framework.Services.SQLite.ISubSelect<T> Where(params string[] expressions);
-		BrataRen.Framework.Services.SQLite.IConditionalExprScope<BrataRen.Framework.Services.SQLite.ISubSelect<T>> Where();
-		BrataRen.Framework.Services.SQLite.ISubSelect<T> OrderBy(string fieldName, BrataRen.Framework.Services.SQLite.OrderType orderType);
-		BrataRen.Framework.Services.SQLite.ISubSelect<T> OrderBy(string fieldAlias, string fieldName, BrataRen.Framework.Services.SQLite.OrderType orderType);
-		BrataRen.Framework.Services.SQLite.ISelectOrderBy<BrataRen.Framework.Services.SQLite.ISubSelect<T>> OrderBy();
-		BrataRen.Framework.Services.SQLite.ISubSelect<T> GroupBy(string fieldName);
-		BrataRen.Framework.Services.SQLite.ISubSelect<T> GroupBy(string fieldAlias, string fieldName);
-		BrataRen.Framework.Services.SQLite.ISelectGroupBy<BrataRen.Framework.Services.SQLite.ISubSelect<T>> GroupBy();
-		BrataRen.Framework.Services.SQLite.ISubSelect<T> Having(params string[] expressions);
-		BrataRen.Framework.Services.SQLite.IHavingExprScope<BrataRen.Framework.Services.SQLite.ISubSelect<T>> Having();
-		BrataRen.Framework.Services.SQLite.ISubSelect<T> Limit(int first, int skip = 0);
+		ISubSelect<T> Select(string tableName, string asAlias = null);
+		ISubSelect<T> Fields(params string[] fields);
+		ISelectFields<ISubSelect<T>> Fields();
+		ISubSelect<T> LeftJoin(string tableName, string asAlias, string expression);
+		IJoinOrSubQueryExprScope<ISubSelect<T>> LeftJoin(string tableName, string asAlias);
+		ISubSelect<T> RightJoin(string tableName, string asAlias, string expression);
+		IJoinOrSubQueryExprScope<ISubSelect<T>> RightJoin(string tableName, string asAlias);
+		ISubSelect<T> InnerJoin(string tableName, string asAlias, string expression);
+		IJoinOrSubQueryExprScope<ISubSelect<T>> InnerJoin(string tableName, string asAlias);
+		ISubSelect<T> CrossJoin(string tableName, string asAlias, string expression);
+		IJoinOrSubQueryExprScope<ISubSelect<T>> CrossJoin(string tableName, string asAlias);
+		ISubSelect<T> FullOuterJoin(string tableName, string asAlias, string expression);
+		IJoinOrSubQueryExprScope<ISubSelect<T>> FullOuterJoin(string tableName, string asAlias);
+		ISubSelect<T> Where(params string[] expressions);
+		IConditionalExprScope<ISubSelect<T>> Where();
+		ISubSelect<T> OrderBy(string fieldName, OrderType orderType);
+		ISubSelect<T> OrderBy(string fieldAlias, string fieldName, OrderType orderType);
+		ISelectOrderBy<ISubSelect<T>> OrderBy();
+		ISubSelect<T> GroupBy(string fieldName);
+		ISubSelect<T> GroupBy(string fieldAlias, string fieldName);
+		ISelectGroupBy<ISubSelect<T>> GroupBy();
+		ISubSelect<T> Having(params string[] expressions);
+		IHavingExprScope<ISubSelect<T>> Having();
+		ISubSelect<T> Limit(int first, int skip = 0);
 		T End();
 	}
 

@@ -5,7 +5,7 @@ namespace BrataRen.Framework.Services.SQLite.Example
 	[System.Serializable]
 	public struct UpdateRow
 	{
-		public System.Collections.Generic.List<BrataRen.Framework.Services.SQLite.UpdateField> fields;
+		public List<UpdateField> fields;
 		public bool doInsertRow;
 	}
 }
