@@ -9,15 +9,15 @@ namespace BrataRen.Framework.Services.DataPolicy {
             Translator translator = null;
 
             switch(language) {
-                case SupportedLanguage.EN: translator = new global::BrataRen.Framework.Services.DataPolicy.Localization.EN(); break;
-                case SupportedLanguage.DE: translator = new global::BrataRen.Framework.Services.DataPolicy.Localization.DE(); break;
-                case SupportedLanguage.ES: translator = new global::BrataRen.Framework.Services.DataPolicy.Localization.ES(); break;
-                case SupportedLanguage.FR: translator = new global::BrataRen.Framework.Services.DataPolicy.Localization.FR(); break;
-                case SupportedLanguage.IT: translator = new global::BrataRen.Framework.Services.DataPolicy.Localization.IT(); break;
-                case SupportedLanguage.CH: translator = new global::BrataRen.Framework.Services.DataPolicy.Localization.CH(); break;
-                case SupportedLanguage.JP: translator = new global::BrataRen.Framework.Services.DataPolicy.Localization.JP(); break;
-                case SupportedLanguage.KR: translator = new global::BrataRen.Framework.Services.DataPolicy.Localization.KR(); break;
-                case SupportedLanguage.RU: translator = new global::BrataRen.Framework.Services.DataPolicy.Localization.RU(); break;
+                case SupportedLanguage.EN: translator = new EN(); break;
+                case SupportedLanguage.DE: translator = new DE(); break;
+                case SupportedLanguage.ES: translator = new ES(); break;
+                case SupportedLanguage.FR: translator = new FR(); break;
+                case SupportedLanguage.IT: translator = new IT(); break;
+                case SupportedLanguage.CH: translator = new CH(); break;
+                case SupportedLanguage.JP: translator = new JP(); break;
+                case SupportedLanguage.KR: translator = new KR(); break;
+                case SupportedLanguage.RU: translator = new RU(); break;
             }
 
             return translator;
