@@ -73,29 +73,29 @@ namespace BrataRen.Framework.Services.Database
                     string[] collectedKeysUnsplit = PlayerPrefs.GetString(_prefix + KEYSTORAGE_KEYS[type]).Split(new string[]{DELIMETER}, System.StringSplitOptions.RemoveEmptyEntries);
 
                     // Add all new ones...
-                    foreach (string keyt in collectedKeysUnsplit)
+                    foreach (string storedKey in collectedKeysUnsplit)
                     {
-                        string keyTest = keyt;
-                        if (keyt.Contains(TYPE_DELIMETER)) // We have an object definition within this key, lets deal with it!
+                        string prefsKey = storedKey;
+                        if (storedKey.Contains(TYPE_DELIMETER)) // We have an object definition within this key, lets deal with it!
                         {
-                            object reconstitutedObject = DeserializeObject(keyt);
+                            object reconstitutedObject = DeserializeObject(storedKey);
                             if (reconstitutedObject == null)
                             {
                                 continue;
                             }
-                            keyTest = ConvertObjectToString(reconstitutedObject);
+                            prefsKey = ConvertObjectToString(reconstitutedObject);
                         }
 
-                        if (!PlayerPrefs.HasKey(_prefix + keyTest))
+                        if (!PlayerPrefs.HasKey(_prefix + prefsKey))
                             continue;
                         // Make sure the keys are not already added (the special keys are from previously built keys)
-                        if (!keys[type].Contains(keyt))
+                        if (!keys[type].Contains(storedKey))
                         {
-                            if (!_typeLookupTable.ContainsKey(keyTest))
+                            if (!_typeLookupTable.ContainsKey(prefsKey))
                             {
-                                _typeLookupTable.Add(keyTest, type);
+                                _typeLookupTable.Add(prefsKey, type);
                             }
-                            keys[type].Add(keyt);
+                            keys[type].Add(storedKey);
                         }
                     }
                 }
@@ -192,9 +192,9 @@ namespace BrataRen.Framework.Services.Database
             {
                 TypeConverter convertConverter = TypeDescriptor.GetConverter(convertedType);
                 return convertConverter.ConvertFromInvariantString(objectConvertedToString);
-            } catch(Exception t)
+            } catch(Exception ex)
             {
-                UnityEngine.Debug.LogError("[PlayerPrefsDB] Something went wrong rebuilding our object! Error: '" + t.Message + "', Stack trace: " + t.StackTrace);
+                UnityEngine.Debug.LogError("[PlayerPrefsDB] Something went wrong rebuilding our object! Error: '" + ex.Message + "', Stack trace: " + ex.StackTrace);
                 return null;
             }
         }
@@ -388,19 +388,19 @@ namespace BrataRen.Framework.Services.Database
             {
                 collectedStringKeys.AddRange(kList);
             }
-            object[] keyz = new object[collectedStringKeys.Count];
-            for (int i = 0; i < keyz.Length; i++)
+            object[] keyObjects = new object[collectedStringKeys.Count];
+            for (int i = 0; i < keyObjects.Length; i++)
             {
                 if (collectedStringKeys[i].Contains(TYPE_DELIMETER))
                 {
-                    keyz[i] = DeserializeObject(collectedStringKeys[i]);
+                    keyObjects[i] = DeserializeObject(collectedStringKeys[i]);
                 }
                 else
                 {
-                    keyz[i] = collectedStringKeys[i];
+                    keyObjects[i] = collectedStringKeys[i];
                 }
             }
-            return keyz;
+            return keyObjects;
         }
 
         public void PersistData()
