@@ -74,12 +74,12 @@ namespace BrataRen.Framework.Services.SocialNetwork.Facebook {
 				friends = new FBUser[0];
 			var res = new List<ScoredFBUser>();
 			if (includeSelf && fbProvider.GetMe() != null) {
-				var tmp = new FBUser[friends.Length + 1];
+				var friendsAndSelf = new FBUser[friends.Length + 1];
 				for (int i = 0; i < friends.Length; i++) {
-					tmp[i] = friends[i];
+					friendsAndSelf[i] = friends[i];
 				}
-				tmp[tmp.Length - 1] = fbProvider.GetMe();
-				friends = tmp;
+				friendsAndSelf[friendsAndSelf.Length - 1] = fbProvider.GetMe();
+				friends = friendsAndSelf;
 			}
 			for (int i = 0; i < friends.Length; i++) {
 				var cachedFriend = GetCached(friends[i].Id);
