@@ -73,29 +73,29 @@ namespace BrataRen.Framework.Services.Database
                     string[] collectedKeysUnsplit = PlayerPrefs.GetString(_prefix + KEYSTORAGE_KEYS[type]).Split(new string[]{DELIMETER}, System.StringSplitOptions.RemoveEmptyEntries);
 
                     // Add all new ones...
-                    foreach (string keyt in collectedKeysUnsplit)
+                    foreach (string storedKey in collectedKeysUnsplit)
                     {
-                        string keyTest = keyt;
-                        if (keyt.Contains(TYPE_DELIMETER)) // We have an object definition within this key, lets deal with it!
+                        string prefsKey = storedKey;
+                        if (storedKey.Contains(TYPE_DELIMETER)) // We have an object definition within this key, lets deal with it!
                         {
-                            object reconstitutedObject = DeserializeObject(keyt);
+                            object reconstitutedObject = DeserializeObject(storedKey);
                             if (reconstitutedObject == null)
                             {
                                 continue;
                             }
-                            keyTest = ConvertObjectToString(reconstitutedObject);
+                            prefsKey = ConvertObjectToString(reconstitutedObject);
                         }
 
-                        if (!PlayerPrefs.HasKey(_prefix + keyTest))
+                        if (!PlayerPrefs.HasKey(_prefix + prefsKey))
                             continue;
                         // Make sure the keys are not already added (the special keys are from previously built keys)
-                        if (!keys[type].Contains(keyt))
+                        if (!keys[type].Contains(storedKey))
                         {
-                            if (!_typeLookupTable.ContainsKey(keyTest))
+                            if (!_typeLookupTable.ContainsKey(prefsKey))
                             {
-                                _typeLookupTable.Add(keyTest, type);
+                                _typeLookupTable.Add(prefsKey, type);
                             }
-                            keys[type].Add(keyt);
+                            keys[type].Add(storedKey);
                         }
                     }
                 }
@@ -191,11 +191,10 @@ namespace BrataRen.Framework.Services.Database
             try
             {
                 TypeConverter convertConverter = TypeDescriptor.GetConverter(convertedType);
-                object obj = convertConverter.ConvertFromInvariantString(objectConvertedToString);
-                return obj;
-            } catch(Exception t)
+                return convertConverter.ConvertFromInvariantString(objectConvertedToString);
+            } catch(Exception ex)
             {
-                UnityEngine.Debug.LogError("[PlayerPrefsDB] Something went wrong rebuilding our object! Error: '" + t.Message + "', Stack trace: " + t.StackTrace);
+                UnityEngine.Debug.LogError("[PlayerPrefsDB] Something went wrong rebuilding our object! Error: '" + ex.Message + "', Stack trace: " + ex.StackTrace);
                 return null;
             }
         }
@@ -389,20 +388,19 @@ namespace BrataRen.Framework.Services.Database
             {
                 collectedStringKeys.AddRange(kList);
             }
-            object[] keyz = new object[collectedStringKeys.Count];
-            for (int i = 0; i < keyz.Length; i++)
+            object[] keyObjects = new object[collectedStringKeys.Count];
+            for (int i = 0; i < keyObjects.Length; i++)
             {
                 if (collectedStringKeys[i].Contains(TYPE_DELIMETER))
                 {
-                    object reconstitutedObject = DeserializeObject(collectedStringKeys[i]);
-                    keyz[i] = reconstitutedObject;
+                    keyObjects[i] = DeserializeObject(collectedStringKeys[i]);
                 }
                 else
                 {
-                    keyz[i] = collectedStringKeys[i];
+                    keyObjects[i] = collectedStringKeys[i];
                 }
             }
-            return keyz;
+            return keyObjects;
         }
 
         public void PersistData()
@@ -450,22 +448,19 @@ namespace BrataRen.Framework.Services.Database
                     {
                         if (defaultValue == null)
                             defaultValue = 0;
-                        int returnValue = GetInt(key, (int)defaultValue);
-                        return returnValue;
+                        return GetInt(key, (int)defaultValue);
                     }
                     if (pfType == typeof(float))
                     {
                         if (defaultValue == null)
                             defaultValue = 0f;
-                        float returnValue = GetFloat(key, (float)defaultValue);
-                        return returnValue;
+                        return GetFloat(key, (float)defaultValue);
                     }
                     if (pfType == typeof(bool))
                     {
                         if (defaultValue == null)
                             defaultValue = false;
-                        bool returnValue = GetBool(key, (bool)defaultValue);
-                        return returnValue;
+                        return GetBool(key, (bool)defaultValue);
                     }
 
                     if (defaultValue == null)
@@ -476,8 +471,7 @@ namespace BrataRen.Framework.Services.Database
                         if (returnValueStr == defaultValue.ToString())
                             return defaultValue;
 
-                        object reconstitutedObject = DeserializeObject(returnValueStr);
-                        return reconstitutedObject;
+                        return DeserializeObject(returnValueStr);
                     }
                     // If not (marked appropriately) returned above - we must (thus) be a string
                     return returnValueStr;
