@@ -68,7 +68,7 @@ namespace BrataRen.MergeKingdom.Battle
         protected virtual void CalculateEffectorParams()
         {
             currentRemaining = effectorData.tickTime;
-            numTicksRemaining = Mathf.FloorToInt((effectorData.duration + EffectorHelpers.GetModValueForParameter(ownerHero, this, "duration")) / effectorData.tickTime);
+            numTicksRemaining = Mathf.FloorToInt(GetModifiedDuration() / effectorData.tickTime);
             totalTicks = numTicksRemaining;
         }
 

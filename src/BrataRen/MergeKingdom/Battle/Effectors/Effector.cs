@@ -81,7 +81,7 @@ namespace BrataRen.MergeKingdom.Battle.Effectors
 
         public virtual void OnStart()
         {
-            endTime = effectorData.duration + EffectorHelpers.GetModValueForParameter(ownerHero, this, "duration");
+            endTime = GetModifiedDuration();
             AddEffectorsToTargets();
             hasStarted = true;
         }
@@ -95,7 +95,7 @@ namespace BrataRen.MergeKingdom.Battle.Effectors
             }
 
 
-            if (!IsComplete && effectorData.duration + EffectorHelpers.GetModValueForParameter(ownerHero, this, "duration") > 0)
+            if (!IsComplete && GetModifiedDuration() > 0)
             {
                 endTime -= UnityEngine.Time.deltaTime;
                 if (endTime < 0)
@@ -121,6 +121,12 @@ namespace BrataRen.MergeKingdom.Battle.Effectors
         {
             IsComplete = true;
             GGLogger.GetLogWriter("Global").Info("Target hero died, effect is complete: " + effectorData.id);
+        }
+
+        // The effector's duration with the owner's duration modifier
+        protected float GetModifiedDuration()
+        {
+            return effectorData.duration + EffectorHelpers.GetModValueForParameter(ownerHero, this, "duration");
         }
 
         protected void SetIsComplete()
@@ -158,7 +164,7 @@ namespace BrataRen.MergeKingdom.Battle.Effectors
 
         public virtual float GetEffectorTimeNormalized()
         {
-            return endTime / (effectorData.duration + EffectorHelpers.GetModValueForParameter(ownerHero, this, "duration"));
+            return endTime / GetModifiedDuration();
         }
         public virtual void ShowEffectorPopupTextOnTarget(float delay)
         {
